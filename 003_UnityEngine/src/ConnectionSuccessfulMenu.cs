@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ConnectionSuccessfulMenu : ConnectionPopupMenu
+{
+    /// <summary>
+    /// No buttons, so transitions stay blocked until the popup animation reports it has finished.
+    /// </summary>
+    public override void Open(object context)
+    {
+        base.Open(new ConnectionPopupMenuContext(eConnectionPopupState.Success, null, null, null));
+    }
+}

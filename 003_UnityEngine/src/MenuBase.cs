@@ -1,0 +1,95 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Base for menus created and owned by MenuManager. Init must run before Close, since Close uses
+/// the manager.
+/// </summary>
+public class MenuBase : MonoBehaviour, IDisposable
+{
+    [SerializeField]
+    protected string         _name;
+
+    protected MenuManager   _manager;
+
+    public    MenuBase       Parent
+    {
+        get;
+        set;
+    }
+    protected object         Context
+    {
+       get;
+       private set;
+    }
+
+    public virtual bool      IsTransitionAllowed
+    {
+        get { return true; }
+    }
+ 
+    public virtual void Init(MenuManager manager)
+    {
+        transform.parent = manager.transform;
+        _manager = manager;
+    }
+    public virtual void Open(object context)
+    {
+        Context = context;
+    }
+    public virtual void Close()
+    {
+        Context = null;
+        // Only sub-menus have a Parent, so only they are taken off the manager's sub-menu list.
+        if (Parent != null)
+        {
+            _manager.RemoveSubMenu(this);
+        }
+    }
+    public virtual object GetContextData()
+    {
+        return null;
+    }
+
+    // IDisposable
+    public     string       MenuName
+    {
+        get { return _name; }
+    }
+    public     bool         Disposed
+    {
+        get { return _disposed; }
+    }
+    public void             Dispose()
+    {
+        if (_disposed)
+        {
+            return;
+        }
+
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+    protected virtual void  Dispose(bool disposing)
+    {
+        // Subclasses overriding this must call the base, or the disposed flag stays unset and the
+        // manager reference stays held.
+        _disposed = true;
+        _manager = null;
+    }
+    private     bool        _disposed;
+
+    public virtual void HandleBackButton(Action<bool> backButtonHandledCallback)
+    {
+        // The default reports false, meaning not handled. A null callback is skipped.
+        if ( backButtonHandledCallback != null )
+        {
+            backButtonHandledCallback( false );
+        }
+    }
+
+    ~MenuBase()
+    {
+        Dispose(false);
+    }
+}

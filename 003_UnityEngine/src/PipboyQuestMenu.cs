@@ -1,0 +1,265 @@
+using Scaleform;
+using System;
+
+/// <summary>
+/// Mirrors the Quest data group into the Scaleform "QuestsList" array, builds the objective list
+/// for a picked quest, and asks the game to toggle a quest's active state.
+/// </summary>
+public class PipboyQuestMenu : PipboyMenuBase
+{
+	private const string SCALEFORM_QUEST_ARRAY = "QuestsList";
+
+	private const string SCALEFORM_QUEST_OBJECTIVES = "objectives";
+
+	private const string SCALEFORM_QUEST_NAME = "text";
+
+	private const string SCALEFORM_QUEST_SFW_PATH = "swfFile";
+
+	private const string SCALEFORM_QUEST_ID = "formID";
+
+	private const string SCALEFORM_QUEST_INSTANCE = "instance";
+
+	private const string SCALEFORM_QUEST_ACTIVE = "active";
+
+	private const string SCALEFORM_QUEST_ENABLED = "enabled";
+
+	private const string SCALEFORM_QUEST_TYPE = "type";
+
+	private const string SCALEFORM_QUEST_SORT_VALUE = "sortval";
+
+	private const string SCALEFORM_QUEST_DESCRIPTION = "description";
+
+	private const string SCALEFORM_OBJECTIVE_ENABLED = "enabled";
+
+	private const string SCALEFORM_OBJECTIVE_FAILED = "failed";
+
+	private const string SCALEFORM_OBJECTIVE_NAME = "text";
+
+	private const string SCALEFORM_OBJECTIVE_TARGET_ID = "questTargetID";
+
+	private const string SCALEFORM_OBJECTIVE_COMPLETED = "completed";
+
+	private const string DATA_QUEST_NAME = "text";
+
+	private const string DATA_QUEST_SFW_PATH = "swffile";
+
+	private const string DATA_QUEST_ID = "formid";
+
+	private const string DATA_QUEST_INSTANCE = "instance";
+
+	private const string DATA_QUEST_ACTIVE = "active";
+
+	private const string DATA_QUEST_ENABLED = "enabled";
+
+	private const string DATA_QUEST_TYPE = "type";
+
+	private const string DATA_QUEST_SORT_VALUE = "sortval";
+
+	private const string DATA_QUEST_DESCRIPTION = "desc";
+
+	private const string DATA_OBJECTIVE_ENABLED = "enabled";
+
+	private const string DATA_OBJECTIVE_FAILED = "failed";
+
+	private const string DATA_OBJECTIVE_NAME = "text";
+
+	private const string DATA_OBJECTIVE_TARGET_ID = "questtargetid";
+
+	private const string DATA_OBJECTIVE_COMPLETED = "completed";
+
+	private const string DATA_OBJECTIVE_OR = "or";
+
+	private const string OR_TEXT = "$Companion_QuestObjectiveOr";
+
+	private const string FAILED_TEXT = "$Companion_QuestObjectiveFailed";
+
+	private const uint MISC_QUEST_TYPE = 6u;
+
+	public PipboyQuestMenu(Scaleform.Value DataObject, Scaleform.Value MenuObject, Scaleform.Movie movie, PipboyMenuMovie.InvalidateMethod invalidateCallback)
+		: base(DataObject, MenuObject, movie, invalidateCallback)
+	{
+	}
+
+	public override eUpdateMask UpdateData(eUpdateMask forcedUpdate)
+	{
+		// The array is emptied first so each update rebuilds it rather than appending to the
+		// previous entries.
+		using (Scaleform.Value value = base.ScaleformDataObject.GetMember("QuestsList", "Quest::QuestArray"))
+		{
+			value.ClearElements();
+			PipboyArray rootObject = (PipboyArray)ManagerSingleton<PipboyDataManager>.Instance.GetRootObject(PipboyDataManager.eDataGroup.Quest);
+			for (int i = 0; i < rootObject.Size; i++)
+			{
+				PipboyObject element = rootObject.GetElement<PipboyObject>(i);
+				using (Scaleform.Value value2 = CreateObject("Quest::QuestEntry"))
+				{
+					PipboyMenuBase.CopyMemberString(element, "text", value2, "text");
+					// Backslashes become forward slashes before the case-sensitive lookup, e.g.
+					// "a\b.swf" is looked up as "a/b.swf". "swffile" is read as required, not
+					// nullable.
+					string caseSensitiveFilePath = ManagerSingleton<FlashMenuManager>.Instance.CaseSensitiveAssetsDictionary.GetCaseSensitiveFilePath(element.GetPrimitiveMember<string>("swffile").Value.Replace('\\', '/'));
+					value2.SetMember("swfFile", caseSensitiveFilePath);
+					PipboyMenuBase.CopyMemberUint(element, "formid", value2, "formID");
+					PipboyMenuBase.CopyMemberUint(element, "instance", value2, "instance");
+					PipboyMenuBase.CopyMemberBool(element, "active", value2, "active");
+					PipboyMenuBase.CopyMemberBool(element, "enabled", value2, "enabled");
+					PipboyMenuBase.CopyMemberUint(element, "type", value2, "type");
+					PipboyMenuBase.CopyMemberUint(element, "sortval", value2, "sortval");
+					// "desc" is optional. When it is absent, "description" is not set on the
+					// entry.
+					PipboyPrimitiveValue<string> primitiveMember = element.GetPrimitiveMember<string>("desc", nullable: true);
+					if (primitiveMember != null)
+					{
+						value2.SetMember("description", (string)primitiveMember);
+					}
+					value.PushBack(value2);
+				}
+			}
+		}
+		return eUpdateMask.Quest;
+	}
+
+	/// <summary>
+	/// Fills the objective array for the quest the movie selected, then calls "onObjectivesReady"
+	/// on the quest menu.
+	/// </summary>
+	public void OnQuestSelection(Scaleform.Value scaleformObjectiveArray, Scaleform.Value scaleformSelectedQuest, Scaleform.Value scaleformQuestMenu)
+	{
+		uint @value;
+		uint value2;
+		uint value3;
+		using (Scaleform.Value value5 = scaleformSelectedQuest.GetMember("formID", "Quest::QuestId"))
+		{
+			using (Scaleform.Value value6 = scaleformSelectedQuest.GetMember("instance", "Quest::InstanceId"))
+			{
+				using (Scaleform.Value value4 = scaleformSelectedQuest.GetMember("type", "Quest::QuestType"))
+				{
+					// Scaleform numbers arrive as doubles, so each one goes through double before
+					// being narrowed to uint.
+					@value = (uint)(double)value5;
+					value2 = (uint)(double)value6;
+					value3 = (uint)(double)value4;
+				}
+			}
+		}
+		scaleformObjectiveArray.ClearElements();
+		PipboyObject pipboyObject = null;
+		// A quest is matched on both formid and instance. The first match wins.
+		PipboyArray rootObject = (PipboyArray)ManagerSingleton<PipboyDataManager>.Instance.GetRootObject(PipboyDataManager.eDataGroup.Quest);
+		for (int i = 0; i < rootObject.Size; i++)
+		{
+			PipboyObject element = rootObject.GetElement<PipboyObject>(i);
+			if ((long)element.GetPrimitiveMember<long>("formid") == @value && (long)element.GetPrimitiveMember<long>("instance") == value2)
+			{
+				pipboyObject = element;
+				break;
+			}
+		}
+		string text = null;
+		PipboyArray member = pipboyObject.GetMember<PipboyArray>("objectives");
+		// Walks the objectives backwards so that "or" entries fold into the nearest earlier plain
+		// objective. For [A, B(or), C(or)] this yields "A Or B Or C". Entries are pushed
+		// last-first, so the Scaleform array is in reverse source order. "Or" entries with no
+		// plain objective before them are never pushed.
+		for (int num = member.Size - 1; num >= 0; num--)
+		{
+			PipboyObject element2 = member.GetElement<PipboyObject>(num);
+			string text2 = (string)element2.GetPrimitiveMember<string>("text");
+			if ((bool)element2.GetPrimitiveMember<bool>("or"))
+			{
+				// The leading space lets the accumulated text be appended straight onto the
+				// objective text.
+				text = string.Format(" {0} {1}{2}", ManagerSingleton<FontConfigManager>.Instance.GetText("$Companion_QuestObjectiveOr"), text2, text);
+				continue;
+			}
+			using (Scaleform.Value value5 = CreateObject("Quest::ObjectiveEntry"))
+			{
+				// The merged "or" text is attached before the failed prefix, so the prefix covers
+				// the whole line, e.g. "FAILED: A Or B".
+				if (!string.IsNullOrEmpty(text))
+				{
+					text2 += text;
+					text = null;
+				}
+				PipboyMenuBase.CopyMemberBool(element2, "enabled", value5, "enabled");
+				PipboyMenuBase.CopyMemberBool(element2, "completed", value5, "completed");
+				bool primitiveMember = (bool)element2.GetPrimitiveMember<bool>("failed");
+				value5.SetMember("failed", primitiveMember);
+				if (primitiveMember)
+				{
+					text2 = string.Format("{0}: {1}", ManagerSingleton<FontConfigManager>.Instance.GetText("$Companion_QuestObjectiveFailed").ToUpper(), text2);
+				}
+				value5.SetMember("text", text2);
+				// 6 is MISC_QUEST_TYPE. Only objectives of such quests carry their own active,
+				// formID, instance and type.
+				if (value3 == 6)
+				{
+					PipboyMenuBase.CopyMemberBool(element2, "active", value5, "active");
+					PipboyMenuBase.CopyMemberUint(element2, "formid", value5, "formID");
+					PipboyMenuBase.CopyMemberUint(element2, "instance", value5, "instance");
+					value5.SetMember("type", 6u);
+				}
+				// "questtargetid" is optional and is passed to Scaleform as a double.
+				PipboyPrimitiveValue<long> primitiveMember2 = element2.GetPrimitiveMember<long>("questtargetid", nullable: true);
+				if (primitiveMember2 != null)
+				{
+					value5.SetMember("questTargetID", (double)(long)primitiveMember2);
+				}
+				scaleformObjectiveArray.PushBack(value5);
+			}
+		}
+		scaleformQuestMenu.Invoke("onObjectivesReady", new object[0]);
+	}
+
+	/// <summary>
+	/// Does nothing, not even the Swrve event, while CanSendNetworkRequest is false. The ids go
+	/// through double to int for the request.
+	/// </summary>
+	public void ToggleQuestActive(Scaleform.Value selectedQuest)
+	{
+		if (CanSendNetworkRequest)
+		{
+			using (Scaleform.Value value = selectedQuest.GetMember("formID", "Quest::QuestId"))
+			{
+				using (Scaleform.Value value2 = selectedQuest.GetMember("instance", "Quest::InstanceId"))
+				{
+					using (Scaleform.Value value3 = selectedQuest.GetMember("type", "Quest::QuestType"))
+					{
+						PipboyMenuBase.SendNetworkRequest(PipboyMenuBase.eRequest.ToggleQuestActive, null, (int)(double)value, (int)(double)value2, (int)(double)value3);
+					}
+				}
+			}
+			// The analytics event is sent only after the request has been issued.
+			ManagerSingleton<SwrveManager>.Instance.SendToggleQuestActiveStatusEvent(PipboyPlayerInfoMenu.GetPlayerLevel());
+		}
+	}
+
+	protected internal PipboyQuestMenu(UIntPtr dummy)
+		: base(dummy)
+	{
+	}
+
+	/// <summary>
+	/// args holds GC handles in the order: objective array, selected quest, quest menu. The -1
+	/// return stands for no result.
+	/// </summary>
+	public static unsafe long NativeQuestSelection(long instance, long* args)
+	{
+		((PipboyQuestMenu)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).OnQuestSelection((Scaleform.Value)WinRTBridge.GCHandledObjects.GCHandleToObject(*args), (Scaleform.Value)WinRTBridge.GCHandledObjects.GCHandleToObject(args[1]), (Scaleform.Value)WinRTBridge.GCHandledObjects.GCHandleToObject(args[2]));
+		return -1L;
+	}
+
+	public static unsafe long NativeToggleQuestActive(long instance, long* args)
+	{
+		((PipboyQuestMenu)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).ToggleQuestActive((Scaleform.Value)WinRTBridge.GCHandledObjects.GCHandleToObject(*args));
+		return -1L;
+	}
+
+	/// <summary>
+	/// The returned mask is passed back as a GC handle.
+	/// </summary>
+	public static unsafe long NativeUpdateData(long instance, long* args)
+	{
+		return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyQuestMenu)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).UpdateData((eUpdateMask)WinRTBridge.GCHandledObjects.GCHandleToObject(*args)));
+	}
+}

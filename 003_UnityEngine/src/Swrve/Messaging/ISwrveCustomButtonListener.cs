@@ -1,0 +1,10 @@
+namespace Swrve.Messaging
+{
+    public interface ISwrveCustomButtonListener
+    {
+        /// <summary>
+        /// Gets the action string set on a custom message button.
+        /// </summary>
+        void OnAction(string customAction);
+    }
+}

@@ -1,0 +1,15 @@
+using Swrve.Messaging;
+
+namespace UnityEngine.Internal.Types
+{
+    /// <summary>
+    /// Declares only an empty constructor, so it adds no members.
+    /// </summary>
+    public sealed class BareTypeProxy : InteropTypeBase
+    {
+        public BareTypeProxy()
+        {
+            return;
+        }
+    }
+}

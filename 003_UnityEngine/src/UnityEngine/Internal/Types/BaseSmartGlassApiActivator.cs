@@ -1,0 +1,10 @@
+namespace UnityEngine.Internal.Types {
+    /// <summary>
+    /// Creates a BaseSmartGlassAPI over a zero native pointer.
+    /// </summary>
+    public sealed class BaseSmartGlassApiActivator : InteropTypeBase {
+        public override object CreateInstance() {
+            return new BaseSmartGlassAPI(System.UIntPtr.Zero);
+        }
+    }
+}
