@@ -8,7 +8,7 @@ namespace UnityEngine.Internal.Types
     /// Each entry point receives the collection as a handle and reads its arguments from
     /// consecutive 8-byte slots of args.
     /// </summary>
-    public sealed class ac : __n0b3ddcca6940037450863792
+    public sealed class ac : InteropTypeBase
     {
         public static unsafe Int64 bp(Int64 instance, Int64* args)
 		{

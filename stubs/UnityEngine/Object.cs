@@ -1,0 +1,776 @@
+// Stand-in for the Unity engine (UnityEngine.dll), not the engine itself: the object model
+// (Object, GameObject, Component, Behaviour, MonoBehaviour, ScriptableObject, Transform) and a
+// lifecycle driven by a frame loop that the start program calls (see Engine.RunFrame).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public partial class Object
+    {
+        private bool _destroyed;
+
+        public Object()
+        {
+        }
+
+        /// <summary>
+        /// The constructor that the engine glue uses to create an object over a native pointer.
+        /// </summary>
+        protected Object(UIntPtr dummy)
+        {
+        }
+
+        public string name { get; set; }
+
+        public HideFlags hideFlags { get; set; }
+
+        internal bool IsDestroyed
+        {
+            get { return _destroyed; }
+        }
+
+        public int GetInstanceID()
+        {
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+        }
+
+        public override string ToString()
+        {
+            return name;
+        }
+
+        /// <summary>
+        /// Unity's Object compares equal to null once it is destroyed.
+        /// </summary>
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = ReferenceEquals(a, null) || a._destroyed;
+            bool bNull = ReferenceEquals(b, null) || b._destroyed;
+            if (aNull || bNull)
+            {
+                return aNull && bNull;
+            }
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Object o ? this == o : (other == null && _destroyed);
+        }
+
+        public override int GetHashCode()
+        {
+            return GetInstanceID();
+        }
+
+        public static implicit operator bool(Object exists)
+        {
+            return exists != null;
+        }
+
+        public static void Destroy(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
+        public static void Destroy(Object obj, float t)
+        {
+            if (obj == null)
+            {
+                return;
+            }
+            if (obj is GameObject go)
+            {
+                go.DestroyAll();
+            }
+            else if (obj is Component c)
+            {
+                c.gameObject.RemoveComponent(c);
+            }
+            obj._destroyed = true;
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            Destroy(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+        }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            return FindObjectsOfType(type).FirstOrDefault();
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T));
+        }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            return GameObject.All.SelectMany(g => g.Components).Where(c => type.IsInstanceOfType(c)).Cast<Object>()
+                .Concat(GameObject.All.Where(g => type.IsInstanceOfType(g))).ToArray();
+        }
+
+        /// <summary>
+        /// Clones a GameObject (with its components and children), or the GameObject of a component
+        /// and returns the clone's matching component; other objects are copied member by member.
+        /// </summary>
+        public static Object Instantiate(Object original)
+        {
+            if (original is GameObject go)
+            {
+                return go.Clone(null);
+            }
+            if (original is Component c)
+            {
+                int index = c.gameObject.Components.IndexOf(c);
+                return c.gameObject.Clone(null).Components[index];
+            }
+            Object copy = (Object)original.MemberwiseClone();
+            copy.name = original.name + "(Clone)";
+            return copy;
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Instantiate((Object)original);
+        }
+    }
+
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSave = 4,
+        NotEditable = 8,
+        HideAndDontSave = 13
+    }
+
+    public partial class GameObject : Object
+    {
+        internal static readonly List<GameObject> All = new List<GameObject>();
+
+        internal readonly List<Component> Components = new List<Component>();
+
+        private bool _activeSelf = true;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name)
+        {
+            this.name = name;
+            All.Add(this);
+            AddComponent<Transform>();
+        }
+
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (Type type in components)
+            {
+                AddComponent(type);
+            }
+        }
+
+        public Transform transform
+        {
+            get { return (Transform)Components[0]; }
+        }
+
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
+        public int layer { get; set; }
+
+        public string tag { get; set; }
+
+        public bool activeSelf
+        {
+            get { return _activeSelf; }
+        }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                Transform parent = transform.parent;
+                return _activeSelf && (parent == null || parent.gameObject.activeInHierarchy);
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (_activeSelf == value)
+            {
+                return;
+            }
+            _activeSelf = value;
+            foreach (Behaviour b in Components.OfType<Behaviour>().ToList())
+            {
+                Engine.Call(b, value ? "OnEnable" : "OnDisable");
+            }
+        }
+
+        public Component AddComponent(Type type)
+        {
+            Component c = (Component)Activator.CreateInstance(type, true);
+            Attach(c);
+            return c;
+        }
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        internal void Attach(Component c)
+        {
+            c.gameObject = this;
+            c.name = name;
+            Components.Add(c);
+            if (c is MonoBehaviour mb)
+            {
+                Engine.Register(mb);
+            }
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return Components.FirstOrDefault(c => type.IsInstanceOfType(c));
+        }
+
+        public T GetComponent<T>()
+        {
+            return Components.OfType<T>().FirstOrDefault();
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return Components.OfType<T>().ToArray();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            T found = GetComponent<T>();
+            if (found != null)
+            {
+                return found;
+            }
+            foreach (Transform child in transform.Children)
+            {
+                found = child.gameObject.GetComponentInChildren<T>();
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return default(T);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (Component c in Components.ToList())
+            {
+                Engine.Call(c, methodName, value);
+            }
+        }
+
+        internal void RemoveComponent(Component c)
+        {
+            Engine.Unregister(c);
+            Components.Remove(c);
+        }
+
+        internal void DestroyAll()
+        {
+            foreach (Transform child in transform.Children.ToList())
+            {
+                Destroy(child.gameObject);
+            }
+            foreach (Component c in Components.ToList())
+            {
+                Engine.Unregister(c);
+                Destroy(c);
+            }
+            transform.parent = null;
+            All.Remove(this);
+        }
+
+        internal GameObject Clone(Transform parent)
+        {
+            GameObject copy = new GameObject(name.EndsWith("(Clone)") || parent != null ? name : name + "(Clone)");
+            copy.layer = layer;
+            copy.tag = tag;
+            copy._activeSelf = _activeSelf;
+            Transform t = copy.transform;
+            t.localPosition = transform.localPosition;
+            t.localScale = transform.localScale;
+            t.localRotation = transform.localRotation;
+            t.parent = parent;
+            foreach (Component c in Components.Skip(1))
+            {
+                Component clone = (Component)c.MemberwiseCloneComponent();
+                copy.Attach(clone);
+            }
+            foreach (Transform child in transform.Children.ToList())
+            {
+                child.gameObject.Clone(t);
+            }
+            return copy;
+        }
+    }
+
+    public partial class Component : Object
+    {
+        public Component()
+        {
+        }
+
+        protected Component(UIntPtr dummy) : base(dummy)
+        {
+        }
+
+        public GameObject gameObject { get; internal set; }
+
+        public Transform transform
+        {
+            get { return gameObject.transform; }
+        }
+
+        public string tag
+        {
+            get { return gameObject.tag; }
+            set { gameObject.tag = value; }
+        }
+
+        public T GetComponent<T>()
+        {
+            return gameObject.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return gameObject.GetComponent(type);
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return gameObject.GetComponentInChildren<T>();
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            gameObject.SendMessage(methodName, value);
+        }
+
+        internal object MemberwiseCloneComponent()
+        {
+            return MemberwiseClone();
+        }
+    }
+
+    public partial class Behaviour : Component
+    {
+        public Behaviour()
+        {
+        }
+
+        protected Behaviour(UIntPtr dummy) : base(dummy)
+        {
+        }
+
+        private bool _enabled = true;
+
+        public bool enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                if (_enabled != value)
+                {
+                    _enabled = value;
+                    Engine.Call(this, value ? "OnEnable" : "OnDisable");
+                }
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return _enabled && gameObject.activeInHierarchy; }
+        }
+    }
+
+    public partial class MonoBehaviour : Behaviour
+    {
+        public MonoBehaviour()
+        {
+        }
+
+        protected MonoBehaviour(UIntPtr dummy) : base(dummy)
+        {
+        }
+
+        public virtual void Unity_Serialize(int depth)
+        {
+        }
+
+        public virtual void Unity_Deserialize(int depth)
+        {
+        }
+
+        public virtual void Unity_RemapPPtrs(int depth)
+        {
+        }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            Coroutine c = new Coroutine(routine, this);
+            Engine.Coroutines.Add(c);
+            c.Step();
+            return c;
+        }
+
+        public void StopAllCoroutines()
+        {
+            Engine.Coroutines.RemoveAll(c => c.Owner == this);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            Engine.Coroutines.Remove(routine);
+        }
+    }
+
+    public partial class ScriptableObject : Object
+    {
+        public ScriptableObject()
+        {
+        }
+
+        protected ScriptableObject(UIntPtr dummy) : base(dummy)
+        {
+        }
+
+        public virtual void Unity_Serialize(int depth)
+        {
+        }
+
+        public virtual void Unity_Deserialize(int depth)
+        {
+        }
+
+        public virtual void Unity_RemapPPtrs(int depth)
+        {
+        }
+
+        public static T CreateInstance<T>() where T : ScriptableObject, new()
+        {
+            return new T();
+        }
+    }
+
+    public partial class Transform : Component, IEnumerable
+    {
+        private Transform _parent;
+
+        internal readonly List<Transform> Children = new List<Transform>();
+
+        public Vector3 localPosition { get; set; }
+
+        public Vector3 localScale { get; set; } = Vector3.one;
+
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
+
+        public Vector3 position
+        {
+            get { return _parent == null ? localPosition : _parent.position + Vector3.Scale(_parent.lossyScale, localPosition); }
+            set { localPosition = _parent == null ? value : Vector3.Scale(value - _parent.position, Vector3.Reciprocal(_parent.lossyScale)); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return localRotation; }
+            set { localRotation = value; }
+        }
+
+        public Transform parent
+        {
+            get { return _parent; }
+            set
+            {
+                if (_parent != null)
+                {
+                    _parent.Children.Remove(this);
+                }
+                _parent = value;
+                if (value != null)
+                {
+                    value.Children.Add(this);
+                }
+            }
+        }
+
+        public int childCount
+        {
+            get { return Children.Count; }
+        }
+
+        public Transform GetChild(int index)
+        {
+            return Children[index];
+        }
+
+        public Transform Find(string childName)
+        {
+            return Children.FirstOrDefault(c => c.gameObject.name == childName);
+        }
+
+        public Vector3 TransformPoint(Vector3 point)
+        {
+            return position + Vector3.Scale(lossyScale, point);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 point)
+        {
+            return Vector3.Scale(point - position, Vector3.Reciprocal(lossyScale));
+        }
+
+        public void SetParent(Transform p)
+        {
+            parent = p;
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return Children.ToList().GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// A running coroutine: steps its enumerator each frame, waiting on what it yields.
+    /// </summary>
+    public sealed partial class Coroutine
+    {
+        private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        private object _waitingOn;
+
+        internal Coroutine(IEnumerator routine, MonoBehaviour owner)
+        {
+            _stack.Push(routine);
+            Owner = owner;
+        }
+
+        internal MonoBehaviour Owner { get; private set; }
+
+        internal bool Done { get; private set; }
+
+        internal void Step()
+        {
+            if (_waitingOn is WaitForSeconds w && Time.time < w.Until)
+            {
+                return;
+            }
+            if (_waitingOn is WWW www && !www.isDone)
+            {
+                return;
+            }
+            if (_waitingOn is Coroutine inner && !inner.Done)
+            {
+                return;
+            }
+            _waitingOn = null;
+            while (_stack.Count > 0)
+            {
+                IEnumerator top = _stack.Peek();
+                if (!top.MoveNext())
+                {
+                    _stack.Pop();
+                    continue;
+                }
+                if (top.Current is IEnumerator nested)
+                {
+                    _stack.Push(nested);
+                    continue;
+                }
+                _waitingOn = top.Current;
+                if (_waitingOn is WaitForSeconds wait)
+                {
+                    wait.Until = Time.time + wait.Seconds;
+                }
+                return;
+            }
+            Done = true;
+            Engine.Coroutines.Remove(this);
+        }
+    }
+
+    public sealed class WaitForSeconds
+    {
+        internal readonly float Seconds;
+        internal float Until;
+
+        public WaitForSeconds(float seconds)
+        {
+            Seconds = seconds;
+        }
+    }
+
+    /// <summary>
+    /// The engine's frame loop as the start program drives it: Awake when a component is added,
+    /// Start before its first Update, then Update, LateUpdate and OnGUI each frame.
+    /// </summary>
+    public static class Engine
+    {
+        private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
+        private static readonly HashSet<MonoBehaviour> _started = new HashSet<MonoBehaviour>();
+        private static readonly DateTime _startTime = DateTime.UtcNow;
+
+        internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
+
+        internal static void Register(MonoBehaviour mb)
+        {
+            _behaviours.Add(mb);
+            Call(mb, "Awake");
+            Call(mb, "OnEnable");
+        }
+
+        internal static void Unregister(Component c)
+        {
+            if (c is MonoBehaviour mb && _behaviours.Remove(mb))
+            {
+                Call(mb, "OnDisable");
+                Call(mb, "OnDestroy");
+                Coroutines.RemoveAll(co => co.Owner == mb);
+                _started.Remove(mb);
+            }
+        }
+
+        /// <summary>
+        /// Calls the most derived method of that name (any access) taking the given arguments.
+        /// </summary>
+        internal static void Call(object target, string method, params object[] args)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethods(Flags | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(mi => mi.Name == method && mi.GetParameters().Length == args.Length);
+                if (m != null)
+                {
+                    try
+                    {
+                        m.Invoke(target, args);
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        Debug.LogException(e.InnerException);
+                    }
+                    return;
+                }
+            }
+        }
+
+        private static bool Runs(MonoBehaviour mb)
+        {
+            return mb.enabled && mb.gameObject != null && mb.gameObject.activeInHierarchy;
+        }
+
+        /// <summary>
+        /// Runs one frame: Start for new behaviours, Update, coroutines, LateUpdate, OnGUI.
+        /// </summary>
+        public static void RunFrame(float deltaTime)
+        {
+            float now = (float)(DateTime.UtcNow - _startTime).TotalSeconds;
+            Time.deltaTime = deltaTime;
+            Time.realtimeSinceStartup = now;
+            Time.time += deltaTime * Time.timeScale;
+            Time.frameCount++;
+            foreach (MonoBehaviour mb in _behaviours.ToList())
+            {
+                if (Runs(mb) && _started.Add(mb))
+                {
+                    Call(mb, "Start");
+                }
+            }
+            foreach (MonoBehaviour mb in _behaviours.ToList())
+            {
+                if (Runs(mb) && _behaviours.Contains(mb))
+                {
+                    Call(mb, "Update");
+                }
+            }
+            foreach (Coroutine c in Coroutines.ToList())
+            {
+                c.Step();
+            }
+            foreach (MonoBehaviour mb in _behaviours.ToList())
+            {
+                if (Runs(mb) && _behaviours.Contains(mb))
+                {
+                    Call(mb, "LateUpdate");
+                }
+            }
+            GUI.BeginFrame();
+            foreach (MonoBehaviour mb in _behaviours.ToList())
+            {
+                if (Runs(mb) && _behaviours.Contains(mb))
+                {
+                    Call(mb, "OnGUI");
+                }
+            }
+            GUI.EndFrame();
+            Input.EndFrame();
+        }
+
+        /// <summary>
+        /// Sends OnApplicationPause to every behaviour, as the engine does when the app is
+        /// suspended or resumed.
+        /// </summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour mb in _behaviours.ToList())
+            {
+                Call(mb, "OnApplicationPause", paused);
+            }
+        }
+
+        /// <summary>
+        /// Destroys every object, calling OnDestroy, as the engine does on quit.
+        /// </summary>
+        public static void Shutdown()
+        {
+            foreach (MonoBehaviour mb in _behaviours.ToList())
+            {
+                Call(mb, "OnApplicationQuit");
+            }
+            foreach (GameObject go in GameObject.All.ToList())
+            {
+                Object.Destroy(go);
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Xunit;
+
+public class VersionTests
+{
+    [Fact]
+    public void ParsesAndOrdersSegmentBySegment()
+    {
+        Version v = new Version("1.2.10.0");
+        Assert.Equal("1.2.10.0", v.ToString());
+        Assert.True(new Version("1.2.9.0") < v);
+        Assert.True(new Version("1.3.0.0") > v);
+        Assert.True(v == new Version(1, 2, 10, 0));
+        Assert.True(v < Version.LASTEST);
+    }
+}
