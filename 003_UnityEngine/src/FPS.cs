@@ -1,6 +1,5 @@
 using GameFramework.debug;
 using GameFramework.debug.control;
-using GameFramework.debug.control.style;
 using UnityEngine;
 
 /// <summary>

@@ -413,8 +413,8 @@ public class LastConnectionFailedMenu : ConnectionPopupMenu, IUnitySerializable
 		// timeout.
 		var state = ManagerSingleton<NetworkManager>.Instance.CurrentNetworkChannel.State ==
 					NetworkChannelBase.eState.Rejected
-			? eConnectionPopupState.ConnectionRejected
-			: eConnectionPopupState.ConnectionTimeout;
+			? eConnectionPopupState.Busy
+			: eConnectionPopupState.Failed;
 
 		base.Open(new ConnectionPopupMenuContext(
 			state,

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using GameFramework.debug;
 using GameFramework.debug.control;
 using Stateless;
+using UnityEngine;
 using StateMachine = Stateless.StateMachine<FlowState, FlowTrigger>;
 
 public class FlowManager : ManagerSingleton<FlowManager>, IUnitySerializable
@@ -33,16 +34,14 @@ public class FlowManager : ManagerSingleton<FlowManager>, IUnitySerializable
         {
             state.Setup(_stateMachine.Configure(state));
         }
-        _stateMachine.OnUnhandledTrigger += OnUnhandledTrigger;
-        _stateMachine.OnTransitioned += DoTransition;
+        _stateMachine.OnUnhandledTrigger(OnUnhandledTrigger);
+        _stateMachine.OnTransitioned(DoTransition);
 
         DebugTools.OnAssert += OnAssert;
     }
 
     protected override void DoDestroy()
     {
-        _stateMachine.OnUnhandledTrigger -= OnUnhandledTrigger;
-        _stateMachine.OnTransitioned -= DoTransition;
         DebugTools.OnAssert -= OnAssert;
 
         _dispatcher = null;

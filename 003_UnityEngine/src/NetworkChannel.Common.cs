@@ -87,7 +87,7 @@ public abstract class NetworkChannel : NetworkChannelBase
         }
     }
 
-    private eState _state = eState.Disabled;
+    private eState _state = eState.Initialized;
     
     public override eState State
     {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SmartglassLib;
 using UnityEngine;
 using UnityEngine.Serialization;
 using GameFramework;

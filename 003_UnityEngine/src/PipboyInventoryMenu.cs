@@ -218,7 +218,7 @@ public class PipboyInventoryMenu : PipboyMenuBase
 
     public static unsafe long InteropUpdateData(long instance, long* args)
     {
-        return GCHandledObjects.ObjectToGCHandle(((PipboyInventoryMenu)GCHandledObjects.GCHandleToObject(instance)).UpdateData((PipboyMenuBase.eUpdateMask)GCHandledObjects.GCHandleToObject(args[0])));
+        return GCHandledObjects.ObjectToGCHandle(((PipboyInventoryMenu)GCHandledObjects.GCHandleToObject(instance)).UpdateData((eUpdateMask)GCHandledObjects.GCHandleToObject(args[0])));
     }
 
     public static unsafe long InteropUpdatePageFilter(long instance, long* args)

@@ -1,4 +1,5 @@
 using Scaleform;
+using LitJson;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

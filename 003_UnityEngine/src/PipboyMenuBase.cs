@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using LitJson;
-using Fallout;
 
 /// <summary>
 /// Base for a screen that copies one group of game data into its Scaleform data object and sends
@@ -230,7 +229,7 @@ public abstract class PipboyMenuBase : IDisposable
         // Commands that change game state are dropped silently unless UI sharing is unlocked. When
         // a request is dropped, the callback is never invoked. Read-only requests always go
         // through.
-        if( requestType.IsReadOnly || ManagerSingleton<PipboyDataManager>.Instance.Status.UIRestriction == PipboyDataManager.eSharingLockStatus.eSLS_Unlocked )
+        if( requestType.IsReadOnly || ManagerSingleton<PipboyDataManager>.Instance.Status.UIRestriction == eUIRestriction.FullAccess )
         {
             // The id goes into the message and is also passed to QueueMessage. This lets the
             // response be matched back to onResponseCallback.

@@ -178,7 +178,7 @@ public class PipboyMenuMovie : MenuMovie, IMinigamesSelector, IPipboySettings
     {
         // Only the None and ReadOnly restrictions refresh the warning label; other restriction
         // values are ignored here.
-        if(restriction == eUIRestriction.None || restriction == eUIRestriction.ReadOnly)
+        if(restriction == eUIRestriction.FullAccess || restriction == eUIRestriction.ReadOnly)
         {
             ProcessFlashInvoke(() =>
             {
@@ -402,9 +402,9 @@ public class PipboyMenuMovie : MenuMovie, IMinigamesSelector, IPipboySettings
         // If RootMovieClip is null the mask keeps accumulating until a frame where it exists.
         // Clearing the mask right after the invoke stops the next frame from resending it. Menus
         // get PostAS3Invalidate only after the invoke.
-        if ((int)_currentUpdateMask != (int)eUpdateMask.None && RootMovieClip != null)
+        if ((int)(uint)_currentUpdateMask != (int)(uint)eUpdateMask.None && RootMovieClip != null)
         {
-            RootMovieClip.Invoke(INVALIDATE_METHOD_NAME, new object[1] { (int)_currentUpdateMask });
+            RootMovieClip.Invoke(INVALIDATE_METHOD_NAME, new object[1] { (int)(uint)_currentUpdateMask });
             _currentUpdateMask = eUpdateMask.None;
             for(int i = 0; i < _menuList.Count; ++i)
             {

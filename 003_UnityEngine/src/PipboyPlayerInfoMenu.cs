@@ -1,6 +1,5 @@
 using System;
 using LitJson;
-using Fallout;
 
 /// <summary>
 /// Fills the player status fields (health, AP, weight, caps, level, date and time) and the damage

@@ -107,7 +107,7 @@ public class PipboyQuestMenu : PipboyMenuBase
 					PipboyMenuBase.CopyMemberUint(element, "sortval", value2, "sortval");
 					// "desc" is optional. When it is absent, "description" is not set on the
 					// entry.
-					PipboyPrimitiveValue<string> primitiveMember = element.GetPrimitiveMember<string>("desc", nullable: true);
+					PipboyPrimitiveValue<string> primitiveMember = element.GetPrimitiveMember<string>("desc", tolerateAbsentValue: true);
 					if (primitiveMember != null)
 					{
 						value2.SetMember("description", (string)primitiveMember);
@@ -200,7 +200,7 @@ public class PipboyQuestMenu : PipboyMenuBase
 					value5.SetMember("type", 6u);
 				}
 				// "questtargetid" is optional and is passed to Scaleform as a double.
-				PipboyPrimitiveValue<long> primitiveMember2 = element2.GetPrimitiveMember<long>("questtargetid", nullable: true);
+				PipboyPrimitiveValue<long> primitiveMember2 = element2.GetPrimitiveMember<long>("questtargetid", tolerateAbsentValue: true);
 				if (primitiveMember2 != null)
 				{
 					value5.SetMember("questTargetID", (double)(long)primitiveMember2);

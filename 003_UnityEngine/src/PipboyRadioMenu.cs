@@ -74,7 +74,7 @@ public class PipboyRadioMenu : PipboyMenuBase
 					PipboyMenuBase.SendNetworkRequest(PipboyMenuBase.eRequest.ToggleRadioStation, null, (int)element.Id);
 					// Reports the state after the toggle, which is the opposite of the current
 					// "active".
-					ManagerSingleton<SwrveManager>.Instance.SendToggleRadioStationEvent(PipboyPlayerInfoMenu.GetPlayerLevel(), !(bool)element.GetPrimitiveMember<bool>("active", nullable: true));
+					ManagerSingleton<SwrveManager>.Instance.SendToggleRadioStationEvent(PipboyPlayerInfoMenu.GetPlayerLevel(), !(bool)element.GetPrimitiveMember<bool>("active", tolerateAbsentValue: true));
 				}
 			}
 		}

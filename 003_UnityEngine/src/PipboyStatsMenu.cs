@@ -139,9 +139,9 @@ public class PipboyStatsMenu : PipboyMenuBase
 								PipboyMenuBase.CopyMemberString(element2, "name", value4, "text");
 								PipboyMenuBase.CopyMemberDouble(element2, "value", value4, "value");
 								// "duration" and "customdesc" are optional on a sub-effect.
-								PipboyMenuBase.CopyMemberDouble(element2, "duration", value4, "duration", nullable: true);
+								PipboyMenuBase.CopyMemberDouble(element2, "duration", value4, "duration", allowMissingMember: true);
 								PipboyMenuBase.CopyMemberBool(element2, "showaspercent", value4, "showAsPercent");
-								PipboyMenuBase.CopyMemberBool(element2, "customdesc", value4, "usesCustomDesc", nullable: true);
+								PipboyMenuBase.CopyMemberBool(element2, "customdesc", value4, "usesCustomDesc", allowMissingMember: true);
 								if (value3 == null)
 								{
 									value3 = CreateArray("Stats::SubEffectArray");

@@ -2,7 +2,6 @@ using UnityEngine;
 using GameFramework;
 using GameFramework.debug;
 using GameFramework.debug.control;
-using GameFramework.debug.inPage;
 
 public class PlayerPrefCheat : MonoBehaviour
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using LitJson;
 using GameFramework.debug;
 using GameFramework.debug.control;
-using GameFramework.debug.DebugMenuExtensions;
 
 
 public class SmartGlassManager : ManagerSingleton<SmartGlassManager> 
@@ -431,7 +430,7 @@ public class SmartGlassManager : ManagerSingleton<SmartGlassManager>
 		// A titleId of 0 is ignored, because 0 is the "no channel" value of _channelTitleId.
 		if( titleId != 0 )
 		{
-			if( error == eSmartGlassError.NONE )
+			if( error == eSmartGlassError.Success )
 				_channelTitleId = titleId;
 			else
 				_lastChannelError = error;

@@ -60,7 +60,7 @@ public class SmartglassDiscoverEntry
         {
             // This is an equality test, not a bit test, so Trusted combined with any other flag
             // still counts as requiring authentication.
-            return Flags != eSmartGlassDeviceFlags.Trusted;
+            return Flags != eSmartGlassDeviceFlags.AllowAnonymousUsers;
         }
     }
 
@@ -70,7 +70,7 @@ public class SmartglassDiscoverEntry
         {
             // False when no flag is set or when the CertificatePending bit is set, whatever else
             // is present.
-            return Flags != eSmartGlassDeviceFlags.FlagNone && 
+            return Flags != eSmartGlassDeviceFlags.None && 
                     (Flags & eSmartGlassDeviceFlags.CertificatePending) == 0;
         }
     }

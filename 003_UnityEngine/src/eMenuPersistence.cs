@@ -4,5 +4,6 @@
 public enum eMenuPersistence
 {
 	DestroyUponOpeningAnotherMenu,
-	DestroyUponLeavingState
+	DestroyUponLeavingState,
+	DestroyUponOpeningItself
 }
