@@ -12,4 +12,18 @@ public class VersionTests
         Assert.True(v == new Version(1, 2, 10, 0));
         Assert.True(v < Version.LASTEST);
     }
+
+    [Fact]
+    public void ComparesOnlyCommonSegmentsAndTakesNullForEquality()
+    {
+        Version shorter = new Version(1, 2);
+        Assert.True(shorter == new Version(1, 2, 5));
+        Assert.True(shorter >= new Version(1, 2, 5) && shorter <= new Version(1, 2, 5));
+        Assert.False(shorter.Equals("1.2"));
+
+        Version none = null;
+        Assert.True(none == null);
+        Assert.False(shorter == none);
+        Assert.True(none != shorter);
+    }
 }
