@@ -193,7 +193,7 @@ class PipboyArray : PipboyValue
                     uint primitiveId;
                     value = unserializer.CreatePrimitive(out primitiveId);
                     onValueCreated(primitiveId, value);
-                    Id = primitiveId;
+                    value.Id = primitiveId;
                     break;
                 default:
                     throw new NotSupportedException();

@@ -199,7 +199,7 @@ public class PipboyObject : PipboyValue
 					var valueId = 0U;
 					value = unserializer.CreatePrimitive(out valueId);
 					onValueCreated(valueId, value);
-					Id = valueId;
+					value.Id = valueId;
 				break;
 				default:
 					throw new System.NotSupportedException();

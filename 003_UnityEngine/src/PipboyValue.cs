@@ -137,6 +137,7 @@ public abstract class PipboyValue : IDisposable
 	public virtual void UnserializeFast(PipboyUnserializer unserializer, Action<uint, PipboyValue> onValueCreated)
 	{
 		var id = unserializer.ReadValueId();
+		Id = id;
 		onValueCreated(id, this);
 	}
 
