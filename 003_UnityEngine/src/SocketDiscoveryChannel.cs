@@ -19,6 +19,11 @@ public class SocketDiscoveryChannel : DiscoveryChannel
     const int DISCOVERY_PORT = 28000;
     const int DISCOVERY_TIME = 3000;
 
+    /// <summary>
+    /// Where the discovery request is sent; a setting of the start program points it elsewhere.
+    /// </summary>
+    public static string DiscoveryAddress = DISCOVERY_IP;
+
     UdpClient _discoverySocket;
     Timer _discoveryTimer;
 
@@ -39,7 +44,7 @@ public class SocketDiscoveryChannel : DiscoveryChannel
 
         // Set before BeginReceive so that ReceiveCallback does not drop the first replies.
         _discoveryInProcess = true;
-        var endpoint = new SystemNet.IPEndPoint(SystemNet.IPAddress.Broadcast, DISCOVERY_PORT);
+        var endpoint = new SystemNet.IPEndPoint(SystemNet.IPAddress.Parse(DiscoveryAddress), DISCOVERY_PORT);
 
         var jsonCmd = Encoding.UTF8.GetBytes(DISCOVERY_JSON_COMMAND);
 
