@@ -267,6 +267,24 @@ namespace UnityEngine
             return Components.OfType<T>().ToArray();
         }
 
+        /// <summary>
+        /// This object's components of type T and its children's, inactive ones included when
+        /// asked.
+        /// </summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> found = new List<T>();
+            if (includeInactive || activeInHierarchy)
+            {
+                found.AddRange(GetComponents<T>());
+                foreach (Transform child in transform.Children)
+                {
+                    found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
+                }
+            }
+            return found.ToArray();
+        }
+
         public T GetComponentInChildren<T>()
         {
             T found = GetComponent<T>();
@@ -374,6 +392,11 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return gameObject.GetComponentInChildren<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
         public void SendMessage(string methodName, object value)

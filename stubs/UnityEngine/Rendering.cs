@@ -61,8 +61,19 @@ namespace UnityEngine
         Default = 7
     }
 
+    public enum RenderTextureReadWrite
+    {
+        Default,
+        Linear,
+        sRGB
+    }
+
     public partial class RenderTexture : Texture
     {
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite) : this(width, height, depth, format)
+        {
+        }
+
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             this.width = width;
@@ -213,14 +224,14 @@ namespace UnityEngine
         /// Casts the ray against the triangles of every MeshCollider (in world space through its
         /// transform's position and scale) and reports the nearest hit.
         /// </summary>
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default(RaycastHit);
             float best = float.MaxValue;
             foreach (Object o in Object.FindObjectsOfType(typeof(MeshCollider)))
             {
                 MeshCollider c = (MeshCollider)o;
-                if (c.sharedMesh == null || !c.gameObject.activeInHierarchy)
+                if (c.sharedMesh == null || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0)
                 {
                     continue;
                 }
@@ -229,7 +240,7 @@ namespace UnityEngine
                 for (int i = 0; i + 2 < tri.Length; i += 3)
                 {
                     float d;
-                    if (Intersect(ray, c.transform.TransformPoint(v[tri[i]]), c.transform.TransformPoint(v[tri[i + 1]]), c.transform.TransformPoint(v[tri[i + 2]]), out d) && d < best)
+                    if (Intersect(ray, c.transform.TransformPoint(v[tri[i]]), c.transform.TransformPoint(v[tri[i + 1]]), c.transform.TransformPoint(v[tri[i + 2]]), out d) && d < best && d <= maxDistance)
                     {
                         best = d;
                         hitInfo = new RaycastHit { collider = c, point = ray.origin + ray.direction * d, triangleIndex = i / 3 };
@@ -297,6 +308,7 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
+        public bool mute { get; set; }
         public float time { get; set; }
         public bool isPlaying { get; private set; }
 
