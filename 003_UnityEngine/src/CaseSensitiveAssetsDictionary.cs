@@ -49,6 +49,9 @@ public partial class CaseSensitiveAssetsDictionary : ScriptableObject, IUnitySer
         }
     }
 
+    [SerializeField]
+    private List<CaseMapping> _caseMappings = new List<CaseMapping>();
+
     private Dictionary<string, string> _assetsByLowerCasePath;
 
     /// <summary>
