@@ -169,15 +169,39 @@ namespace UnityEngine
 
         private bool _activeSelf = true;
 
+        /// <summary>
+        /// An asset rather than a scene object: its components get no lifecycle calls and it is
+        /// not found by FindObjectOfType; Instantiate makes a scene copy of it.
+        /// </summary>
+        internal bool IsPrefab { get; private set; }
+
         public GameObject() : this("New Game Object")
         {
         }
 
-        public GameObject(string name)
+        public GameObject(string name) : this(name, false)
+        {
+        }
+
+        private GameObject(string name, bool isPrefab)
         {
             this.name = name;
-            All.Add(this);
+            IsPrefab = isPrefab;
+            if (!isPrefab)
+            {
+                All.Add(this);
+            }
             AddComponent<Transform>();
+        }
+
+        /// <summary>
+        /// Makes a prefab, as the start program builds the assets that a scene would reference.
+        /// </summary>
+        public static GameObject CreatePrefab(string name, Transform parent = null)
+        {
+            GameObject prefab = new GameObject(name, true);
+            prefab.transform.parent = parent;
+            return prefab;
         }
 
         public GameObject(string name, params Type[] components) : this(name)
@@ -246,7 +270,7 @@ namespace UnityEngine
             c.gameObject = this;
             c.name = name;
             Components.Add(c);
-            if (c is MonoBehaviour mb)
+            if (c is MonoBehaviour mb && !IsPrefab)
             {
                 Engine.Register(mb);
             }
@@ -332,9 +356,42 @@ namespace UnityEngine
             All.Remove(this);
         }
 
+        /// <summary>
+        /// Copies this object, its components and children into the scene. References between
+        /// the copied objects point at the copies, as the engine's Instantiate does; the copies'
+        /// components are added (and awoken) once all are made.
+        /// </summary>
         internal GameObject Clone(Transform parent)
         {
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            List<KeyValuePair<GameObject, Component>> added = new List<KeyValuePair<GameObject, Component>>();
+            GameObject copy = CloneHierarchy(parent, map, added);
+            foreach (KeyValuePair<GameObject, Component> pair in added)
+            {
+                for (Type t = pair.Value.GetType(); t != typeof(Component); t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        Object value = f.GetValue(pair.Value) as Object;
+                        if (!ReferenceEquals(value, null) && map.TryGetValue(value, out Object mapped))
+                        {
+                            f.SetValue(pair.Value, mapped);
+                        }
+                    }
+                }
+            }
+            foreach (KeyValuePair<GameObject, Component> pair in added)
+            {
+                pair.Key.Attach(pair.Value);
+            }
+            return copy;
+        }
+
+        private GameObject CloneHierarchy(Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<GameObject, Component>> added)
+        {
             GameObject copy = new GameObject(name.EndsWith("(Clone)") || parent != null ? name : name + "(Clone)");
+            map[this] = copy;
+            map[transform] = copy.transform;
             copy.layer = layer;
             copy.tag = tag;
             copy._activeSelf = _activeSelf;
@@ -346,11 +403,12 @@ namespace UnityEngine
             foreach (Component c in Components.Skip(1))
             {
                 Component clone = (Component)c.MemberwiseCloneComponent();
-                copy.Attach(clone);
+                map[c] = clone;
+                added.Add(new KeyValuePair<GameObject, Component>(copy, clone));
             }
             foreach (Transform child in transform.Children.ToList())
             {
-                child.gameObject.Clone(t);
+                child.gameObject.CloneHierarchy(t, map, added);
             }
             return copy;
         }
