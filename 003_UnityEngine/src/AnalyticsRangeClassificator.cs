@@ -71,6 +71,10 @@ public class AnalyticsRangeClassificator
 		_rangeLimits = new List<int>(rangeLimits);
 	}
 
+	protected internal AnalyticsRangeClassificator(UIntPtr dummy)
+	{
+	}
+
 	/// <summary>
 	/// Adds supplementary limits built with a given step form the last limit to the maximum limit
 	/// </summary>

@@ -71,4 +71,8 @@ public class AudioEvents : ScriptableObject
 
     [SerializeField]
     public MinigamesAudioEvents Minigames;
+
+    public AudioEvents() { }
+
+    protected internal AudioEvents(System.UIntPtr dummy) : base(dummy) { }
 }

@@ -18,6 +18,10 @@ public class AudioManager : ManagerSingleton<AudioManager>
     [SerializeField]
     protected AudioEvents _audioEvents;
 
+    public AudioManager() { }
+
+    protected internal AudioManager(System.UIntPtr dummy) : base(dummy) { }
+
     public AudioEvents AudioEvents
     {
         get

@@ -25,6 +25,8 @@ public class ByteBuffer
         _name = name;
     }
 
+    protected internal ByteBuffer(UIntPtr dummy) { }
+
     public int Capacity
     {
         get { return _data.Length; }

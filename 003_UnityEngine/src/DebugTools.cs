@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class DebugTools
 {
+	protected internal DebugTools(UIntPtr dummy) { }
 
 	public static event Action<string> OnAssert = (s) => { };
 

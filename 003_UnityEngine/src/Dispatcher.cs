@@ -40,6 +40,8 @@ public class Dispatcher
         _thread = thread;
     }
 
+    protected internal Dispatcher(UIntPtr dummy) { }
+
     public Thread           Thread
     {
         get { return _thread; }

@@ -5,6 +5,9 @@ using UnityEngine;
 
 public class FileLoader : MonoBehaviour
 {
+    public FileLoader() { }
+
+    protected internal FileLoader(UIntPtr dummy) : base(dummy) { }
 
     /// <summary>
     /// Each call creates its own GameObject to host the coroutine; the callback gets metadata

@@ -15,6 +15,10 @@ public class HockeyAppAndroid : MonoBehaviour, IUnitySerializable {
 	public bool exceptionLogging = false;	
 	public bool autoUpload = false;
 	public bool updateManager = false;
+
+	public HockeyAppAndroid() { }
+
+	protected internal HockeyAppAndroid(System.UIntPtr dummy) : base(dummy) { }
 	
 #region Public Methods
 	

@@ -8,6 +8,10 @@ public class MainThreadDispatcher : ManagerSingleton<MainThreadDispatcher>
 
     private Dispatcher _dispatcher = null;
 
+    public MainThreadDispatcher() { }
+
+    protected internal MainThreadDispatcher(UIntPtr dummy) : base(dummy) { }
+
     public Thread MainThread
     {
         get { return _dispatcher.Thread; }

@@ -5,6 +5,10 @@ public class ManagerSingleton<T> : MonoBehaviour where T: Component {
 	protected static T _instance = null;
 
 	private static bool _isValid = false;
+
+	public ManagerSingleton() {}
+
+	protected internal ManagerSingleton(System.UIntPtr dummy) : base(dummy) {}
 	
 	public static bool IsValid() {
 		return _isValid;
