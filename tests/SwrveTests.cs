@@ -23,7 +23,7 @@ public class SwrveTests
     {
         StringWriter output = new StringWriter { NewLine = "\n" };
         SwrveManager manager = NewManager(output);
-        manager.SendSuccessfulConnectionEvent(ePlatform.PC, "en", new Version("1.2.10.0"));
+        manager.SendSuccessfulConnectionEvent(ePlatform.PC, eLanguage.English, new Version("1.2.10.0"));
         manager.SendFailedConnectionEvent(ePlatform.XboxOne, true);
         manager.SendDisconnectionEvent(ePlatform.PS4, 300.5f, "ConnectionLost");
         Assert.Equal(new[]
