@@ -79,6 +79,14 @@ public class MenuBase : MonoBehaviour, IDisposable
     }
     private     bool        _disposed;
 
+    public MenuBase()
+    {
+    }
+
+    protected internal MenuBase(System.UIntPtr dummy) : base(dummy)
+    {
+    }
+
     public virtual void HandleBackButton(Action<bool> backButtonHandledCallback)
     {
         // The default reports false, meaning not handled. A null callback is skipped.
