@@ -124,6 +124,11 @@ public static class AppSettings
         PlayerPrefs.SetInt(MINIGAME_UNLOCKED_KEY + minigame, 1);
     }
 
+    public static void LockMinigame(eMinigame minigame)
+    {
+        PlayerPrefs.DeleteKey(MINIGAME_UNLOCKED_KEY + minigame);
+    }
+
     public static bool IsMinigameUnlocked(eMinigame minigame)
     {
         return PlayerPrefs.GetInt(MINIGAME_UNLOCKED_KEY + minigame, 0) != 0;

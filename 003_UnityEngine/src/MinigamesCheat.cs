@@ -35,5 +35,9 @@ public class MinigamesCheat : MonoBehaviour
 	[DebugMenuInvoke( "Lock all" )]
 	public void LockAll()
 	{
+		for( int i = 0; i < 5; ++i )
+		{
+			AppSettings.LockMinigame( (eMinigame)i );
+		}
 	}
 }

@@ -21,6 +21,8 @@ public class Page : UI.Container, IDisposable, INavigatable {
 	}
 
 	public Page(string title) : base(0,0) {
+		Title = title;
+		Add(list);
 	}
 
 	private IPageStack _stack = null;
@@ -48,41 +50,62 @@ public class Page : UI.Container, IDisposable, INavigatable {
 	}
 
 	public void Add(Page page) {
+		UI.Button button = new UI.Button(0, 0, 0, 0, page.Title, OnSubPageClicked);
+		list.Add(button);
+		_subPages.Add(new SubPage(button, page));
+		page.Stack = Stack;
 	}
 
 	public void Remove(Page page) {
+		SubPage subPage = _subPages.Find(sp => sp.Page == page);
+		if (subPage != null) {
+			_subPages.Remove(subPage);
+			list.Remove(subPage.Button);
+			page.Stack = null;
+		}
 	}
 
 	public void RemoveAllSubPages() {
+		while (_subPages.Count > 0) {
+			Remove(_subPages[0].Page);
+		}
 	}
 
 	protected Page FindPage(Predicate<Page> predicate) {
-		return null;
+		SubPage subPage = _subPages.Find(sp => predicate(sp.Page));
+		return subPage != null ? subPage.Page : null;
 	}
 
 	private void OnSubPageClicked(UI.Button button) {
+		SubPage subPage = _subPages.Find(sp => sp.Button == button);
+		if (subPage != null && Stack != null) {
+			Stack.Push(subPage.Page);
+		}
 	}
 
 	public override bool OnUp()
 	{
-		return false;
+		return list.OnUp();
 	}
 
 	public override bool OnDown()
 	{
-        return false;
+        return list.OnDown();
 	}
 
 	public override void OnEnter()
 	{
+		list.OnEnter();
 	}
 
 	public override void OnFocus()
 	{
+		list.OnFocus();
 	}
 
 	public override void OnUnfocus()
 	{
+		list.OnUnfocus();
 	}
 
     private List<SubPage> _subPages = new List<SubPage>();

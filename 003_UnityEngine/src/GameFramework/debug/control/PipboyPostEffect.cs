@@ -368,18 +368,47 @@ namespace GameFramework.debug.control
         IValueCtrl _control;
 
         public MemberValueCtrl(MemberValueInfo memberValueInfo, string displayName = "")
-            : base()
+            : base(0, 0)
         {
+            _memberValueInfo = memberValueInfo;
+            _nameLabel = new Label(string.IsNullOrEmpty(displayName) ? memberValueInfo.Name : displayName);
+            _control = CreateControl();
+            Add(_nameLabel);
+            if (!IsScalar)
+            {
+                // An object value starts collapsed, so an object that refers to itself is not
+                // inspected without end.
+                BaseControl objectCtrl = (BaseControl)_control;
+                objectCtrl.Visible = false;
+                _collapseButton = new Button(0, 0, 0, 0, "+", b =>
+                {
+                    objectCtrl.Visible = !objectCtrl.Visible;
+                    b.Text = objectCtrl.Visible ? "-" : "+";
+                });
+                Add(_collapseButton);
+            }
+            Add((BaseControl)_control);
         }
 
         public void Update(object instance)
         {
+            if (IsScalar || ((BaseControl)_control).Visible)
+            {
+                _control.Value = _memberValueInfo.GetValue(instance);
+            }
         }
 
         IValueCtrl CreateControl()
         {
             IValueCtrl ctrl = null;
-
+            if (IsScalar)
+            {
+                ctrl = new ScalarCtrl();
+            }
+            else
+            {
+                ctrl = new ObjectCtrl();
+            }
             return ctrl;
         }
 
@@ -387,7 +416,8 @@ namespace GameFramework.debug.control
         {
             get
             {
-                return false;
+                System.Type type = _memberValueInfo.MemberValueType;
+                return type.IsValueType || type == typeof(string);
             }
         }
     }
@@ -399,11 +429,12 @@ namespace GameFramework.debug.control
         public MethodInvokerCtrl(MethodInfo methodInfo, string displayName)
             : base(0, 0, 0, 0, string.IsNullOrEmpty(displayName) ? methodInfo.Name : displayName)
         {
+            _methodInfo = methodInfo;
         }
 
         public void Invoke(System.Object obj)
         {
-            
+            _methodInfo.Invoke(obj, null);
         }
     }
 
@@ -412,7 +443,7 @@ namespace GameFramework.debug.control
         private object __obj;
 
         public ObjectCtrl()
-            : base()
+            : base(0, 0)
         {
         }
 
@@ -434,27 +465,78 @@ namespace GameFramework.debug.control
             get { return __obj; }
             set
             {
+                // The controls are made again only for another object.
+                if (__obj != value)
+                {
+                    RemoveAll();
+                    __obj = value;
+                    CreateControls();
+                }
             }
         }
 
         protected override void DoRender()
         {
+            UpdateValues();
+            base.DoRender();
         }
 
         private void CreateControls()
         {
+            if (__obj == null)
+            {
+                return;
+            }
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            System.Type type = __obj.GetType();
+            foreach (FieldInfo field in type.GetFields(flags))
+            {
+                DebugMenuInspectAttribute inspect = Attribute.GetCustomAttribute(field, typeof(DebugMenuInspectAttribute)) as DebugMenuInspectAttribute;
+                if (inspect != null)
+                {
+                    Add(new MemberValueInfo(field), inspect.DisplayName);
+                }
+            }
+            foreach (PropertyInfo property in type.GetProperties(flags))
+            {
+                DebugMenuInspectAttribute inspect = Attribute.GetCustomAttribute(property, typeof(DebugMenuInspectAttribute)) as DebugMenuInspectAttribute;
+                if (inspect != null)
+                {
+                    Add(new MemberValueInfo(property), inspect.DisplayName);
+                }
+            }
+            foreach (MethodInfo method in type.GetMethods(flags))
+            {
+                DebugMenuInvokeAttribute invoke = Attribute.GetCustomAttribute(method, typeof(DebugMenuInvokeAttribute)) as DebugMenuInvokeAttribute;
+                if (invoke != null)
+                {
+                    MethodInvokerCtrl invoker = new MethodInvokerCtrl(method, invoke.DisplayName);
+                    invoker.OnClickEvent += OnInvoke;
+                    base.Add(invoker);
+                }
+            }
         }
 
         private void Add(MemberValueInfo memberValue, string displayName)
         {
+            base.Add(new MemberValueCtrl(memberValue, displayName));
         }
 
         void UpdateValues()
         {
+            foreach (BaseControl c in Controls)
+            {
+                MemberValueCtrl member = c as MemberValueCtrl;
+                if (member != null)
+                {
+                    member.Update(__obj);
+                }
+            }
         }
 
         void OnInvoke(Button b)
         {
+            ((MethodInvokerCtrl)b).Invoke(__obj);
         }
     }
 
@@ -465,6 +547,8 @@ namespace GameFramework.debug.control
         public ObjectPage(string title, object obj)
             : base(title)
         {
+            control = new ObjectCtrl(obj);
+            list.Add(control);
         }
 
         public ObjectPage(string title)
@@ -474,10 +558,10 @@ namespace GameFramework.debug.control
 
         public object Object
         {
-            get { return null; }
+            get { return control.Value; }
             set
             {
-
+                control.Value = value;
             }
         }
 

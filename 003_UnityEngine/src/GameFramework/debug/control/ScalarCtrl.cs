@@ -22,6 +22,8 @@ public class ScalarCtrl : UI.Label, IValueCtrl
         }
         set
         {
+            _obj = value;
+            Text = value == null ? "null" : PerformToString(value);
         }
     }
 
