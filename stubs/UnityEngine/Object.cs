@@ -347,12 +347,11 @@ namespace UnityEngine
             {
                 Destroy(child.gameObject);
             }
-            foreach (Component c in Components.ToList())
+            transform.parent = null;
+            foreach (Component c in Components.Skip(1).ToList())
             {
-                Engine.Unregister(c);
                 Destroy(c);
             }
-            transform.parent = null;
             All.Remove(this);
         }
 
