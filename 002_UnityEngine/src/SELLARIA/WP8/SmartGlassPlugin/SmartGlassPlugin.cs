@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
-using System.Runtime.InteropServices.WindowsRuntime;
 using System.IO;
 using System.Threading;
 using Microsoft.Phone.Controls;
@@ -15,8 +14,11 @@ using Windows.Graphics.Display;
 
 namespace SELLARIA.WP8.SmartGlassPlugin
 {
+    using Dispatcher = System.Windows.Threading.Dispatcher;
+    using Environment = System.Environment;
     public class SmartGlassPlugin
     {
+        public SmartGlassPlugin(UIntPtr dummy) { }
         public delegate void UnityMessageDelegate(SmartGlassCallback callback, string message);
         public static UnityMessageDelegate _unityMessageDelegate = null;
         public delegate void SmartGlassCallback(string message);
