@@ -25,7 +25,7 @@ public class SwrveTests
         SwrveManager manager = NewManager(output);
         manager.SendSuccessfulConnectionEvent(ePlatform.PC, eLanguage.English, new Version("1.2.10.0"));
         manager.SendFailedConnectionEvent(ePlatform.XboxOne, true);
-        manager.SendDisconnectionEvent(ePlatform.PS4, 300.5f, "ConnectionLost");
+        manager.SendDisconnectionEvent(ePlatform.PS4, 300.5f, FlowTrigger.ConnectionLost);
         Assert.Equal(new[]
         {
             "[Swrve] event Connection.Success {\"platform\":\"PC\",\"language\":\"en\",\"gameVersion\":\"1.2.10.0\"}",

@@ -22,7 +22,7 @@ public static class DevicePresetExt
     /// <summary>
     /// Finds which preset row contains modelName, for example "iPhone5,1" sits in row 5.
     /// </summary>
-    public static eDevicePreset GetDevicePreset(string modelName)
+    public static eDevicePreset GetDevicePreset(this string modelName)
 	{
 		// Rows are scanned in order and the first match wins. A name that appears in two rows
 		// always takes the earlier row.

@@ -14,6 +14,10 @@ public abstract class DiscoveryChannel : DiscoveryChannelBase
     {
     }
 
+    protected internal DiscoveryChannel(UIntPtr dummy) : base(dummy)
+    {
+    }
+
     /// <summary>
     /// Exceptions from CoreInitialize are logged and swallowed, so a failed start never reaches the
     /// caller; Disconnect has no such guard.

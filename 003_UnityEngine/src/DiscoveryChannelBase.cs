@@ -11,6 +11,10 @@ public abstract class DiscoveryChannelBase
 		NotifyOnWIFIScanEnded = true;
 	}
 
+	protected internal DiscoveryChannelBase(System.UIntPtr dummy)
+	{
+	}
+
 	public abstract void Initialize();
 	public abstract void Disconnect();
 

@@ -87,6 +87,14 @@ public abstract class NetworkChannel : NetworkChannelBase
         }
     }
 
+    public NetworkChannel()
+    {
+    }
+
+    protected internal NetworkChannel(UIntPtr dummy) : base(dummy)
+    {
+    }
+
     private eState _state = eState.Initialized;
     
     public override eState State

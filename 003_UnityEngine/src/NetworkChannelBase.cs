@@ -130,6 +130,14 @@ public abstract class NetworkChannelBase : IDisposable
         _disposed = true;
     }
 
+    public NetworkChannelBase()
+    {
+    }
+
+    protected internal NetworkChannelBase(System.UIntPtr dummy)
+    {
+    }
+
     ~NetworkChannelBase()
     {
         Dispose(false);

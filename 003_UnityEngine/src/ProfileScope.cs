@@ -35,6 +35,6 @@ public class ProfileScope : IDisposable
     void Stop()
     {
         _timer.Stop();
-        Debug.Log(string.Format("ProfileScope '{0}' took {1}ms", _name, _timer.Elapsed.TotalMilliseconds));
+        UnityEngine.Debug.Log(string.Format("ProfileScope '{0}' took {1}ms", _name, _timer.Elapsed.TotalMilliseconds));
     }
 }

@@ -44,7 +44,7 @@ public class SwrveManager : ManagerSingleton<SwrveManager>
         Send("Connection.Failed", "platform", platform, "rejected", rejected);
     }
 
-    public void SendDisconnectionEvent(ePlatform platform, float sessionLength, object trigger)
+    public void SendDisconnectionEvent(ePlatform platform, float sessionLength, FlowTrigger trigger)
     {
         Send("Connection.Disconnected", "platform", platform, "sessionLength", _timeRanges.GetClassification(sessionLength), "trigger", trigger);
     }

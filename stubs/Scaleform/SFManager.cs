@@ -71,6 +71,8 @@ namespace Scaleform
 
         public void ApplyLanguage(string languageCode) => sf_applyLanguage(languageCode);
 
+        public void LoadFontConfig(string fontConfigPath) => sf_loadFontConfig(fontConfigPath);
+
         /// <summary>
         /// Shows texture in place of the movie's image textureName; the renderer stand-in knows a
         /// texture by its instance id.

@@ -194,6 +194,14 @@ namespace Scaleform
             return dest;
         }
 
+        /// <summary>
+        /// Reads the member into dest; false when there is no such member.
+        /// </summary>
+        public bool GetMember(string memberName, ref Value dest)
+        {
+            return sf_getMember(this, memberName, dest);
+        }
+
         public bool SetMember(string memberName, object value)
         {
             Value v = From(value, _movieId);

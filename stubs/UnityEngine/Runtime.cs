@@ -391,3 +391,17 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine.Windows
+{
+    /// <summary>
+    /// The engine's file access on Windows Store platforms, over .NET's.
+    /// </summary>
+    public static class File
+    {
+        public static byte[] ReadAllBytes(string path)
+        {
+            return System.IO.File.ReadAllBytes(path);
+        }
+    }
+}
