@@ -247,9 +247,9 @@ namespace UnityEngine
                 return;
             }
             _activeSelf = value;
-            foreach (Behaviour b in Components.OfType<Behaviour>().ToList())
+            foreach (MonoBehaviour mb in IsPrefab ? new MonoBehaviour[0] : GetComponentsInChildren<MonoBehaviour>(true))
             {
-                Engine.Call(b, value ? "OnEnable" : "OnDisable");
+                Engine.SetActive(mb, value);
             }
         }
 
@@ -720,7 +720,8 @@ namespace UnityEngine
 
     /// <summary>
     /// The engine's frame loop as the start program drives it: Awake when a component is added,
-    /// Start before its first Update, then Update, LateUpdate and OnGUI each frame.
+    /// Start before its first Update, then Update and OnGUI each frame; OnMouseDown on the object
+    /// whose collider a new touch hits.
     /// </summary>
     public static class Engine
     {
@@ -728,15 +729,43 @@ namespace UnityEngine
 
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly HashSet<MonoBehaviour> _started = new HashSet<MonoBehaviour>();
+        private static readonly HashSet<MonoBehaviour> _awoken = new HashSet<MonoBehaviour>();
         private static readonly DateTime _startTime = DateTime.UtcNow;
 
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
 
+        /// <summary>
+        /// Awake (and OnEnable when enabled) as soon as the object is active in the scene; an
+        /// inactive one is woken when it is activated.
+        /// </summary>
         internal static void Register(MonoBehaviour mb)
         {
             _behaviours.Add(mb);
-            Call(mb, "Awake");
-            Call(mb, "OnEnable");
+            Wake(mb);
+        }
+
+        internal static void Wake(MonoBehaviour mb)
+        {
+            if (mb.gameObject.activeInHierarchy && _awoken.Add(mb))
+            {
+                Call(mb, "Awake");
+                if (mb.enabled)
+                {
+                    Call(mb, "OnEnable");
+                }
+            }
+        }
+
+        internal static void SetActive(MonoBehaviour mb, bool active)
+        {
+            if (!_awoken.Contains(mb))
+            {
+                Wake(mb);
+            }
+            else if (mb.enabled && mb.gameObject.activeInHierarchy == active)
+            {
+                Call(mb, active ? "OnEnable" : "OnDisable");
+            }
         }
 
         internal static void Unregister(Component c)
@@ -747,6 +776,7 @@ namespace UnityEngine
                 Call(mb, "OnDestroy");
                 Coroutines.RemoveAll(co => co.Owner == mb);
                 _started.Remove(mb);
+                _awoken.Remove(mb);
             }
         }
 
@@ -780,7 +810,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs one frame: Start for new behaviours, Update, coroutines, LateUpdate, OnGUI.
+        /// Runs one frame: Start for new behaviours, Update, coroutines, OnGUI.
         /// </summary>
         public static void RunFrame(float deltaTime)
         {
@@ -796,6 +826,17 @@ namespace UnityEngine
                     Call(mb, "Start");
                 }
             }
+            foreach (Touch touch in Input.touches)
+            {
+                RaycastHit hit;
+                if (touch.phase == TouchPhase.Began && Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(touch.position), out hit, float.MaxValue, ~0))
+                {
+                    foreach (MonoBehaviour mb in hit.collider.gameObject.GetComponents<MonoBehaviour>())
+                    {
+                        Call(mb, "OnMouseDown");
+                    }
+                }
+            }
             foreach (MonoBehaviour mb in _behaviours.ToList())
             {
                 if (Runs(mb) && _behaviours.Contains(mb))
@@ -806,13 +847,6 @@ namespace UnityEngine
             foreach (Coroutine c in Coroutines.ToList())
             {
                 c.Step();
-            }
-            foreach (MonoBehaviour mb in _behaviours.ToList())
-            {
-                if (Runs(mb) && _behaviours.Contains(mb))
-                {
-                    Call(mb, "LateUpdate");
-                }
             }
             GUI.BeginFrame();
             foreach (MonoBehaviour mb in _behaviours.ToList())
@@ -843,10 +877,6 @@ namespace UnityEngine
         /// </summary>
         public static void Shutdown()
         {
-            foreach (MonoBehaviour mb in _behaviours.ToList())
-            {
-                Call(mb, "OnApplicationQuit");
-            }
             foreach (GameObject go in GameObject.All.ToList())
             {
                 Object.Destroy(go);
