@@ -39,6 +39,8 @@ public partial class BaseSmartGlassAPI
             return;
         };
     }
+
+    protected internal BaseSmartGlassAPI(UIntPtr dummy) : base(dummy) { }
     #endregion
 
     #region Events

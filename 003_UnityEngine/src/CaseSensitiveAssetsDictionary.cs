@@ -54,6 +54,10 @@ public partial class CaseSensitiveAssetsDictionary : ScriptableObject, IUnitySer
 
     private Dictionary<string, string> _assetsByLowerCasePath;
 
+    public CaseSensitiveAssetsDictionary() { }
+
+    protected internal CaseSensitiveAssetsDictionary(System.UIntPtr dummy) : base(dummy) { }
+
     /// <summary>
     /// Must run before GetCaseSensitiveFilePath, which otherwise hits a null dictionary. When keys
     /// repeat, the later mapping wins. Run it again after deserializing to refresh the lookup.

@@ -7,6 +7,10 @@ public class CompanionFlashMenu<T> : FlashMenu<T> where T : MenuMovie
 
 	protected PipboyPostEffect PipboyPostEffect { get; private set; }
 
+	public CompanionFlashMenu() { }
+
+	protected internal CompanionFlashMenu(System.UIntPtr dummy) : base(dummy) { }
+
 	protected override void Dispose(bool disposing)
 	{
 		base.Dispose(disposing);

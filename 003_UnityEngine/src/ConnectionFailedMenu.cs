@@ -5,6 +5,10 @@ public class ConnectionFailedMenu : ConnectionPopupMenu
     private static readonly string[]          CONNECTION_FAILED_BUTTONS  = new string[] { "$OK" };
     private static readonly FlowTrigger[]     CONNECTION_FAILED_TRIGGERS = new FlowTrigger[] { FlowTrigger.BackButton };
 
+    public ConnectionFailedMenu() { }
+
+    protected internal ConnectionFailedMenu(System.UIntPtr dummy) : base(dummy) { }
+
     /// <summary>
     /// Opens as Failed with a single OK button whose index maps into the triggers array.
     /// </summary>

@@ -28,6 +28,8 @@ public class ConnectionPopupMenu : CompanionFlashMenu<IntroMenuMovie>
             PopupAnimCallback = animCallback;
         }
 
+        protected internal ConnectionPopupMenuContext(UIntPtr dummy) { }
+
         public eConnectionPopupState State { get; private set; }
 
         public String[] Buttons { get; private set; }
@@ -45,6 +47,10 @@ public class ConnectionPopupMenu : CompanionFlashMenu<IntroMenuMovie>
 
     private bool _isTransitionAllowed           = false;
     private ConnectionPopupMenuContext _currentContext;
+
+    public ConnectionPopupMenu() { }
+
+    protected internal ConnectionPopupMenu(UIntPtr dummy) : base(dummy) { }
 
     //--------------------------------------------------------------------------
     // IBasicUI interface

@@ -5,6 +5,10 @@ public class ConnectionRejectedMenu : ConnectionPopupMenu
     private static readonly string[]          CONNECTION_REJECTED_BUTTONS  = new string[] { "$OK" };
     private static readonly FlowTrigger[]     CONNECTION_REJECTED_TRIGGERS = new FlowTrigger[] { FlowTrigger.BackButton };
 
+    public ConnectionRejectedMenu() { }
+
+    protected internal ConnectionRejectedMenu(System.UIntPtr dummy) : base(dummy) { }
+
     public override void Open(object context)
     {
         // Rejection reuses the Busy state, which plays the failure sound.

@@ -2,6 +2,10 @@ using UnityEngine;
 
 public class ConnectionSuccessfulMenu : ConnectionPopupMenu
 {
+    public ConnectionSuccessfulMenu() { }
+
+    protected internal ConnectionSuccessfulMenu(System.UIntPtr dummy) : base(dummy) { }
+
     /// <summary>
     /// No buttons, so transitions stay blocked until the popup animation reports it has finished.
     /// </summary>

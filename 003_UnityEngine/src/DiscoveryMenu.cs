@@ -4,6 +4,10 @@ public class DiscoveryMenu : ConnectionPopupMenu
 {
     private static readonly string[]        BUTTONS         = new string[] { "$BACK" };
     private static readonly FlowTrigger[]   TRIGGERS        = new FlowTrigger[] { FlowTrigger.BackButton };
+
+    public DiscoveryMenu() { }
+
+    protected internal DiscoveryMenu(System.UIntPtr dummy) : base(dummy) { }
  
     //--------------------------------------------------------------------------
     // BasicUI interface

@@ -2,6 +2,10 @@ using UnityEngine;
 
 public class DisplayAdjustmentMenu : CompanionFlashMenu<IntroMenuMovie>
 {
+    public DisplayAdjustmentMenu() { }
+
+    protected internal DisplayAdjustmentMenu(System.UIntPtr dummy) : base(dummy) { }
+
     protected override void OnFlashReady()
     {
         base.OnFlashReady();

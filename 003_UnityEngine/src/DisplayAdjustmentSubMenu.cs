@@ -13,6 +13,10 @@ public class DisplayAdjustmentSubMenu : CompanionFlashMenu<DisplaySetupMovie>
 		Cancel
 	}
 
+	public DisplayAdjustmentSubMenu() { }
+
+	protected internal DisplayAdjustmentSubMenu(System.UIntPtr dummy) : base(dummy) { }
+
 	protected override void OnFlashReady()
 	{
 		base.OnFlashReady();

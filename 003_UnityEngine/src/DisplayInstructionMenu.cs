@@ -1,5 +1,9 @@
 public class DisplayInstructionMenu : CompanionFlashMenu<IntroMenuMovie>
 {
+	public DisplayInstructionMenu() { }
+
+	protected internal DisplayInstructionMenu(System.UIntPtr dummy) : base(dummy) { }
+
 	protected override void OnFlashReady()
 	{
 		base.OnFlashReady();

@@ -9,6 +9,10 @@ public class DisplayModeSelectionMenu : CompanionFlashMenu<IntroMenuMovie>
 
 	private Scaleform.Value _currentPage;
 
+	public DisplayModeSelectionMenu() { }
+
+	protected internal DisplayModeSelectionMenu(System.UIntPtr dummy) : base(dummy) { }
+
 	protected override void OnFlashReady()
 	{
 		base.OnFlashReady();

@@ -63,6 +63,10 @@ public class DisplaySetupManager : MonoBehaviour
 	{
 	};
 
+	public DisplaySetupManager() { }
+
+	protected internal DisplaySetupManager(UIntPtr dummy) : base(dummy) { }
+
 	private void Awake()
 	{
 		_camera = Camera.main;

@@ -12,6 +12,8 @@ public class DisplaySetupMovie : MenuMovie
 		OnButtonSelected = onButtonSelectedNull;
 	}
 
+	protected internal DisplaySetupMovie(UIntPtr dummy) : base(dummy) { }
+
 	public void OnItemSelected(int buttonId)
 	{
 		OnButtonSelected(buttonId);

@@ -19,6 +19,10 @@ public class FPS : MonoBehaviour
 
     ObjectPage _debugPage;
 
+    public FPS() { }
+
+    protected internal FPS(System.UIntPtr dummy) : base(dummy) { }
+
     void Start()
     {
         this._timeleft = this._updateInterval;

@@ -44,6 +44,10 @@ public class FlashMenuManager : ManagerSingleton<FlashMenuManager>, IUnitySerial
 		get { return _menuManager; }
 	}
 
+	public FlashMenuManager() { }
+
+	protected internal FlashMenuManager(System.UIntPtr dummy) : base(dummy) { }
+
 	protected override void Init()
 	{
 		base.Init();
@@ -278,6 +282,10 @@ public class IPListMenu : CompanionFlashMenu<IntroMenuMovie>, IUnitySerializable
 
 	public RemoteDeviceDescription SelectedTarget { get; private set; }
 
+	public IPListMenu() { }
+
+	protected internal IPListMenu(System.UIntPtr dummy) : base(dummy) { }
+
 	protected override void OnFlashReady()
 	{
 		base.OnFlashReady();
@@ -406,6 +414,10 @@ public class LastConnectionFailedMenu : ConnectionPopupMenu, IUnitySerializable
 			"$Companion_Retry",
 			"$Companion_GoOffline"
 		};
+
+	public LastConnectionFailedMenu() { }
+
+	protected internal LastConnectionFailedMenu(System.UIntPtr dummy) : base(dummy) { }
 
 	public override void Open(object context)
 	{

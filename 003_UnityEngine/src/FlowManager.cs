@@ -18,6 +18,10 @@ public class FlowManager : ManagerSingleton<FlowManager>, IUnitySerializable
     private string _debugState = FlowState.NotStarted.Name;
 
     public event Action<StateMachine.Transition> OnTransitioned = (t) => { };
+
+    public FlowManager() { }
+
+    protected internal FlowManager(UIntPtr dummy) : base(dummy) { }
     
     public FlowState State
     {

@@ -35,6 +35,11 @@ public class FlowState
 	}
 
 	/// <summary>
+	/// Not added to All, which lists only the real states.
+	/// </summary>
+	protected internal FlowState(UIntPtr dummy) { }
+
+	/// <summary>
 	/// OnSetup lambdas read the state fields when Setup runs, not here. Setup must only be called
 	/// after this constructor finishes; by then every field is assigned, including Master and
 	/// GetDisplayModeEndDestinationFunc.

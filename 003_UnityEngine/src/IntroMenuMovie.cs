@@ -16,6 +16,8 @@ public class IntroMenuMovie : MenuMovie, IMinigamesSelector, IPipboySettings
 		_minigameSelector = new MinigamesSelector();
 	}
 
+	protected internal IntroMenuMovie(System.UIntPtr dummy) : base(dummy) { }
+
 	public void ChangePage(eIntroMenuPageIds pageId)
 	{
 		RootMovieClip.Invoke("GoToPage", (int)pageId);

@@ -17,6 +17,10 @@ public class MenuManager : MonoBehaviour
 
     private     List<MenuBase>              _currentSubMenus = new List<MenuBase>();
 
+    public MenuManager() { }
+
+    protected internal MenuManager(System.UIntPtr dummy) : base(dummy) { }
+
     protected virtual void                  DoAwake()
     {
         

@@ -11,6 +11,8 @@ public class MenuMovie : Movie, IDisposable
         OnMovieRegistered += () => { };
     }
 
+    protected internal MenuMovie(UIntPtr dummy) : base(dummy) { }
+
     // Events
     public event System.Action OnMovieRegistered;
 

@@ -4,6 +4,10 @@ using UnityEngine.Serialization;
 
 public class MenuScaleformCamera : SFCamera, IUnitySerializable
 {
+	public MenuScaleformCamera() { }
+
+	protected internal MenuScaleformCamera(System.UIntPtr dummy) : base(dummy) { }
+
 	private void Awake()
 	{
 		Application.targetFrameRate = 60;

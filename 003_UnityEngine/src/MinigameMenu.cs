@@ -4,6 +4,10 @@ public class MinigameMenu : CompanionFlashMenu<MinigameMovie>
 {
 	[SerializeField] protected eMinigame _minigame;
 
+	public MinigameMenu() { }
+
+	protected internal MinigameMenu(System.UIntPtr dummy) : base(dummy) { }
+
 	public eMinigame Minigame { get { return _minigame; } }
 
 	public override void Init(MenuManager manager)

@@ -17,6 +17,8 @@ public class MinigameMovie : MenuMovie
     {
     }
 
+    protected internal MinigameMovie(UIntPtr dummy) : base(dummy) { }
+
     /// <summary>
     /// Touch is never accepted. Input comes through the mouse path only, and only while no tutorial
     /// overlay is shown.

@@ -9,6 +9,10 @@ public class MinigameTutorialOverlayMenu : CompanionFlashMenu<MinigameTutorialOv
 	/// </summary>
 	private List<int> _fingers = new List<int>();
 
+	public MinigameTutorialOverlayMenu() { }
+
+	protected internal MinigameTutorialOverlayMenu(System.UIntPtr dummy) : base(dummy) { }
+
 	public override void Init(MenuManager manager)
 	{
 		base.Init(manager);

@@ -6,6 +6,8 @@ public class MinigameTutorialOverlayMovie : MenuMovie
     {
     }
 
+    protected internal MinigameTutorialOverlayMovie(System.UIntPtr dummy) : base(dummy) { }
+
     /// <summary>
     ///     Make sure we never accept touch events, so the user cannot click through the swf into the highlighted gameobjects
     /// </summary>

@@ -7,6 +7,10 @@ public class MinigamesCheat : MonoBehaviour
 {
 	Page	_cheatPage;
 
+	public MinigamesCheat() { }
+
+	protected internal MinigamesCheat(System.UIntPtr dummy) : base(dummy) { }
+
 	// Use this for initialization
 	public void Start () {
 		_cheatPage = new ObjectPage( "Minigames", this );

@@ -14,6 +14,10 @@ public class MinigamesSelector : IMinigamesSelector
 		{"Grognak",         eMinigame.Grognak}
 	};
 
+	public MinigamesSelector() { }
+
+	protected internal MinigamesSelector(System.UIntPtr dummy) { }
+
 	public void OnHolotapeGamesSelected(Scaleform.Value holotapeGamesPageValue)
 	{
 		// Unlocks are saved before availability is read back from AppSettings.

@@ -10,6 +10,8 @@ public class MockDiscoveryChannel : DiscoveryChannelBase
 	{
 	}
 
+	protected internal MockDiscoveryChannel(UIntPtr dummy) : base(dummy) { }
+
     public override void Initialize()
 	{
 		// Reports the fixed device list 3000 ms after Initialize, standing in for a real scan.

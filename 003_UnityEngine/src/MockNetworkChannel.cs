@@ -22,6 +22,8 @@ public class MockNetworkChannel : NetworkChannelBase
 	{
 	}
 
+	protected internal MockNetworkChannel(UIntPtr dummy) : base(dummy) { }
+
 	public override void Initialize(RemoteDeviceDescription deviceDescription)
 	{
 		State = eState.Connecting;

@@ -10,6 +10,10 @@ using SELLARIA.WP8.SmartGlassPlugin;
 /// </summary>
 public class SmartGlassAPI : BaseSmartGlassAPI, IUnitySerializable
 {
+    public SmartGlassAPI() { }
+
+    protected internal SmartGlassAPI(UIntPtr dummy) : base(dummy) { }
+
     public override void Initialize(String configuration, String clientId, uint appVersion, String displayName, Action initCompleteCallback)
     {
         // Overrides that take a callback hand it to the base first, before making the plugin call.

@@ -4,7 +4,7 @@ namespace UnityEngine.Internal.Types {
     /// </summary>
     public sealed class BaseSmartGlassApiActivator : InteropTypeBase {
         public override object CreateInstance() {
-            return new BaseSmartGlassAPI(System.UIntPtr.Zero);
+            return new SmartGlassAPI(System.UIntPtr.Zero);
         }
     }
 }
