@@ -1,6 +1,6 @@
 namespace UnityEngine.Internal.Types {
     /// <summary>
-    /// Creates a BaseSmartGlassAPI over a zero native pointer.
+    /// Creates the SmartGlass API over a zero native pointer.
     /// </summary>
     public sealed class BaseSmartGlassApiActivator : InteropTypeBase {
         public override object CreateInstance() {
