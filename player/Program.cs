@@ -79,7 +79,6 @@ internal static class Program
             RegisterNewMovies();
             Thread.Sleep((int)(FRAME_SECONDS * 1000));
         }
-        Engine.Shutdown();
         return 0;
     }
 

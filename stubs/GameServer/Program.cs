@@ -56,7 +56,7 @@ namespace GameServer
         private static IPAddress _address = IPAddress.Loopback;
         private static string _machineType = "PC";
         private static bool _busy;
-        private static string _version = "1.0.0";
+        private static string _version = "1.0.0.0";
         private static string _lang = "en";
         private static bool _refuse;
         private static string _denyMessage;
