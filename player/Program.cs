@@ -20,7 +20,7 @@ using SELLARIA.WP8.SmartGlassPlugin;
 using System.Windows.Controls;
 using UnityEngine;
 
-internal static class Program
+public static class Program
 {
     private const float FRAME_SECONDS = 1f / 30f;
 
@@ -30,23 +30,7 @@ internal static class Program
 
     private static int Main(string[] args)
     {
-        Dictionary<string, string> options = ParseOptions(args);
-        string data = Path.GetFullPath(Option(options, "data", "PlayerData"));
-        Directory.CreateDirectory(data);
-        Application.persistentDataPath = data;
-        Application.dataPath = Path.Combine(data, "Data");
-        Application.streamingAssetsPath = Path.GetFullPath(Option(options, "assets", FindStreamingAssets()));
-        string discovery = Option(options, "discovery", "127.0.0.1");
-        SocketDiscoveryChannel.DiscoveryAddress = discovery;
-        Microsoft.Xbox.SmartGlass.DiscoveryManager.DiscoveryAddress = System.Net.IPAddress.Parse(discovery);
-        SystemInfo.deviceModel = Option(options, "device-model", SystemInfo.deviceModel);
-        Screen.dpi = float.Parse(Option(options, "dpi", "320"), CultureInfo.InvariantCulture);
-
-        Gfx.DelegatesMapping.SetDelegates();
-        SmartGlassPlugin._SetUIElements(new PhoneApplicationPage(), new DrawingSurfaceBackgroundGrid());
-        SmartGlassPlugin._SetUnityMessageDelegate((callback, message) => _mainThreadWork.Enqueue(() => callback(message)));
-        Scene.Build();
-
+        Start(args);
         BlockingCollection<string> lines = new BlockingCollection<string>();
         Thread reader = new Thread(() =>
         {
@@ -69,17 +53,50 @@ internal static class Program
                     Application.Quit();
                 }
             }
-            Action work;
-            while (_mainThreadWork.TryDequeue(out work))
-            {
-                work();
-            }
-            Input.SetTouches(_touchFrames.Count > 0 ? _touchFrames.Dequeue() : new Touch[0]);
-            Engine.RunFrame(FRAME_SECONDS);
-            RegisterNewMovies();
+            Frame();
             Thread.Sleep((int)(FRAME_SECONDS * 1000));
         }
         return 0;
+    }
+
+    /// <summary>
+    /// Points the engine's folders and the discovery address where the options say, registers
+    /// what the host page registered, and builds the scene.
+    /// </summary>
+    public static void Start(params string[] args)
+    {
+        Dictionary<string, string> options = ParseOptions(args);
+        string data = Path.GetFullPath(Option(options, "data", "PlayerData"));
+        Directory.CreateDirectory(data);
+        Application.persistentDataPath = data;
+        Application.dataPath = Path.Combine(data, "Data");
+        Application.streamingAssetsPath = Path.GetFullPath(Option(options, "assets", FindStreamingAssets()));
+        string discovery = Option(options, "discovery", "127.0.0.1");
+        SocketDiscoveryChannel.DiscoveryAddress = discovery;
+        Microsoft.Xbox.SmartGlass.DiscoveryManager.DiscoveryAddress = System.Net.IPAddress.Parse(discovery);
+        SystemInfo.deviceModel = Option(options, "device-model", SystemInfo.deviceModel);
+        Screen.dpi = float.Parse(Option(options, "dpi", "320"), CultureInfo.InvariantCulture);
+
+        Gfx.DelegatesMapping.SetDelegates();
+        SmartGlassPlugin._SetUIElements(new PhoneApplicationPage(), new DrawingSurfaceBackgroundGrid());
+        SmartGlassPlugin._SetUnityMessageDelegate((callback, message) => _mainThreadWork.Enqueue(() => callback(message)));
+        Scene.Build();
+    }
+
+    /// <summary>
+    /// One frame: the plugin's callbacks, the next touches, the engine's frame, then the first
+    /// call of each new movie.
+    /// </summary>
+    public static void Frame()
+    {
+        Action work;
+        while (_mainThreadWork.TryDequeue(out work))
+        {
+            work();
+        }
+        Input.SetTouches(_touchFrames.Count > 0 ? _touchFrames.Dequeue() : new Touch[0]);
+        Engine.RunFrame(FRAME_SECONDS);
+        RegisterNewMovies();
     }
 
     /// <summary>
@@ -96,7 +113,10 @@ internal static class Program
         }
     }
 
-    private static bool Handle(string line)
+    /// <summary>
+    /// Carries out a typed line; false for quit.
+    /// </summary>
+    public static bool Handle(string line)
     {
         List<string> words = Split(line);
         if (words.Count == 0)

@@ -28,6 +28,7 @@ public class DebugMenuTests
 
     private static DebugMenu Menu()
     {
+        Engine.Shutdown();
         if (DebugMenu.Instance == null)
         {
             new GameObject("DebugMenu").AddComponent<DebugMenu>();
