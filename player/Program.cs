@@ -6,7 +6,8 @@
 //                            ("quoted" for spaces)
 //   touch X Y [X2 Y2]        a tap with one or two fingers (screen pixels, origin bottom left)
 //   drag X1 Y1 X2 Y2 [X3 Y3 X4 Y4]   one finger (or two) moved from the first point to the second
-//   back, pause, resume, quit, click LABEL (presses a debug menu button)
+//   back, pause, resume, quit, click LABEL (presses a debug menu button), gui (prints the debug
+//                            menu's controls drawn in the last frame)
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -139,6 +140,9 @@ public static class Program
                 break;
             case "click":
                 GUI.Click(string.Join(" ", rest));
+                break;
+            case "gui":
+                Console.WriteLine("[GUI] " + string.Join(" | ", GUI.LastFrame));
                 break;
             case "touch":
                 Gesture(rest, rest);

@@ -1,4 +1,3 @@
-using System.IO;
 using GameFramework.debug;
 using GameFramework.debug.control;
 using UnityEngine;
@@ -95,25 +94,38 @@ public class DebugMenuTests
         menu.Hide();
     }
 
-    [Fact]
-    public void MinigamesCheatUnlocksAndLocksAll()
+    /// <summary>
+    /// The value shown beside an inspected member.
+    /// </summary>
+    private static string Shown(string member)
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "debugmenu-tests");
-        Menu();
-        MinigamesCheat cheat = new GameObject("Cheat").AddComponent<MinigamesCheat>();
-        Engine.RunFrame(0.02f);
+        return GUI.LastFrame[GUI.LastFrame.IndexOf("Label: " + member) + 1];
+    }
 
-        Click("Minigames");
-        Click("Unlock all");
+    [Fact]
+    public void CornerOpensTheMenuWhosePagesShowManagersAndRunTheirInvokes()
+    {
+        TestPlayer.Start();
+        TestPlayer.Type("HideMenu", "DispatchToMenu OnItemSelected [1]", "touch 1260 700", "click Flow Manager");
+        Assert.Equal("Label: SelectPlatform", Shown("_debugState"));
+
+        TestPlayer.Type("click Back", "click Network Manager", "click Toggle mock version");
+        Assert.Equal("Label: True", Shown("_mockVersion"));
+        TestPlayer.Type("click Toggle mock version");
+        Assert.Equal("Label: False", Shown("_mockVersion"));
+
+        TestPlayer.Type("click Back", "click Minigames", "click Unlock all");
         Assert.True(AppSettings.IsMinigameUnlocked(eMinigame.Grognak));
-        Click("Lock all");
+        TestPlayer.Type("click Lock all");
         Assert.False(AppSettings.IsMinigameUnlocked(eMinigame.AtomicCommand));
         Assert.False(AppSettings.IsMinigameUnlocked(eMinigame.Grognak));
 
-        Click("Back");
-        Object.Destroy(cheat);
-        Engine.RunFrame(0.02f);
-        Assert.DoesNotContain("Button: Minigames", GUI.LastFrame);
-        DebugMenu.Instance.Hide();
+        Assert.Equal(ePipboyDisplayMode.FullScreen, AppSettings.DefaultDisplayMode);
+        TestPlayer.Type("click Back", "click PlayerPref", "click Clear Player Pref");
+        Assert.Equal(ePipboyDisplayMode.Unknown, AppSettings.DefaultDisplayMode);
+
+        TestPlayer.Type("click Back", "click Close");
+        Assert.False(DebugMenu.Instance.IsVisible());
+        Assert.Empty(GUI.LastFrame);
     }
 }

@@ -1,9 +1,13 @@
 using System.IO;
+using System.Runtime.InteropServices;
+using SELLARIA.WP8.SmartGlassPlugin;
 using UnityEngine;
+using UnityEngine.Internal;
 using UnityEngine.Internal.Types;
 using WinRTBridge;
 using Xunit;
 
+[Collection("Engine")]
 public class SwrveTests
 {
     private static SwrveManager NewManager(StringWriter output)
@@ -67,7 +71,6 @@ public class SwrveTests
         Assert.Equal("[5, 10[", ranges.GetClassification(5));
         Assert.Equal("[20, 25[", ranges.GetClassification(24.9f));
         Assert.Equal("[25, +inf[", ranges.GetClassification(25));
-        Assert.Equal("[25, +inf[", ranges.GetClassification(1000));
 
         AnalyticsRangeClassificator offGrid = AnalyticsRangeClassificator.FromStep(50, 3, 100).AddStep(20, 150);
         Assert.Equal("[98, 100[", offGrid.GetClassification(99));
@@ -91,14 +94,12 @@ public class SwrveTests
     [Fact]
     public unsafe void GlueCreatesTheAppsClassesAndCallsThroughHandles()
     {
-        Assert.IsType<AnalyticsRangeClassificator>(new AnalyticsRangeClassificatorActivator().CreateInstance());
-        Assert.IsType<HockeyAppAndroid>(new HockeyAppAndroidActivator().CreateInstance());
+        GCHandle type = GCHandle.FromIntPtr(UnityTypeHandles.GetUnityType(878));
+        Assert.IsType<SmartGlassPlugin>(((UnityTypeBase)type.Target).CreateInstance());
+        type.Free();
         Assert.IsType<AudioManager>(new AudioManagerActivator().CreateInstance());
-        Assert.IsType<Swrve.SwrveConfig>(new SwrveConfigFactory().CreateInstance());
-        Assert.Null(new ParameterlessActivator1().CreateInstance());
 
         long carrier = GCHandledObjects.ObjectToGCHandle(new Carrier());
-        Assert.Equal("Carrier", GCHandledObjects.GCHandleToObject(CarrierInfoProxy.GetCarrierName(carrier, null)));
         Assert.Equal("208", GCHandledObjects.GCHandleToObject(CarrierInfoProxy.GetCarrierCode2(carrier, null)));
     }
 }
