@@ -56,6 +56,8 @@ public static class Program
             Frame();
             Thread.Sleep((int)(FRAME_SECONDS * 1000));
         }
+        // The player's process ends at quit, with whatever threads the app still runs.
+        Environment.Exit(0);
         return 0;
     }
 

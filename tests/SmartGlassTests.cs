@@ -1,119 +1,188 @@
-using System.Collections.Concurrent;
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Windows.Controls;
-using Microsoft.Phone.Controls;
+using GFxUnity3D;
 using SELLARIA.WP8.SmartGlassPlugin;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The plugin keeps its state in statics, so its tests share one initialized API in this class.
-/// Discovery and the session talk to listeners of the test on 127.0.0.1.
+/// The Xbox One path through the player's scene: the plugin's callbacks reach SmartGlassManager
+/// on the frame loop. Each test binds its own loopback address.
 /// </summary>
+[Collection("Engine")]
 public class SmartGlassTests
 {
-    static readonly DrawingSurfaceBackgroundGrid Grid = new DrawingSurfaceBackgroundGrid();
-    static readonly SmartGlassAPI Api = Start();
-
-    static SmartGlassAPI Start()
+    static void Until(Func<bool> condition)
     {
-        SmartGlassPlugin._SetUIElements(new PhoneApplicationPage(), Grid);
-        SmartGlassPlugin._SetUnityMessageDelegate((callback, message) => callback(message));
-        SmartGlassAPI api = new GameObject("SmartGlass").AddComponent<SmartGlassAPI>();
-        ManualResetEventSlim done = new ManualResetEventSlim();
-        api.Initialize("{\"name\":\"app\",\"allowedTitleIds\":[0]}", "client", 1, "phone", done.Set);
-        Assert.True(done.Wait(5000));
-        return api;
-    }
-
-    [Fact]
-    public void SignInAnswersSignedInThroughTheTwoCharacters()
-    {
-        BlockingCollection<string> answers = new BlockingCollection<string>();
-        Api.Authenticate((authenticated, failed) => answers.Add(authenticated + " " + failed), () => answers.Add("cancelled"));
-        string answer;
-        Assert.True(answers.TryTake(out answer, 5000));
-        Assert.Equal("True False", answer);
-        Assert.Single(Grid.Children);
-    }
-
-    [Fact]
-    public void DiscoveryListsTheXboxOnesThatAnswer()
-    {
-        using (UdpClient server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 28000)))
+        DateTime until = DateTime.UtcNow.AddSeconds(10);
+        while (!condition() && DateTime.UtcNow < until)
         {
-            BlockingCollection<List<SmartglassDiscoverEntry>> results = new BlockingCollection<List<SmartglassDiscoverEntry>>();
-            Api.Discover(results.Add);
-            IPEndPoint phone = null;
-            Assert.Equal("{\"cmd\":\"autodiscover\"}", Encoding.UTF8.GetString(server.Receive(ref phone)));
-            foreach (string answer in new[] { "{\"IsBusy\":false,\"MachineType\":\"XBONE\"}", "{\"IsBusy\":false,\"MachineType\":\"PC\"}", "{\"IsBusy\":true,\"MachineType\":\"XBONE\"}" })
+            TestPlayer.Frames(1);
+            Thread.Sleep(20);
+        }
+        Assert.True(condition());
+    }
+
+    static string Entry(string host, int status, int type, int flags)
+    {
+        return "{\"flags\":" + flags + ",\"host\":\"" + host + "\",\"id\":\"" + host + "\",\"name\":\"XBONE\",\"service\":\"s\",\"status\":" + status + ",\"type\":" + type + "}";
+    }
+
+    /// <summary>
+    /// Runs the test with the game's server stand-in as a process, started as an Xbox One on the
+    /// address; the test may quit it.
+    /// </summary>
+    static void WithXboxOne(string address, Action<Process> test)
+    {
+        string state = "stubs/GameServer/state.json";
+        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, state)))
+        {
+            dir = dir.Parent;
+        }
+        ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+        foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--state", Path.Combine(dir.FullName, state), "--bind", address, "--machine-type", "XBONE" })
+        {
+            info.ArgumentList.Add(arg);
+        }
+        using (Process server = Process.Start(info))
+        {
+            try
             {
-                byte[] bytes = Encoding.UTF8.GetBytes(answer);
-                server.Send(bytes, bytes.Length, phone);
+                Assert.StartsWith("game server:", server.StandardOutput.ReadLine());
+                test(server);
             }
-            List<SmartglassDiscoverEntry> entries;
-            Assert.True(results.TryTake(out entries, 5000));
-            Assert.Equal(new[] { eSmartGlassDeviceStatus.Available, eSmartGlassDeviceStatus.Unavailable }, entries.Select(e => e.Status));
-            Assert.All(entries, e => Assert.Equal("127.0.0.1", e.IP));
-            Assert.All(entries, e => Assert.Equal(eSmartGlassDeviceType.XboxOne, e.Type));
-            Assert.All(entries, e => Assert.True(e.AllowsConnections && e.RequiresAuthentication));
+            finally
+            {
+                if (!server.HasExited)
+                {
+                    server.Kill();
+                }
+            }
+        }
+    }
+
+    static void Quit(Process server)
+    {
+        server.StandardInput.WriteLine("quit");
+        Assert.True(server.WaitForExit(5000));
+    }
+
+    [Fact]
+    public void PluginCallbacksReachTheManagerAndTheDiscoveryChannel()
+    {
+        TestPlayer.Start("--discovery", "127.0.0.71");
+        SmartGlassManager manager = SmartGlassManager.Instance;
+        try
+        {
+            SmartglassDiscoveryChannel discovery = new SmartglassDiscoveryChannel(ePlatform.XboxOne) { NotifyOnWIFIScanEnded = false };
+            discovery.Initialize();
+            Until(() => manager.Initialized);
+
+            // Kept: available Xbox Ones that take signed-in or anonymous users. Dropped: unavailable,
+            // an Xbox 360, no flags, a pending certificate.
+            SmartGlassPlugin._OnDiscoveryComplete("[" + string.Join(",", Entry("A", 2, 1, 2), Entry("B", 2, 1, 4), Entry("C", 3, 1, 2), Entry("D", 2, 2, 2), Entry("E", 2, 1, 0), Entry("F", 2, 1, 10)) + "]");
+            Assert.Equal(new[] { "A XboxOne True", "B XboxOne False" }, discovery.LastDiscoveryResults.Select(d => d.IP + " " + d.Platform + " " + d.RequiresAuthentication));
+
+            List<string> heard = new List<string>();
+            manager.OnConnectionStateChanged += (state, error) => heard.Add(state + " " + error);
+            SmartGlassPlugin._OnConnectionStateChanged("{\"error\":0,\"state\":\"Reconnecting\"}");
+            SmartGlassPlugin._OnConnectionStateChanged("{\"error\":" + unchecked((int)0x80060004) + ",\"state\":\"Error\"}");
+            Assert.Equal(new[] { "Reconnecting Success", "Error ConsoleNotResponding" }, heard);
+
+            manager.OnAuthenticateComplete += (authenticated, failed) => heard.Add(authenticated + " " + failed + " " + manager.UserAuthenticated);
+            foreach (string answer in new[] { "01", "10" })
+            {
+                manager.Authenticate();
+                SmartGlassPlugin._OnAuthenticateComplete(answer);
+            }
+            Assert.Equal(new[] { "False True False", "True False True" }, heard.Skip(2));
+        }
+        finally
+        {
+            // The stand-in's own discovery answer comes a second later, to no one, not to the next test.
+            Thread.Sleep(1500);
+            TestPlayer.Frames(1);
         }
     }
 
     [Fact]
-    public void SessionCarriesTheConsolesBytesAndReportsItsStates()
+    public void AuxiliaryStreamReadsWhatArrivedOverTwoReceives()
     {
-        BlockingCollection<string> events = new BlockingCollection<string>();
-        Api.OnConnectionStateChangedEvent += (state, error) => events.Add(state + " " + error);
-        Api.OnChannelEstablishedEvent += (titleId, error) => events.Add("channel " + titleId + " " + error);
-        Api.OnAuxiliaryStreamMessageReceivedEvent += bytes => events.Add("received");
-        Api.OnAuxiliaryStreamMessageSentEvent += bytes => events.Add("sent " + bytes);
+        TestPlayer.Start();
+        SmartGlassManager manager = SmartGlassManager.Instance;
+        manager.Initialize();
+        Until(() => manager.Initialized);
+        List<string> heard = new List<string>();
+        manager.OnConnectionStateChanged += (state, error) => heard.Add(state.ToString());
+        manager.OnChannelEstablished += (titleId, error) => manager.OpenAuxiliaryStream(titleId, () => heard.Add("opened"), null);
+        manager.OnAuxiliaryStreamMessageReceived += bytes => heard.Add("received");
 
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 27000);
+        TcpListener listener = new TcpListener(IPAddress.Parse("127.0.0.73"), 27000);
         listener.Start();
-        Api.Connect("127.0.0.1");
+        manager.Connect("127.0.0.73");
         using (TcpClient console = listener.AcceptTcpClient())
         {
-            Assert.Equal("Connecting Success", Next(events));
-            Assert.Equal("Connected Success", Next(events));
-            Api.StartChannel(0);
-            Assert.Equal("channel 0 Success", Next(events));
-            ManualResetEventSlim opened = new ManualResetEventSlim();
-            Api.OpenAuxiliaryStream(0, opened.Set);
-            Assert.True(opened.Wait(5000));
+            Until(() => heard.Contains("Connected"));
+            manager.StartChannel(0);
+            Until(() => heard.Contains("opened"));
 
-            NetworkStream stream = console.GetStream();
-            stream.Write(Encoding.UTF8.GetBytes("abc"));
-            Assert.Equal("received", Next(events));
-            Assert.Equal("ab", Encoding.UTF8.GetString(Api.ReadAuxiliaryStream(0, 2)));
-            stream.Write(Encoding.UTF8.GetBytes("defg"));
-            Assert.Equal("received", Next(events));
-            Assert.Equal("cdefg", Encoding.UTF8.GetString(Api.ReadAuxiliaryStream(0, 100)));
-            Assert.Empty(Api.ReadAuxiliaryStream(0, 100));
-
-            Api.WriteAuxiliaryStream(0, Encoding.UTF8.GetBytes("xyz"));
-            Assert.Equal("sent 3", Next(events));
-            byte[] written = new byte[3];
-            stream.ReadExactly(written);
-            Assert.Equal("xyz", Encoding.UTF8.GetString(written));
+            console.GetStream().Write(Encoding.UTF8.GetBytes("abc"));
+            Until(() => heard.Count(h => h == "received") == 1);
+            Assert.Equal("ab", Encoding.UTF8.GetString(manager.ReadAuxiliaryStream(0, 2)));
+            console.GetStream().Write(Encoding.UTF8.GetBytes("defg"));
+            Until(() => heard.Count(h => h == "received") == 2);
+            Assert.Equal("cdefg", Encoding.UTF8.GetString(manager.ReadAuxiliaryStream(0, 100)));
+            Assert.Empty(manager.ReadAuxiliaryStream(0, 100));
+            manager.Disconnect();
+            Until(() => heard.Contains("Disconnected"));
         }
-        Assert.Equal("Disconnected ConsoleDisconnecting", Next(events));
-
         listener.Stop();
-        Api.Connect("127.0.0.1");
-        Assert.Equal("Connecting Success", Next(events));
-        Assert.Equal("Error ConsoleNotResponding", Next(events));
     }
 
-    static string Next(BlockingCollection<string> events)
+    [Fact]
+    public void XboxOneSignsInShowsTheDataAndLosesTheConsole()
     {
-        string next;
-        Assert.True(events.TryTake(out next, 5000));
-        return next;
+        WithXboxOne("127.0.0.72", server =>
+        {
+            TestPlayer.Start("--discovery", "127.0.0.72");
+            TestPlayer.Type("HideMenu", "DispatchToMenu OnItemSelected [1]", "DispatchToMenu OnItemSelected [2]");
+            Assert.True(TestPlayer.WaitFor("SetList([{system: \"Xbox One\", ip: \"127.0.0.72\", isBusy: false}])"));
+            TestPlayer.Type("DispatchToMenu OnListItemSelected [0]");
+            Assert.True(TestPlayer.WaitFor("[Swrve] event Connection.Success {\"platform\":\"XboxOne\""));
+            Assert.True(SmartGlassManager.Instance.UserAuthenticated);
+
+            TestPlayer.Type("DispatchToMenu OnPopupAnimFinished []");
+            Assert.True(TestPlayer.WaitFor("PipboyMenu.swf: SetPlatform"));
+            TestPlayer.Type("PopulatePipboyInfoObj @root");
+            Assert.Equal(340.0, (double)SFExports.GetRoot(SFExports.FrontMovieId).Members["Caps"]);
+
+            Quit(server);
+            Assert.True(TestPlayer.WaitFor("[Swrve] event Connection.Disconnected {\"platform\":\"XboxOne\""));
+            Assert.Equal(FlowState.HandleLastConnectionFailed, FlowManager.Instance.State);
+        });
+    }
+
+    [Fact]
+    public void FailedXboxOneConnectionShowsTheSmartGlassPopupAndSignsOut()
+    {
+        WithXboxOne("127.0.0.74", server =>
+        {
+            TestPlayer.Start("--discovery", "127.0.0.74");
+            TestPlayer.Type("HideMenu", "DispatchToMenu OnItemSelected [1]", "DispatchToMenu OnItemSelected [2]");
+            Assert.True(TestPlayer.WaitFor("ip: \"127.0.0.74\""));
+            Quit(server);
+        });
+
+        TestPlayer.Type("DispatchToMenu OnListItemSelected [0]");
+        Assert.True(TestPlayer.WaitFor("SetPopupData(\"$Companion_SmartGlassConnectionErrorTitle\""));
+        Assert.Equal(FlowState.ConnectionFailedSmartGlass, FlowManager.Instance.State);
+        Assert.False(SmartGlassManager.Instance.UserAuthenticated);
     }
 }

@@ -187,6 +187,7 @@ public class SmartglassNetworkChannel : NetworkChannel
 
 	public SmartglassNetworkChannel()
 	{
+		CurrentPlaform = ePlatform.XboxOne;
 	}
 
 	private void HandleAfterSmartGlassInit(Action action)

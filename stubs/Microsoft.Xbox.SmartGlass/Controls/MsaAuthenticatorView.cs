@@ -1,5 +1,6 @@
 // Stand-in for the console companion SDK's sign-in view (Microsoft.Xbox.SmartGlass.Controls, not
-// rebuilt): a phone element that, once initialized with a client id, answers each login signed in.
+// rebuilt): a phone element that, once initialized with a client id, answers each login signed in
+// and prints its answer.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -31,6 +32,7 @@ namespace Microsoft.Xbox.SmartGlass.Controls
         public void Login()
         {
             bool signedIn = _clientIds != null && _clientIds.ContainsKey(Microsoft.Xbox.SmartGlass.Environment.Retail);
+            Console.WriteLine("[SmartGlass] sign-in: " + (signedIn ? "signed in" : "failed"));
             if (AuthenticationComplete != null)
             {
                 AuthenticationComplete(this, new AuthenticationEventArgs(signedIn, !signedIn));
