@@ -4,6 +4,5 @@
 public enum eMenuPersistence
 {
 	DestroyUponOpeningAnotherMenu,
-	DestroyUponLeavingState,
-	DestroyUponOpeningItself
+	DestroyUponLeavingState
 }

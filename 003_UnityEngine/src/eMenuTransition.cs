@@ -260,10 +260,10 @@ public class eMenuTransition
 		NoPipboyFound = new eMenuTransition(FlowState.PipboyNotAvailable, "NoPipboyFound", eMenuTransitionType.Normal, eMenuPersistence.DestroyUponOpeningAnotherMenu);
 
 		PipoyMenu = new eMenuTransition(FlowState.PipboyMain, "Pipboy", eMenuTransitionType.Normal, eMenuPersistence.DestroyUponOpeningAnotherMenu);
-		// As a Popup with DestroyUponOpeningItself, this one has a different type and persistence
+		// As a Popup with DestroyUponLeavingState, this one has a different type and persistence
 		// from LastConnectionFailedExitAppConfirm below, which is Normal and
 		// DestroyUponOpeningAnotherMenu.
-		ExitAppPopup = new eMenuTransition(FlowState.PipboyExitAppConfirm, "Popup", eMenuTransitionType.Popup, eMenuPersistence.DestroyUponOpeningItself, (mm) =>
+		ExitAppPopup = new eMenuTransition(FlowState.PipboyExitAppConfirm, "Popup", eMenuTransitionType.Popup, eMenuPersistence.DestroyUponLeavingState, (mm) =>
 				{
 					// The exit popups share EXIT_APP_BUTTONS and EXIT_APP_TRIGGERS, so 0 (NO)
 					// fires BackButton and 1 (YES) fires AppExit. A change to either array affects
@@ -276,7 +276,7 @@ public class eMenuTransition
 							}
 						});
 				});
-		DisplayModeExitAppPopup = new eMenuTransition(FlowState.DisplayModeExitAppConfirm, "Popup", eMenuTransitionType.Popup, eMenuPersistence.DestroyUponOpeningItself, (mm) =>
+		DisplayModeExitAppPopup = new eMenuTransition(FlowState.DisplayModeExitAppConfirm, "Popup", eMenuTransitionType.Popup, eMenuPersistence.DestroyUponLeavingState, (mm) =>
 				{
 					return new PopupMenu.PopupMenuContext(EXIT_APP_TITLE, EXIT_APP_DESCRIPTION, EXIT_APP_BUTTONS, (i) =>
 						{
@@ -286,7 +286,7 @@ public class eMenuTransition
 							}
 						});
 				});
-		ConnectionExitAppPopup = new eMenuTransition(FlowState.ConnectionExitAppConfirm, "Popup", eMenuTransitionType.Popup, eMenuPersistence.DestroyUponOpeningItself, (mm) =>
+		ConnectionExitAppPopup = new eMenuTransition(FlowState.ConnectionExitAppConfirm, "Popup", eMenuTransitionType.Popup, eMenuPersistence.DestroyUponLeavingState, (mm) =>
 				{
 					return new PopupMenu.PopupMenuContext(EXIT_APP_TITLE, EXIT_APP_DESCRIPTION, EXIT_APP_BUTTONS, (i) =>
 						{
@@ -308,7 +308,7 @@ public class eMenuTransition
 					}
 				});
 			});
-		PipboyDataErrorPopup = new eMenuTransition(FlowState.PipboyDataErrorPrompt, "Popup", eMenuTransitionType.Popup, eMenuPersistence.DestroyUponOpeningItself,
+		PipboyDataErrorPopup = new eMenuTransition(FlowState.PipboyDataErrorPrompt, "Popup", eMenuTransitionType.Popup, eMenuPersistence.DestroyUponLeavingState,
 				(mm) =>
 				{
 					// There is a single button, so index 0 fires DisconnectAck.
