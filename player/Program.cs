@@ -170,7 +170,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Fingers go down at the start points, move to the end points and are lifted, one frame each.
+    /// Fingers go down at the start points, start moving there, move to the end points and are
+    /// lifted, one frame each (a finger's first move is where a drag takes hold).
     /// </summary>
     private static void Gesture(string[] start, string[] end)
     {
@@ -180,6 +181,7 @@ public static class Program
         _touchFrames.Enqueue(frame(TouchPhase.Began, from));
         if (start != end)
         {
+            _touchFrames.Enqueue(frame(TouchPhase.Moved, from));
             _touchFrames.Enqueue(frame(TouchPhase.Moved, to));
         }
         _touchFrames.Enqueue(frame(TouchPhase.Ended, to));

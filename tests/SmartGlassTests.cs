@@ -12,9 +12,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The plugin keeps its state in statics, so its tests share one initialized API in this class.
+/// The plugin keeps its state in statics (which the start sets too), so its tests share one
+/// initialized API in this class and run in the engine's collection.
 /// Discovery and the session talk to listeners of the test on 127.0.0.1.
 /// </summary>
+[Collection("Engine")]
 public class SmartGlassTests
 {
     static readonly DrawingSurfaceBackgroundGrid Grid = new DrawingSurfaceBackgroundGrid();

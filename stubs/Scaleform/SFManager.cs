@@ -6,7 +6,9 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
 using UnityEngine;
+using WinRTBridge;
 
 namespace Scaleform
 {
@@ -124,13 +126,77 @@ namespace Scaleform
             }
             try
             {
-                method.Invoke(target, values);
+                MethodInfo glue = GlueInvoker(target, method);
+                if (glue != null)
+                {
+                    InvokeThroughGlue(glue, target, values);
+                }
+                else
+                {
+                    method.Invoke(target, values);
+                }
             }
             catch (TargetInvocationException e)
             {
                 ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             }
             return true;
+        }
+
+        /// <summary>
+        /// On the phone, a call into a method of an interface IName goes through the engine glue's
+        /// invoker of that interface, UnityEngine.Internal.Types.NameInvoker.InvokeMethod (when the
+        /// method takes only objects and text); null when there is none.
+        /// </summary>
+        private static MethodInfo GlueInvoker(object target, MethodInfo method)
+        {
+            if (method.GetParameters().Any(p => p.ParameterType.IsValueType))
+            {
+                return null;
+            }
+            foreach (Type contract in target.GetType().GetInterfaces().Where(c => c.GetMethod(method.Name) != null))
+            {
+                Type invoker = contract.Assembly.GetType("UnityEngine.Internal.Types." + contract.Name.Substring(1) + "Invoker");
+                MethodInfo entry = invoker == null ? null : invoker.GetMethod("Invoke" + method.Name);
+                if (entry != null)
+                {
+                    return entry;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The invoker takes the object as a handle and its arguments in 64-bit slots: an object as a
+        /// handle, text as a pointer to UTF-16 characters. Both are freed after the call.
+        /// </summary>
+        private static unsafe void InvokeThroughGlue(MethodInfo entry, object target, object[] values)
+        {
+            long* slots = stackalloc long[Math.Max(1, values.Length)];
+            for (int i = 0; i < values.Length; ++i)
+            {
+                slots[i] = values[i] is string ? (long)Marshal.StringToHGlobalUni((string)values[i]) : GCHandledObjects.ObjectToGCHandle(values[i]);
+            }
+            long instance = GCHandledObjects.ObjectToGCHandle(target);
+            try
+            {
+                entry.Invoke(null, new object[] { instance, Pointer.Box(slots, typeof(long*)) });
+            }
+            finally
+            {
+                GCHandle.FromIntPtr(new IntPtr(instance)).Free();
+                for (int i = 0; i < values.Length; ++i)
+                {
+                    if (values[i] is string)
+                    {
+                        Marshal.FreeHGlobal(new IntPtr(slots[i]));
+                    }
+                    else if (slots[i] != 0L)
+                    {
+                        GCHandle.FromIntPtr(new IntPtr(slots[i])).Free();
+                    }
+                }
+            }
         }
 
         private static object ToParameter(Value value, Type type)

@@ -401,7 +401,7 @@ namespace UnityEngine
             t.parent = parent;
             foreach (Component c in Components.Skip(1))
             {
-                Component clone = (Component)c.MemberwiseCloneComponent();
+                Component clone = c.CloneComponent();
                 map[c] = clone;
                 added.Add(new KeyValuePair<GameObject, Component>(copy, clone));
             }
@@ -461,9 +461,32 @@ namespace UnityEngine
             gameObject.SendMessage(methodName, value);
         }
 
-        internal object MemberwiseCloneComponent()
+        /// <summary>
+        /// A new component of the same type, as the engine's Instantiate makes it: the engine's own
+        /// state and the script's serialized fields (public or [SerializeField]) are copied, a
+        /// serializable plain object among them as a copy of its own; other fields keep the values
+        /// the script's constructor gives them.
+        /// </summary>
+        internal Component CloneComponent()
         {
-            return MemberwiseClone();
+            Component clone = (Component)Activator.CreateInstance(GetType(), true);
+            for (Type t = GetType(); t != typeof(object); t = t.BaseType)
+            {
+                bool engine = t.Assembly == typeof(Component).Assembly;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized))
+                    {
+                        object value = f.GetValue(this);
+                        if (!engine && value != null && !(value is Object) && value.GetType().IsClass && value.GetType().IsSerializable && !(value is string))
+                        {
+                            value = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+                        }
+                        f.SetValue(clone, value);
+                    }
+                }
+            }
+            return clone;
         }
     }
 

@@ -1,0 +1,67 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+/// <summary>
+/// The game's server stand-in as a process on a test's own loopback address, serving a state file
+/// of the tests folder; stopped on Dispose.
+/// </summary>
+public sealed class TestServer : IDisposable
+{
+    private readonly Process _process;
+
+    public TestServer(string address, string stateFile)
+    {
+        ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+        foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--bind", address, "--state",
+            Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../..", stateFile)) })
+        {
+            info.ArgumentList.Add(arg);
+        }
+        ManualResetEventSlim bound = new ManualResetEventSlim();
+        _process = new Process { StartInfo = info };
+        _process.OutputDataReceived += (sender, e) => bound.Set();
+        _process.Start();
+        _process.BeginOutputReadLine();
+        Assert.True(bound.Wait(10000));
+    }
+
+    /// <summary>
+    /// Starts the app, picks full screen and PC, connects to the game found and waits for the
+    /// Pip-Boy's movie.
+    /// </summary>
+    public static void Connect(string address)
+    {
+        TestPlayer.Start("--discovery", address);
+        TestPlayer.Type("HideMenu", "DispatchToMenu OnItemSelected [1]", "DispatchToMenu OnItemSelected [0]");
+        Assert.True(TestPlayer.WaitFor("SetList("));
+        TestPlayer.Type("DispatchToMenu OnListItemSelected [0]");
+        Assert.True(TestPlayer.WaitFor("Connection.Success"));
+        TestPlayer.Type("DispatchToMenu OnPopupAnimFinished []");
+        Assert.True(TestPlayer.WaitFor("PipboyMenu.swf: SetPlatform"));
+    }
+
+    /// <summary>
+    /// Runs frames until the text is printed after the lines typed; false when the time is up.
+    /// </summary>
+    public static bool WaitAfter(string[] lines, string text)
+    {
+        int from = TestPlayer.Output.Length;
+        TestPlayer.Type(lines);
+        DateTime until = DateTime.UtcNow.AddSeconds(10);
+        while (TestPlayer.Output.IndexOf(text, from, StringComparison.Ordinal) < 0 && DateTime.UtcNow < until)
+        {
+            TestPlayer.Frames(1);
+            Thread.Sleep(20);
+        }
+        return TestPlayer.Output.IndexOf(text, from, StringComparison.Ordinal) >= 0;
+    }
+
+    public void Dispose()
+    {
+        _process.Kill();
+        _process.WaitForExit();
+    }
+}
