@@ -2,8 +2,8 @@
 // renderer's delegates and the phone host's elements for the SmartGlass plugin (what the host page
 // did), builds the scene, then runs frames on this thread and takes typed lines:
 //   MethodName arg...        an ActionScript call to the movie in front (@N MethodName: movie N);
-//                            args are numbers, true/false, null, @root, [a,b] arrays or text
-//                            ("quoted" for spaces)
+//                            args are numbers, true/false, null, @root, [a,b] arrays, {k:v,k:v}
+//                            objects (no spaces) or text ("quoted" for spaces)
 //   touch X Y [X2 Y2]        a tap with one or two fingers (screen pixels, origin bottom left)
 //   drag X1 Y1 X2 Y2 [X3 Y3 X4 Y4]   one finger (or two) moved from the first point to the second
 //   back, pause, resume, quit, click LABEL (presses a debug menu button)
@@ -200,7 +200,21 @@ public static class Program
         }
         if (word.StartsWith("[") && word.EndsWith("]"))
         {
-            return word.Substring(1, word.Length - 2).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(w => Argument(w, movie)).ToList();
+            return Items(word).Select(w => Argument(w, movie)).ToList();
+        }
+        if (word.StartsWith("{") && word.EndsWith("}"))
+        {
+            SFObject obj = new SFObject("Object", false);
+            foreach (string item in Items(word))
+            {
+                int colon = item.IndexOf(':');
+                obj.Members[item.Substring(0, colon)] = Argument(item.Substring(colon + 1), movie);
+            }
+            return obj;
+        }
+        if (word.Length > 1 && word.StartsWith("\"") && word.EndsWith("\""))
+        {
+            return word.Substring(1, word.Length - 2);
         }
         if (word == "null")
         {
@@ -215,6 +229,27 @@ public static class Program
             return number;
         }
         return word;
+    }
+
+    /// <summary>
+    /// The comma-separated items of an [array] or {object} literal, nested literals kept whole.
+    /// </summary>
+    private static List<string> Items(string literal)
+    {
+        List<string> items = new List<string>();
+        int depth = 0, start = 1;
+        for (int i = 1; i < literal.Length - 1; i++)
+        {
+            char c = literal[i];
+            depth += (c == '[' || c == '{') ? 1 : (c == ']' || c == '}') ? -1 : 0;
+            if (c == ',' && depth == 0)
+            {
+                items.Add(literal.Substring(start, i - start));
+                start = i + 1;
+            }
+        }
+        items.Add(literal.Substring(start, literal.Length - 1 - start));
+        return items.Where(item => item.Length > 0).ToList();
     }
 
     /// <summary>

@@ -371,7 +371,7 @@ public abstract class NetworkChannel : NetworkChannelBase
             Action<JsonData> callback;
             if(_callbackMap.TryGetValue(messageID, out callback))
             {
-                callback(data);
+                MainThreadDispatcher.BeginInvoke(() => callback(data));
             }
         }
     }

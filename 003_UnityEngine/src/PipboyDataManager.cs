@@ -168,7 +168,7 @@ public class PipboyDataManager : ManagerSingleton<PipboyDataManager>, IUnitySeri
     {
         if (status != NetworkChannelBase.eState.Connected && status != NetworkChannelBase.eState.Connecting)
         {
-            _debugPage.Remove(_debugPage);
+            ManagerSingleton<DebugMenu>.Instance.Remove(_debugPage);
             _channel.OnDataUpdate -= NetworkUpdate;
             _channel.OnConnectionStatusChanged -= ConnectionStatusChanged;
 

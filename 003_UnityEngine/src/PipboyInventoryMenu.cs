@@ -875,7 +875,9 @@ public class PipboyInventoryMenu : PipboyMenuBase
 
         // The selection is captured by node ID before sorting; once the game replies, the callback
         // reads the same sortedids array after reordering and tells the page the new index of that
-        // item, stopping at the first match.
+        // item, stopping at the first match. The page value is lent only for this call, so the
+        // reply keeps a copy of its own.
+        invPageValue = new Value(invPageValue, "Inventory::SortPage");
         SendNetworkRequest(eRequest.SortInventory, (JsonData _) =>
         {
             if (selectedEntryValueID != 0xFFFFFFFF)
@@ -890,6 +892,7 @@ public class PipboyInventoryMenu : PipboyMenuBase
                     }
                 }
             }
+            invPageValue.Dispose();
         }, (int)_currFilterIndex);
         ManagerSingleton<SwrveManager>.Instance.SendSortInventoryEvent(PipboyPlayerInfoMenu.GetPlayerLevel(), TAB_NAMES[_currFilterIndex]);
     }

@@ -884,7 +884,7 @@ public class PipboyMapMenu : PipboyMenuBase
             {
                 HandleFastTravelFailure(response);
             }
-        });
+        }, (int)markerId);
     }
 
     public void SetCustomMarker(double x, double y)

@@ -689,6 +689,7 @@ public class PipboyMenuMovie : MenuMovie, IMinigamesSelector, IPipboySettings
 
     public void StopPerkSound()
     {
+        ManagerSingleton<AudioManager>.Instance.GetPerksSource().Stop();
     }
 
     public void PlayPerkSound(uint perkid)
@@ -839,7 +840,7 @@ public class PipboyMenuMovie : MenuMovie, IMinigamesSelector, IPipboySettings
         MapMenu.SetLocalMapMode(PipboyMapMenu.eLocalMapMode.Manual);
     }
 
-    public void functiononGPSModeButtonClicked()
+    public void onGPSModeButtonClicked()
     {
         MapMenu.SetLocalMapMode(PipboyMapMenu.eLocalMapMode.GPS);
     }

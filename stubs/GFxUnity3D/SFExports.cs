@@ -1,7 +1,8 @@
 // Stand-in for the Scaleform renderer's WP8 export layer (GFxUnity3D.SFExports), not the real
 // library. It draws nothing and runs no ActionScript: it keeps a managed store of movies and values
 // (objects, arrays, display objects, strings, numbers, bools) and does the value calls on it. It
-// prints each movie it creates or destroys and each function invoked on a movie, with arguments.
+// prints each movie it creates or destroys and each function invoked on a movie, with arguments,
+// and then what C# has changed in the objects that movie handed to it (as the movie would redraw).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,6 +36,18 @@ namespace GFxUnity3D
         private static ulong _nextMovieId = 1;
         private static long _nextValue = 1;
         private static IntPtr _lastString = IntPtr.Zero;
+        private static readonly List<Watched> _handedOver = new List<Watched>();
+
+        /// <summary>
+        /// An object or array a movie handed to C#, with the text last seen of each part.
+        /// </summary>
+        private sealed class Watched
+        {
+            public ulong MovieId;
+            public string Name;
+            public object Data;
+            public Dictionary<string, string> Shown = new Dictionary<string, string>();
+        }
 
         #region Entry points for the start program
 
@@ -67,10 +80,17 @@ namespace GFxUnity3D
         /// <summary>
         /// Stores a value (SFObject, List&lt;object&gt;, string, number, bool, null or Undefined)
         /// as a new handle of the movie, as the renderer does for the arguments of an
-        /// ActionScript call into C#.
+        /// ActionScript call into C#. An object (not a display object) or array given a name is
+        /// watched: after each function invoked on the movie, its members (or the array) that
+        /// changed are printed.
         /// </summary>
-        public static SFValueManagedWP8 CreateValue(long movieId, object data)
+        public static SFValueManagedWP8 CreateValue(long movieId, object data, string name = null)
         {
+            if (name != null && ((data is SFObject && !((SFObject)data).IsDisplayObject) || data is List<object>))
+            {
+                _handedOver.Add(new Watched { MovieId = (ulong)movieId, Name = name, Data = data });
+                ShowChanges((ulong)movieId, false);
+            }
             return NewValue(Normalize(data), (ulong)movieId);
         }
 
@@ -157,7 +177,35 @@ namespace GFxUnity3D
             return (Int64)_lastString;
         }
 
-        private static string Format(object data, int depth)
+        /// <summary>
+        /// Prints (when print is set) each member of a watched object, or watched array, whose
+        /// text differs from the last one seen, e.g. "PopulatePipboyInfoObj[0].Caps = 400".
+        /// </summary>
+        private static void ShowChanges(ulong movieId, bool print)
+        {
+            foreach (Watched watched in _handedOver.Where(w => w.MovieId == movieId).ToList())
+            {
+                SFObject obj = watched.Data as SFObject;
+                IEnumerable<KeyValuePair<string, object>> parts = obj != null
+                    ? obj.Members.Select(m => new KeyValuePair<string, object>(watched.Name + "." + m.Key, m.Value)).ToList()
+                    : new[] { new KeyValuePair<string, object>(watched.Name, watched.Data) };
+                foreach (KeyValuePair<string, object> part in parts)
+                {
+                    string text = Format(part.Value, 0, 12);
+                    string shown;
+                    if (!watched.Shown.TryGetValue(part.Key, out shown) || shown != text)
+                    {
+                        watched.Shown[part.Key] = text;
+                        if (print)
+                        {
+                            Console.WriteLine("[Scaleform] movie {0} {1}: {2} = {3}", movieId, Path.GetFileName(_movies[movieId].Name), part.Key, text);
+                        }
+                    }
+                }
+            }
+        }
+
+        private static string Format(object data, int depth, int maxDepth = 1)
         {
             if (data == Undefined) return "undefined";
             if (data == null) return "null";
@@ -166,12 +214,12 @@ namespace GFxUnity3D
             List<object> array = data as List<object>;
             if (array != null)
             {
-                return depth > 1 ? "[" + array.Count + " items]" : "[" + string.Join(", ", array.Select(e => Format(e, depth + 1))) + "]";
+                return depth > maxDepth ? "[" + array.Count + " items]" : "[" + string.Join(", ", array.Select(e => Format(e, depth + 1, maxDepth))) + "]";
             }
             SFObject obj = data as SFObject;
             if (obj != null)
             {
-                return depth > 1 ? "{" + obj.Members.Count + " members}" : "{" + string.Join(", ", obj.Members.Select(m => m.Key + ": " + Format(m.Value, depth + 1))) + "}";
+                return depth > maxDepth ? "{" + obj.Members.Count + " members}" : "{" + string.Join(", ", obj.Members.Select(m => m.Key + ": " + Format(m.Value, depth + 1, maxDepth))) + "}";
             }
             return Convert.ToString(data, CultureInfo.InvariantCulture);
         }
@@ -192,6 +240,10 @@ namespace GFxUnity3D
                 result = Normalize(((Func<object[], object>)function)(values));
             }
             ret = NewValue(result, movieId);
+            if (movie != null)
+            {
+                ShowChanges(movieId, true);
+            }
             return obj != null;
         }
 
@@ -257,11 +309,16 @@ namespace GFxUnity3D
         }
 
         /// <summary>
-        /// Nothing is drawn, so the texture only needs a live movie to go to.
+        /// Nothing is drawn, so the texture only needs a live movie to go to; the swap is printed.
         /// </summary>
         public static bool SF_ReplaceTexture(UInt64 movieId, string textureName, UInt64 textureId, int width, int height)
         {
-            return _movies.ContainsKey(movieId);
+            MovieEntry movie;
+            if (_movies.TryGetValue(movieId, out movie))
+            {
+                Console.WriteLine("[Scaleform] movie {0} {1}: texture {2} replaced by texture {3} ({4}x{5})", movieId, Path.GetFileName(movie.Name), textureName, textureId, width, height);
+            }
+            return movie != null;
         }
 
         #endregion

@@ -320,6 +320,7 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip oneShot)
         {
+            isPlaying = true;
             Console.WriteLine("[Audio] PlayOneShot " + (oneShot != null ? oneShot.name : "(no clip)"));
         }
 
@@ -328,8 +329,15 @@ namespace UnityEngine
             isPlaying = false;
         }
 
+        /// <summary>
+        /// Sounds never end on their own here, so a stop is printed whenever one was playing.
+        /// </summary>
         public void Stop()
         {
+            if (isPlaying)
+            {
+                Console.WriteLine("[Audio] Stop " + gameObject.name);
+            }
             isPlaying = false;
         }
     }

@@ -10,7 +10,8 @@ namespace Scaleform.GFx
         /// <summary>
         /// Movie movieId calls methodName of its C# Movie object, as ExternalInterface.call does in
         /// ActionScript. Each argument (SFObject, List&lt;object&gt;, string, number, bool, null or
-        /// SFExports.Undefined) is handed over as a Value. False when the movie or method is missing.
+        /// SFExports.Undefined) is handed over as a Value, objects and arrays watched as
+        /// "methodName[i]". False when the movie or method is missing.
         /// </summary>
         public static bool Call(long movieId, string methodName, params object[] args)
         {
@@ -18,7 +19,7 @@ namespace Scaleform.GFx
             Value[] values = new Value[args.Length];
             for (int i = 0; i < args.Length; ++i)
             {
-                SFValueManagedWP8 v = SFExports.CreateValue(movieId, args[i]);
+                SFValueManagedWP8 v = SFExports.CreateValue(movieId, args[i], methodName + "[" + i + "]");
                 values[i] = new Value((IntPtr)v.DataPtr, (Value.ValueType)v.type, movieId);
             }
             try
