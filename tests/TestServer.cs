@@ -1,22 +1,23 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
 /// <summary>
 /// The game's server stand-in as a process on a test's own loopback address, serving a state file
-/// of the tests folder; stopped on Dispose.
+/// of the tests folder (with the server's options given); stopped on Dispose.
 /// </summary>
 public sealed class TestServer : IDisposable
 {
     private readonly Process _process;
 
-    public TestServer(string address, string stateFile)
+    public TestServer(string address, string stateFile, params string[] options)
     {
         ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
         foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--bind", address, "--state",
-            Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../..", stateFile)) })
+            Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../..", stateFile)) }.Concat(options))
         {
             info.ArgumentList.Add(arg);
         }

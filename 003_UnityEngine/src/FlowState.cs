@@ -237,7 +237,7 @@ public class FlowState
 
 					// Only live, non-mock connections are saved. Saving makes
 					// AppSettings.HasSuccessfulIP true, so the next boot tries this host first.
-					if (!string.Equals(ConnectionTarget.IP, RemoteDeviceDescription.Mock.IP) && !ConnectionTarget.IsOffline)
+					if (!(channel is MockNetworkChannel) && !ConnectionTarget.IsOffline)
 					{
 						AppSettings.SaveSuccessfulConnection(ConnectionTarget.IP, ConnectionTarget.Platform, ConnectionTarget.RequiresAuthentication);
 						ManagerSingleton<SwrveManager>.Instance.SendSuccessfulConnectionEvent(ConnectionTarget.Platform, channel.GameLang, channel.GameVersion);

@@ -64,6 +64,8 @@ public class MockNetworkChannel : NetworkChannelBase
 		// Starts only once every file is in; an empty record file never connects.
 		if (_fileLoaded == _timestamps.Length && _fileLoaded > 0) {
 			GameVersion = ManagerSingleton<NetworkManager>.Instance.GetSupportedVersion(ePlatform.PC);
+			// The recording holds no settings, and the flow applies the game's language.
+			GameLang = eLanguage.English;
 			State = eState.Connected;
 			FlowTrigger.ConnectionSuccessful.Fire();
 

@@ -172,6 +172,8 @@ public class PipboyDataManager : ManagerSingleton<PipboyDataManager>, IUnitySeri
             _channel.OnDataUpdate -= NetworkUpdate;
             _channel.OnConnectionStatusChanged -= ConnectionStatusChanged;
 
+            // Saved before the drop, since this may run before Connected's exit saves.
+            SaveOfflineData(true);
             Clear();
         }
     }
