@@ -18,45 +18,6 @@ public class ConnectionTests
 {
     private const string PcReply = "{\"IsBusy\":false,\"MachineType\":\"PC\"}";
 
-    /// <summary>
-    /// The game's server stand-in as a process, bound to the address given.
-    /// </summary>
-    private sealed class GameServer : IDisposable
-    {
-        private readonly Process _process;
-
-        public GameServer(string address, params string[] args)
-        {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs/GameServer/state.json")))
-            {
-                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            }
-            ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
-            foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--state", Path.Combine(dir, "stubs/GameServer/state.json"), "--bind", address }.Concat(args))
-            {
-                info.ArgumentList.Add(arg);
-            }
-            _process = Process.Start(info);
-            Assert.StartsWith("game server:", _process.StandardOutput.ReadLine());
-        }
-
-        public void Quit()
-        {
-            _process.StandardInput.WriteLine("quit");
-            Assert.True(_process.WaitForExit(5000));
-        }
-
-        public void Dispose()
-        {
-            if (!_process.HasExited)
-            {
-                _process.Kill();
-            }
-            _process.Dispose();
-        }
-    }
-
     private static byte[] Frame(byte type, string payload, int length = -1)
     {
         byte[] bytes = Encoding.UTF8.GetBytes(payload);
@@ -168,7 +129,7 @@ public class ConnectionTests
     [Fact]
     public void ConnectingWarnsOfANewerGameThenFeedsTheDataScreen()
     {
-        using (new GameServer("127.0.0.61", "--version", "1.1.0.0"))
+        using (new TestServer("127.0.0.61", TestServer.ShippedState, "--version", "1.1.0.0"))
         {
             ConnectThroughDiscovery("127.0.0.61");
             Assert.True(TestPlayer.WaitFor("[Swrve] event Connection.Success {\"platform\":\"PC\",\"language\":\"en\",\"gameVersion\":\"1.1.0.0\"}"));
@@ -188,7 +149,7 @@ public class ConnectionTests
     [Fact]
     public void TheNextStartReconnectsWithoutAWarningAndAgainOnResume()
     {
-        using (new GameServer("127.0.0.62", "--version", "1.1.0.0"))
+        using (new TestServer("127.0.0.62", TestServer.ShippedState, "--version", "1.1.0.0"))
         {
             StartWithLastConnection("127.0.0.62");
             Assert.DoesNotContain("VersionMismatch", TestPlayer.Output);
@@ -206,7 +167,7 @@ public class ConnectionTests
     [Fact]
     public void RefusedConnectionShowsTheRejection()
     {
-        using (new GameServer("127.0.0.63", "--refuse"))
+        using (new TestServer("127.0.0.63", TestServer.ShippedState, "--refuse"))
         {
             ConnectThroughDiscovery("127.0.0.63");
 
@@ -218,7 +179,7 @@ public class ConnectionTests
     [Fact]
     public void ServerStoppingLeadsToTheLastConnectionMenu()
     {
-        using (GameServer server = new GameServer("127.0.0.69"))
+        using (TestServer server = new TestServer("127.0.0.69"))
         {
             StartWithLastConnection("127.0.0.69");
             server.Quit();

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -23,37 +22,18 @@ public sealed class PipboySession : IDisposable
         + "GeneralStatsList:[],RadioList:[],LocalMapMarkers:[],WorldMapMarkers:[],RemovedMapMarkerIds:[],WorldMapNWCorner:{},"
         + "WorldMapNECorner:{},WorldMapSWCorner:{},LocalMapNWCorner:{},LocalMapNECorner:{},LocalMapSWCorner:{}}";
 
-    private readonly Process _server;
-    private readonly StringBuilder _serverOutput = new StringBuilder();
+    private readonly TestServer _server;
 
     public PipboySession(string address, params string[] serverOptions)
     {
-        ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
-        foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--state", State(), "--bind", address }.Concat(serverOptions))
-        {
-            info.ArgumentList.Add(arg);
-        }
-        _server = Process.Start(info);
-        _server.OutputDataReceived += (sender, e) => { lock (_serverOutput) { _serverOutput.AppendLine(e.Data); } };
-        _server.BeginOutputReadLine();
-        for (int i = 0; i < 500 && !ServerOutput.Contains("game server:"); i++)
-        {
-            Thread.Sleep(20);
-        }
-
-        TestPlayer.Start("--discovery", address);
-        TestPlayer.Type("HideMenu", "DispatchToMenu OnItemSelected [1]", "DispatchToMenu OnItemSelected [0]");
-        Assert.True(TestPlayer.WaitFor("SetList("));
-        TestPlayer.Type("DispatchToMenu OnListItemSelected [0]");
-        Assert.True(TestPlayer.WaitFor("[Swrve] event Connection.Success"));
-        TestPlayer.Type("DispatchToMenu OnPopupAnimFinished []");
-        Assert.True(TestPlayer.WaitFor("PipboyMenu.swf: SetPlatform("));
+        _server = new TestServer(address, State(), serverOptions);
+        TestServer.Connect(address);
         TestPlayer.Type("PopulatePipboyInfoObj " + DataObject);
     }
 
     public string ServerOutput
     {
-        get { lock (_serverOutput) { return _serverOutput.ToString(); } }
+        get { return _server.Output; }
     }
 
     /// <summary>
@@ -73,7 +53,7 @@ public sealed class PipboySession : IDisposable
     /// </summary>
     public void Update(Action<JsonNode> change = null)
     {
-        _server.StandardInput.WriteLine("update " + State(change));
+        _server.Type("update " + State(change));
     }
 
     /// <summary>
@@ -99,8 +79,7 @@ public sealed class PipboySession : IDisposable
 
     public void Dispose()
     {
-        _server.Kill();
-        _server.WaitForExit();
+        _server.Dispose();
     }
 
     /// <summary>

@@ -34,46 +34,6 @@ public class SmartGlassTests
         return "{\"flags\":" + flags + ",\"host\":\"" + host + "\",\"id\":\"" + host + "\",\"name\":\"XBONE\",\"service\":\"s\",\"status\":" + status + ",\"type\":" + type + "}";
     }
 
-    /// <summary>
-    /// Runs the test with the game's server stand-in as a process, started as an Xbox One on the
-    /// address; the test may quit it.
-    /// </summary>
-    static void WithXboxOne(string address, Action<Process> test)
-    {
-        string state = "stubs/GameServer/state.json";
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, state)))
-        {
-            dir = dir.Parent;
-        }
-        ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
-        foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--state", Path.Combine(dir.FullName, state), "--bind", address, "--machine-type", "XBONE" })
-        {
-            info.ArgumentList.Add(arg);
-        }
-        using (Process server = Process.Start(info))
-        {
-            try
-            {
-                Assert.StartsWith("game server:", server.StandardOutput.ReadLine());
-                test(server);
-            }
-            finally
-            {
-                if (!server.HasExited)
-                {
-                    server.Kill();
-                }
-            }
-        }
-    }
-
-    static void Quit(Process server)
-    {
-        server.StandardInput.WriteLine("quit");
-        Assert.True(server.WaitForExit(5000));
-    }
-
     [Fact]
     public void PluginCallbacksReachTheManagerAndTheDiscoveryChannel()
     {
@@ -149,7 +109,7 @@ public class SmartGlassTests
     [Fact]
     public void XboxOneSignsInShowsTheDataAndLosesTheConsole()
     {
-        WithXboxOne("127.0.0.72", server =>
+        using (TestServer server = new TestServer("127.0.0.72", TestServer.ShippedState, "--machine-type", "XBONE"))
         {
             TestPlayer.Start("--discovery", "127.0.0.72");
             TestPlayer.Type("HideMenu", "DispatchToMenu OnItemSelected [1]", "DispatchToMenu OnItemSelected [2]");
@@ -163,22 +123,22 @@ public class SmartGlassTests
             TestPlayer.Type("PopulatePipboyInfoObj @root");
             Assert.Equal(340.0, (double)SFExports.GetRoot(SFExports.FrontMovieId).Members["Caps"]);
 
-            Quit(server);
+            server.Quit();
             Assert.True(TestPlayer.WaitFor("[Swrve] event Connection.Disconnected {\"platform\":\"XboxOne\""));
             Assert.Equal(FlowState.HandleLastConnectionFailed, FlowManager.Instance.State);
-        });
+        }
     }
 
     [Fact]
     public void FailedXboxOneConnectionShowsTheSmartGlassPopupAndSignsOut()
     {
-        WithXboxOne("127.0.0.74", server =>
+        using (TestServer server = new TestServer("127.0.0.74", TestServer.ShippedState, "--machine-type", "XBONE"))
         {
             TestPlayer.Start("--discovery", "127.0.0.74");
             TestPlayer.Type("HideMenu", "DispatchToMenu OnItemSelected [1]", "DispatchToMenu OnItemSelected [2]");
             Assert.True(TestPlayer.WaitFor("ip: \"127.0.0.74\""));
-            Quit(server);
-        });
+            server.Quit();
+        }
 
         TestPlayer.Type("DispatchToMenu OnListItemSelected [0]");
         Assert.True(TestPlayer.WaitFor("SetPopupData(\"$Companion_SmartGlassConnectionErrorTitle\""));

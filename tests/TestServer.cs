@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using Xunit;
 
@@ -11,11 +12,17 @@ using Xunit;
 /// </summary>
 public sealed class TestServer : IDisposable
 {
-    private readonly Process _process;
+    /// <summary>
+    /// The shipped state file.
+    /// </summary>
+    public const string ShippedState = "../stubs/GameServer/state.json";
 
-    public TestServer(string address, string stateFile, params string[] options)
+    private readonly Process _process;
+    private readonly StringBuilder _output = new StringBuilder();
+
+    public TestServer(string address, string stateFile = ShippedState, params string[] options)
     {
-        ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+        ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
         foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--bind", address, "--state",
             Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../..", stateFile)) }.Concat(options))
         {
@@ -23,10 +30,39 @@ public sealed class TestServer : IDisposable
         }
         ManualResetEventSlim bound = new ManualResetEventSlim();
         _process = new Process { StartInfo = info };
-        _process.OutputDataReceived += (sender, e) => bound.Set();
+        _process.OutputDataReceived += (sender, e) =>
+        {
+            lock (_output)
+            {
+                _output.AppendLine(e.Data);
+            }
+            bound.Set();
+        };
         _process.Start();
         _process.BeginOutputReadLine();
         Assert.True(bound.Wait(10000));
+    }
+
+    /// <summary>
+    /// What the server printed.
+    /// </summary>
+    public string Output
+    {
+        get { lock (_output) { return _output.ToString(); } }
+    }
+
+    /// <summary>
+    /// A line typed into the server (update FILE, quit).
+    /// </summary>
+    public void Type(string line)
+    {
+        _process.StandardInput.WriteLine(line);
+    }
+
+    public void Quit()
+    {
+        Type("quit");
+        Assert.True(_process.WaitForExit(5000));
     }
 
     /// <summary>
@@ -62,7 +98,10 @@ public sealed class TestServer : IDisposable
 
     public void Dispose()
     {
-        _process.Kill();
+        if (!_process.HasExited)
+        {
+            _process.Kill();
+        }
         _process.WaitForExit();
     }
 }
