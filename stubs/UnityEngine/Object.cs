@@ -99,11 +99,6 @@ namespace UnityEngine
             obj._destroyed = true;
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Destroy(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
         }
@@ -225,11 +220,6 @@ namespace UnityEngine
         public int layer { get; set; }
 
         public string tag { get; set; }
-
-        public bool activeSelf
-        {
-            get { return _activeSelf; }
-        }
 
         public bool activeInHierarchy
         {
@@ -515,10 +505,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && gameObject.activeInHierarchy; }
-        }
     }
 
     public partial class MonoBehaviour : Behaviour
@@ -551,15 +537,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.Coroutines.RemoveAll(c => c.Owner == this);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.Coroutines.Remove(routine);
-        }
     }
 
     public partial class ScriptableObject : Object
@@ -841,7 +818,6 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.realtimeSinceStartup = now;
             Time.time += deltaTime * Time.timeScale;
-            Time.frameCount++;
             foreach (MonoBehaviour mb in _behaviours.ToList())
             {
                 if (Runs(mb) && _started.Add(mb))

@@ -141,7 +141,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { _values[name] = value; }
         public float GetFloat(string name) { return Get<float>(name); }
         public void SetVector(string name, Vector4 value) { _values[name] = value; }
-        public Vector4 GetVector(string name) { return Get<Vector4>(name); }
         public void SetTexture(string name, Texture value) { _values[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name); }
     }
@@ -172,11 +171,6 @@ namespace UnityEngine
             set { _material = value; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return material; }
-            set { material = value; }
-        }
     }
 
     public partial class MeshRenderer : Renderer
