@@ -24,6 +24,21 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>
+        /// The engine's serialization hooks, which the glue's overrides replace.
+        /// </summary>
+        public virtual void Unity_Serialize(int depth)
+        {
+        }
+
+        public virtual void Unity_Deserialize(int depth)
+        {
+        }
+
+        public virtual void Unity_RemapPPtrs(int depth)
+        {
+        }
+
         public string name { get; set; }
 
         public HideFlags hideFlags { get; set; }
@@ -517,18 +532,6 @@ namespace UnityEngine
         {
         }
 
-        public virtual void Unity_Serialize(int depth)
-        {
-        }
-
-        public virtual void Unity_Deserialize(int depth)
-        {
-        }
-
-        public virtual void Unity_RemapPPtrs(int depth)
-        {
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Coroutine c = new Coroutine(routine, this);
@@ -546,18 +549,6 @@ namespace UnityEngine
         }
 
         protected ScriptableObject(UIntPtr dummy) : base(dummy)
-        {
-        }
-
-        public virtual void Unity_Serialize(int depth)
-        {
-        }
-
-        public virtual void Unity_Deserialize(int depth)
-        {
-        }
-
-        public virtual void Unity_RemapPPtrs(int depth)
         {
         }
 
