@@ -21,8 +21,8 @@ public class MinigameTests
             Assert.True(TestPlayer.WaitFor("MinigameGrognak.swf: InitProgram()"));
             TestPlayer.Type("touch 320 180", "pause", "resume", "back", "registerSound GrognakFire", "playRegisteredSound 0", "playSound GrognakHit",
                 "getSaveData map", "setSaveData map \"room 2\"", "getSaveData map", "setHighscore top 30", "getHighscore top", "sendMinigamePlayedEvent 30 2");
-            foreach (string line in new[] { "[Swrve] event Minigame.Started {\"minigame\":\"Grognak\"}", "ProcessTouchBegan(0, 320, 180, 320, 180)",
-                "ProcessTouchEnded(0, 320, 180, 320, 180)", "Pause(true)", "Pause(false)", "ConfirmQuit()", "[Audio] Play GrognakFire",
+            foreach (string line in new[] { "[Swrve] event Minigame.Started {\"minigame\":\"Grognak\"}", "ProcessTouchBegan(0, 320, 180, 320, 540)",
+                "ProcessTouchEnded(0, 320, 180, 320, 540)", "Pause(true)", "Pause(false)", "ConfirmQuit()", "[Audio] Play GrognakFire",
                 "[Audio] PlayOneShot GrognakHit", "SetSaveData(null)", "SetSaveData(\"room 2\")", "SetHighscore(30)", "event Minigame.Played {\"minigame\":\"Grognak\"" })
             {
                 Assert.Contains(line, TestPlayer.Output);

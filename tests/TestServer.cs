@@ -66,8 +66,8 @@ public sealed class TestServer : IDisposable
     }
 
     /// <summary>
-    /// Starts the app, picks full screen and PC, connects to the game found and waits for the
-    /// Pip-Boy's movie.
+    /// Starts the app, picks full screen and PC, connects to the game found and waits for
+    /// PipboyMenu.swf's movie.
     /// </summary>
     public static void Connect(string address)
     {

@@ -88,8 +88,9 @@ namespace GFxUnity3D
         {
             if (name != null && ((data is SFObject && !((SFObject)data).IsDisplayObject) || data is List<object>))
             {
-                _handedOver.Add(new Watched { MovieId = (ulong)movieId, Name = name, Data = data });
-                ShowChanges((ulong)movieId, false);
+                Watched watched = new Watched { MovieId = (ulong)movieId, Name = name, Data = data };
+                _handedOver.Add(watched);
+                ShowChanges((ulong)movieId, false, watched);
             }
             return NewValue(Normalize(data), (ulong)movieId);
         }
@@ -179,11 +180,12 @@ namespace GFxUnity3D
 
         /// <summary>
         /// Prints (when print is set) each member of a watched object, or watched array, whose
-        /// text differs from the last one seen, e.g. "PopulatePipboyInfoObj[0].Caps = 400".
+        /// text differs from the last one seen, e.g. "PopulatePipboyInfoObj[0].Caps = 400"; only
+        /// the one given, when one is.
         /// </summary>
-        private static void ShowChanges(ulong movieId, bool print)
+        private static void ShowChanges(ulong movieId, bool print, Watched only = null)
         {
-            foreach (Watched watched in _handedOver.Where(w => w.MovieId == movieId).ToList())
+            foreach (Watched watched in _handedOver.Where(w => w.MovieId == movieId && (only == null || w == only)).ToList())
             {
                 SFObject obj = watched.Data as SFObject;
                 IEnumerable<KeyValuePair<string, object>> parts = obj != null

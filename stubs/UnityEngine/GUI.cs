@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's immediate-mode GUI (UnityEngine.dll): records the controls drawn
-// each frame; a Button returns true once when the start program's typed `click <label>` names it.
+// each frame; a Button returns true once when the start program's typed `click <label>` names it
+// in the next frame.
 using System;
 using System.Collections.Generic;
 
@@ -55,7 +56,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The next Button drawn with this text reports a click.
+        /// The next Button drawn with this text in the next frame reports a click.
         /// </summary>
         public static void Click(string label)
         {
@@ -71,6 +72,7 @@ namespace UnityEngine
         {
             _lastFrame.Clear();
             _lastFrame.AddRange(_drawn);
+            _pendingClick = null;
         }
 
         public static bool Button(Rect position, GUIContent content)

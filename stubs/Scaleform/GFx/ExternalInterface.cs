@@ -11,7 +11,8 @@ namespace Scaleform.GFx
         /// Movie movieId calls methodName of its C# Movie object, as ExternalInterface.call does in
         /// ActionScript. Each argument (SFObject, List&lt;object&gt;, string, number, bool, null or
         /// SFExports.Undefined) is handed over as a Value, objects and arrays watched as
-        /// "methodName[i]". False when the movie or method is missing.
+        /// "methodName[i]". False when the movie or method is missing. A call that throws is logged,
+        /// as the engine logs an Update that throws, and the frame goes on.
         /// </summary>
         public static bool Call(long movieId, string methodName, params object[] args)
         {
@@ -30,6 +31,11 @@ namespace Scaleform.GFx
                     Console.WriteLine("[Scaleform] movie {0}: no C# method {1} taking {2} arguments", movieId, methodName, args.Length);
                 }
                 return found;
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogException(e);
+                return true;
             }
             finally
             {
