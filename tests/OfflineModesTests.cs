@@ -68,6 +68,8 @@ public class OfflineModesTests
     {
         Boot();
         TestPlayer.Type("DispatchToMenu OnDemoModeSelected []", "DispatchToMenu OnPopupAnimFinished []", "PopulatePipboyInfoObj @root");
+        // Each page and the perks tab read their groups of the tree; a missing one is a data error.
+        TestPlayer.Type("onNewTab 2", "onNewPage 1", "onNewPage 2", "onNewPage 3", "onNewPage 4");
 
         Assert.Equal(FlowState.PipboyMain, FlowManager.Instance.State);
         Assert.True(PipboyDataManager.Instance.HasDemoChannel);
@@ -95,6 +97,7 @@ public class OfflineModesTests
             Thread.Sleep(20);
         }
         Assert.Equal(30, hp());
+        TestPlayer.Type("onNewTab 2", "onNewPage 1");
         Assert.Equal(FlowState.PipboyMain, FlowManager.Instance.State);
         Assert.False(AppSettings.HasSuccessfulIP);
     }

@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using GameFramework.debug;
 using UnityEngine;
 using Xunit;
@@ -52,6 +53,21 @@ public class PipboySessionTests
         int from = TestPlayer.Output.Length;
         session.Update();
         Assert.True(PipboySession.WaitFor("created: PipboyMenu.swf", from));
+    }
+
+    [Fact]
+    public void AShortArrayIsBadDataAndTheRestOfItsUpdateArrives()
+    {
+        using PipboySession session = new PipboySession("127.0.0.86");
+        int from = TestPlayer.Output.Length;
+        // The status reads three numbers of the effect colour.
+        session.Update(state =>
+        {
+            state["status"]["EffectColor"] = new JsonArray(0.25, 0.5);
+            state["playerinfo"]["caps"] = 400;
+        });
+        Assert.True(PipboySession.WaitFor("SetPopupData(\"$Companion_PipboyDataErrorTitle\"", from));
+        Assert.True(PipboySession.WaitFor("Caps = 400", from));
     }
 
     [Fact]

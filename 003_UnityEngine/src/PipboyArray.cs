@@ -44,7 +44,7 @@ class PipboyArray : PipboyValue
         {
             throw new ExpectedDataMissingException();
         }
-        catch (IndexOutOfRangeException e)
+        catch (ArgumentOutOfRangeException e)
         {
             throw new ExpectedDataMissingException();
         }
@@ -62,7 +62,7 @@ class PipboyArray : PipboyValue
             _elements.RemoveAt(index);
             SetDirty(true);
         }
-        catch (IndexOutOfRangeException e)
+        catch (ArgumentOutOfRangeException e)
         {
             throw new ExpectedDataMissingException();
         }
