@@ -41,6 +41,15 @@ public class PipboyDataRadioTests
     }
 
     [Fact]
+    public void AFrenchGameGivesTheFrenchTexts()
+    {
+        using PipboySession session = new PipboySession("127.0.0.83", "--lang", "fr");
+        TestPlayer.Type("onNewPage 2", "onQuestSelection [] {formID:3000,instance:0,type:0} {}");
+        Assert.Contains("[Scaleform] language fr", TestPlayer.Output);
+        Assert.Contains("text: \"Tune the receiver ou Report back\"", TestPlayer.Output);
+    }
+
+    [Fact]
     public void RadioListsNamedStationsAndTogglesOneByFrequency()
     {
         using PipboySession session = new PipboySession("127.0.0.83");

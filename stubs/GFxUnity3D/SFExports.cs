@@ -283,9 +283,24 @@ namespace GFxUnity3D
             return false;
         }
 
-        // The stand-in draws nothing and keeps no device, license, fonts, textures or command
-        // buffer: these calls have nothing to act on.
-        public static void SF_ApplyLanguage(string language) { }
+        /// <summary>
+        /// The renderer switches its movies' texts to a language; the stand-in prints it.
+        /// </summary>
+        public static void SF_ApplyLanguage(string language)
+        {
+            Console.WriteLine("[Scaleform] language {0}", language);
+        }
+
+        /// <summary>
+        /// The renderer loads the fonts of a font configuration; the stand-in prints its path.
+        /// </summary>
+        public static void SF_LoadFontConfig(string fontConfigPath)
+        {
+            Console.WriteLine("[Scaleform] font config {0}", fontConfigPath);
+        }
+
+        // The stand-in draws nothing and keeps no device, license, textures or command buffer:
+        // these calls have nothing to act on.
         public static void SF_SetKey(string key) { }
         public static void SF_SetTextureCount(int count) { }
         public static void SF_ClearDeviceReset() { }
@@ -296,7 +311,6 @@ namespace GFxUnity3D
         public static void SF_Display() { }
         public static void SF_ProcessMarkedForDeleteMovies() { }
         public static void SF_InitRenderCallback() { }
-        public static void SF_LoadFontConfig(string fontConfigPath) { }
         public static void SF_SetDefaultFontLibName(string name) { }
         public static void SF_SetNewViewport(int ox, int oy, int width, int height) { }
         public static void SF_SetSharedData(Int64 pCommandOffset, Int64 pCommandQueue, UInt32 id) { }
