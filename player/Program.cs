@@ -6,9 +6,8 @@
 //                            objects (no spaces) or text ("quoted" for spaces)
 //   touch X Y [X2 Y2]        a tap with one or two fingers (screen pixels, origin bottom left)
 //   drag X1 Y1 X2 Y2 [X3 Y3 X4 Y4]   one finger (or two) moved from the first point to the second
-//   back, pause, resume, quit, click LABEL (presses a debug menu button
-//                            drawn in the next frame), gui (prints the debug
-//                            menu's controls drawn in the last frame)
+//   back, pause, resume, quit, click LABEL (presses a debug menu button drawn in the next
+//                            frame), gui (prints the debug menu's controls drawn in the last frame)
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -90,7 +90,7 @@ namespace GFxUnity3D
             {
                 Watched watched = new Watched { MovieId = (ulong)movieId, Name = name, Data = data };
                 _handedOver.Add(watched);
-                ShowChanges((ulong)movieId, false, watched);
+                ShowChanges((ulong)movieId, watched);
             }
             return NewValue(Normalize(data), (ulong)movieId);
         }
@@ -179,13 +179,14 @@ namespace GFxUnity3D
         }
 
         /// <summary>
-        /// Prints (when print is set) each member of a watched object, or watched array, whose
-        /// text differs from the last one seen, e.g. "PopulatePipboyInfoObj[0].Caps = 400"; only
-        /// the one given, when one is.
+        /// Prints each member of the movie's watched objects, or watched arrays, whose text differs
+        /// from the last one seen, e.g. "PopulatePipboyInfoObj[0].Caps = 400". Given an object just
+        /// handed over, only records what that one holds, unprinted.
         /// </summary>
-        private static void ShowChanges(ulong movieId, bool print, Watched only = null)
+        private static void ShowChanges(ulong movieId, Watched handedOver = null)
         {
-            foreach (Watched watched in _handedOver.Where(w => w.MovieId == movieId && (only == null || w == only)).ToList())
+            IEnumerable<Watched> watchedList = handedOver != null ? new[] { handedOver } : _handedOver.Where(w => w.MovieId == movieId).ToList();
+            foreach (Watched watched in watchedList)
             {
                 SFObject obj = watched.Data as SFObject;
                 IEnumerable<KeyValuePair<string, object>> parts = obj != null
@@ -198,7 +199,7 @@ namespace GFxUnity3D
                     if (!watched.Shown.TryGetValue(part.Key, out shown) || shown != text)
                     {
                         watched.Shown[part.Key] = text;
-                        if (print)
+                        if (handedOver == null)
                         {
                             Console.WriteLine("[Scaleform] movie {0} {1}: {2} = {3}", movieId, Path.GetFileName(_movies[movieId].Name), part.Key, text);
                         }
@@ -244,7 +245,7 @@ namespace GFxUnity3D
             ret = NewValue(result, movieId);
             if (movie != null)
             {
-                ShowChanges(movieId, true);
+                ShowChanges(movieId);
             }
             return obj != null;
         }
