@@ -69,7 +69,7 @@ public class MockNetworkChannel : NetworkChannelBase
 			State = eState.Connected;
 			FlowTrigger.ConnectionSuccessful.Fire();
 
-			_timer = new Timer(_timestamps[0]);
+			_timer = new Timer(Math.Max(1, _timestamps[0]));
 			_timer.Elapsed += OnTimedEvent;
 			_timer.Start();
 		}
@@ -88,8 +88,9 @@ public class MockNetworkChannel : NetworkChannelBase
 
 		//Set up the timer for the next event.
 		if (_messageToSend < _timestamps.Length) {
-			// Waits only the gap to the next stamp, e.g. 2500 then 4000 waits 1500 ms.
-			_timer = new Timer(_timestamps[_messageToSend] - _timeElasped);
+			// Waits only the gap to the next stamp, e.g. 2500 then 4000 waits 1500 ms; a timer takes
+			// no less than 1 ms, so stamps that are equal or zero still play.
+			_timer = new Timer(Math.Max(1, _timestamps[_messageToSend] - _timeElasped));
 			_timer.Elapsed += OnTimedEvent;
 			_timer.Start();
 		}

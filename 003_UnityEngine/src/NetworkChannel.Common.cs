@@ -371,6 +371,7 @@ public abstract class NetworkChannel : NetworkChannelBase
             Action<JsonData> callback;
             if(_callbackMap.TryGetValue(messageID, out callback))
             {
+                _callbackMap.Remove(messageID);
                 MainThreadDispatcher.BeginInvoke(() => callback(data));
             }
         }

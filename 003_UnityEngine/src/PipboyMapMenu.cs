@@ -210,6 +210,10 @@ public class PipboyMapMenu : PipboyMenuBase
         ManagerSingleton<NetworkManager>.Instance.CurrentNetworkChannel.OnMapChanged -= OnLocalMapData;
         ((PipboyMenuMovie)_movieHandle).OnSwitchBetweenWorldLocalMapEvent -= OnSwitchBetweenWorldLocalMapEvent;
         DisposeCachedValues();
+        if (_localMapTexture != null)
+        {
+            UnityEngine.Object.Destroy(_localMapTexture);
+        }
 
         if (IsPageOpened)
         {

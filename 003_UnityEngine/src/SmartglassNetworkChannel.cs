@@ -308,6 +308,7 @@ public class SmartglassNetworkChannel : NetworkChannel
 		ManagerSingleton<SmartGlassManager>.Instance.OnChannelEstablished -= OnChannelEstablished;
 		ManagerSingleton<SmartGlassManager>.Instance.OnConnectionStateChanged -= OnConnectionStateChanged;
 		ManagerSingleton<SmartGlassManager>.Instance.OnTitleChanged -= OnTitleChanged;
+		ManagerSingleton<SmartGlassManager>.Instance.OnAuxiliaryStreamMessageReceived -= OnMessageReceived;
 		ManagerSingleton<SmartGlassManager>.Instance.CloseAuxiliaryStream(GAME_TITLE_ID);
 		ManagerSingleton<SmartGlassManager>.Instance.Disconnect();
 		// Unblocks a CoreConnect that is still waiting.
