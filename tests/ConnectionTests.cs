@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -59,6 +60,9 @@ public class ConnectionTests
         SocketNetworkChannel channel = Open("127.0.0.64", true, eState.Connected, accepted);
         Assert.Equal(new Version(1, 2, 3, 4), channel.GameVersion);
         Assert.Same(eLanguage.French, channel.GameLang);
+        // A version of fewer segments reads the rest as 0.
+        channel = Open("127.0.0.64", true, eState.Connected, Frame(1, "{\"version\":\"1.9\",\"lang\":\"en\"}"));
+        Assert.Equal("1.9.0.0", channel.GameVersion.ToString());
 
         Open("127.0.0.64", true, eState.Rejected, Frame(2, ""));
         Open("127.0.0.65", false, eState.Disconnected);
@@ -182,11 +186,16 @@ public class ConnectionTests
         using (TestServer server = new TestServer("127.0.0.69"))
         {
             StartWithLastConnection("127.0.0.69");
+            List<eUIRestriction> heard = new List<eUIRestriction>();
+            PipboyDataManager.Instance.Status.OnUIRestrictionChanged += heard.Add;
             server.Quit();
 
             Assert.True(TestPlayer.WaitFor("$Companion_Retry"));
             Assert.Equal(FlowState.HandleLastConnectionFailed, FlowManager.Instance.State);
             Assert.Contains("\"trigger\":\"ConnectionLost\"", TestPlayer.Output);
+            // The data dropped with the connection leaves the game's status unavailable, and its
+            // listeners hear it.
+            Assert.Contains(eUIRestriction.Unavailable, heard);
         }
     }
 }

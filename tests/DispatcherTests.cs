@@ -43,6 +43,22 @@ public class DispatcherTests
     }
 
     [Fact]
+    public void InvokeReturnsWhenItsActionThrows()
+    {
+        Dispatcher dispatcher = new Dispatcher(Thread.CurrentThread);
+        Thread caller = Start(() => dispatcher.Invoke(() => throw new System.InvalidOperationException()));
+        System.Exception thrown = null;
+        for (int i = 0; i < 500 && thrown == null; i++)
+        {
+            caller.Join(10);
+            thrown = Record.Exception(() => dispatcher.Update());
+        }
+
+        Assert.IsType<System.InvalidOperationException>(thrown);
+        Assert.True(caller.Join(5000));
+    }
+
+    [Fact]
     public void UpdateAlsoRunsWorkQueuedWhileItDrains()
     {
         Dispatcher dispatcher = new Dispatcher(Thread.CurrentThread);

@@ -68,6 +68,8 @@ public class DisplaySetupTests
         Assert.Equal(ePipboyDisplayMode.Hardware, AppSettings.DefaultDisplayMode);
         Placed(AppSettings.HardwareDisplaySettings, 6.667f, -0.556f, -0.833f);
         Assert.Equal(FlowState.SelectPlatform, FlowManager.Instance.State);
+        // The adjustment screens, sub-menus, went with the menus they were opened over.
+        Assert.Empty(Object.FindObjectsOfType(typeof(DisplayAdjustmentSubMenu)));
         Transform picture = ScreenOf("IntroMenu.swf").Renderer.transform;
         Placed(new HardwareDisplaySettings { Scale = picture.localScale.y, Offset = picture.position }, 6.667f, -0.556f, -0.833f);
         Assert.Equal(6.667f * 16f / 9f, picture.localScale.x, 3);

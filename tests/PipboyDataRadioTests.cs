@@ -24,6 +24,11 @@ public class PipboyDataRadioTests
         Assert.Contains("{enabled: true, completed: false, failed: true, text: \"FAILED: Save the driver\"}]", TestPlayer.Output);
         // A misc quest's objectives carry their own quest ids.
         Assert.Contains("text: \"Bring scrap to the trader or Sell it elsewhere\", active: false, formID: 3001, instance: 0, type: 6}]", TestPlayer.Output);
+        // A quest no longer in the data has no objectives, and the page is told they are ready.
+        int from = TestPlayer.Output.Length;
+        TestPlayer.Type("onQuestSelection [] {formID:4242,instance:0,type:0} {}");
+        Assert.Contains("onObjectivesReady()", TestPlayer.Output.Substring(from));
+        Assert.DoesNotContain("[Exception]", TestPlayer.Output.Substring(from));
 
         TestPlayer.Type("SetQuestActive {formID:3001,instance:0,type:6}");
         Assert.True(session.Command("ToggleQuestActive", "[3001,0,6]"));

@@ -149,6 +149,26 @@ public class PipboySerializerTests
         ByteBuffer rewritten = new ByteBuffer(8);
         copy.SerializeFast(new PipboySerializer(rewritten));
         Assert.Equal(written.GetDataCopy(), rewritten.GetDataCopy());
+
+        // A stream that hands over a byte a read gives the same tree; one that ends early is an error.
+        unserializer = new PipboyUnserializer(new Trickle(written.GetDataCopy()));
+        unserializer.ReadType();
+        copy = new PipboyObject();
+        copy.UnserializeFast(unserializer, (id, v) => { });
+        Assert.Equal(root.Serialize(), copy.Serialize());
+        unserializer = new PipboyUnserializer(new MemoryStream(written.GetDataCopy(), 0, written.Length - 2));
+        unserializer.ReadType();
+        Assert.Throws<EndOfStreamException>(() => new PipboyObject().UnserializeFast(unserializer, (id, v) => { }));
+    }
+
+    sealed class Trickle : MemoryStream
+    {
+        public Trickle(byte[] bytes) : base(bytes) { }
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            return base.Read(buffer, offset, Math.Min(count, 1));
+        }
     }
 
     [Fact]

@@ -20,8 +20,15 @@ public class Dispatcher
 
         public void Do()
         {
-            _action();
-            _signal.Set();
+            // The caller waiting in Invoke is released even when the action throws.
+            try
+            {
+                _action();
+            }
+            finally
+            {
+                _signal.Set();
+            }
         }
         public void Wait()
         {

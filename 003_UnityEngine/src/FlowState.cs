@@ -655,7 +655,7 @@ public class FlowState
 
 		WarnWIFINotEnabled = new FlowState
 		{
-			Name = "CheckForConnectivity",
+			Name = "WarnWIFINotEnabled",
 			OnSetup = config => config.SubstateOf(Master).Permit(FlowTrigger.BackButton, SelectPlatform)
 		};
 

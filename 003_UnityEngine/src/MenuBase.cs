@@ -40,11 +40,9 @@ public class MenuBase : MonoBehaviour, IDisposable
     public virtual void Close()
     {
         Context = null;
-        // Only sub-menus have a Parent, so only they are taken off the manager's sub-menu list.
-        if (Parent != null)
-        {
-            _manager.RemoveSubMenu(this);
-        }
+        // A sub-menu is taken off the manager's sub-menu list, even one opened with no menu as its
+        // Parent; the manager ignores a menu that is not on it.
+        _manager.RemoveSubMenu(this);
     }
     public virtual object GetContextData()
     {

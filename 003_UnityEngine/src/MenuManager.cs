@@ -99,6 +99,7 @@ public class MenuManager : MonoBehaviour
             _currentSubMenus.RemoveAt(_currentSubMenus.Count - 1);
             instance.Close();
             instance.Dispose();
+            Destroy(instance.gameObject);
         }
     }
 

@@ -617,7 +617,7 @@ public class PipboyInventoryMenu : PipboyMenuBase
             }
             if(addComponents)
             {
-                scaleformComponentArray.SetMember(SCALEFORM_COMPONENTS, scaleformComponentArray); 
+                itemInfoObject.SetMember(SCALEFORM_COMPONENTS, scaleformComponentArray); 
             }
             else
             {

@@ -64,10 +64,7 @@ public abstract class PipboyMenuBase : IDisposable
 
         set
         {
-            using( Scaleform.Value scaleformCurrentTab = ScaleformDataObject.GetMember( SCALEFORM_CURRENT_TAB, "PipboyMenuBase::CurrentTabSet" ) )
-            {
-                scaleformCurrentTab.SetUInt( value );
-            }
+            ScaleformDataObject.SetMember( SCALEFORM_CURRENT_TAB, value );
         }
     }
 

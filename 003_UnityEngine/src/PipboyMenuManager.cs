@@ -108,9 +108,8 @@ public class PipboyMenuManager : MenuManager
         while (_queuedTransitions.Count > 0)
         {
             eMenuTransition state = _queuedTransitions.Dequeue();
-            // Queued transitions carry no state, so their menus are never registered for
-            // destruction on leaving a state.
-            ExecuteTransition(null, state);
+            // A queued transition's menu is registered under the state the transition belongs to.
+            ExecuteTransition(state.FlowState, state);
         }
     }
 

@@ -155,6 +155,12 @@ public class PipboyQuestMenu : PipboyMenuBase
 				break;
 			}
 		}
+		// A quest gone from the data, for example after a refresh, has no objectives to show.
+		if (pipboyObject == null)
+		{
+			scaleformQuestMenu.Invoke("onObjectivesReady", new object[0]);
+			return;
+		}
 		string text = null;
 		PipboyArray member = pipboyObject.GetMember<PipboyArray>("objectives");
 		// Walks the objectives backwards so that "or" entries fold into the nearest earlier plain

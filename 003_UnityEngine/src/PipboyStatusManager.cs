@@ -78,10 +78,11 @@ public class PipboyStatusManager
 
 	public void Update()
 	{
-		// Assigned to the field, so no restriction event fires on this path.
+		// Without a status object, for example once the data is cleared on a disconnect, the
+		// restriction becomes Unavailable and its listeners hear of the change.
 		if (StatusObject == null)
 		{
-			_uiRestriction = eUIRestriction.Unavailable;
+			UIRestriction = eUIRestriction.Unavailable;
 		}
 		else
 		{

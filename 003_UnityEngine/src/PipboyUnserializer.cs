@@ -42,43 +42,56 @@ public class PipboyUnserializer : PipboySerializerHelper {
     }
 
     private int ReadInt() {
-        _reader.Read(_workBuffer, 0, 4);
+        ReadBytes(4);
         return BitConverter.ToInt32(_workBuffer, 0);
     }
 
     private uint ReadUInt() {
-        _reader.Read(_workBuffer, 0, 4);
+        ReadBytes(4);
         return BitConverter.ToUInt32(_workBuffer, 0);
     }
 
     private long ReadLong() {
-        _reader.Read(_workBuffer, 0, 8);
+        ReadBytes(8);
         return BitConverter.ToInt64(_workBuffer, 0);
     }
 
     private float ReadFloat() {
-        _reader.Read(_workBuffer, 0, 4);
+        ReadBytes(4);
         return BitConverter.ToSingle(_workBuffer, 0);
     }
 
     private double ReadDouble() {
-        _reader.Read(_workBuffer, 0, 8);
+        ReadBytes(8);
         return BitConverter.ToDouble(_workBuffer, 0);
     }
 
     private bool ReadBool() {
-        _reader.Read(_workBuffer, 0, 1);
+        ReadBytes(1);
         return BitConverter.ToBoolean(_workBuffer, 0);
     }
 
     private byte ReadByte() {
-        _reader.Read(_workBuffer, 0, 1);
+        ReadBytes(1);
         return _workBuffer[0];
     }
 
     private string ReadString() {
         int length = ReadInt();
-        _reader.Read(_workBuffer, 0, length);
+        ReadBytes(length);
         return Encoding.UTF8.GetString(_workBuffer, 0, length);
+    }
+
+    // A read may return fewer bytes than asked for, so it is repeated until all have arrived; a
+    // stream that ends first is an error rather than a value made of older bytes.
+    private void ReadBytes(int count) {
+        int offset = 0;
+        while (offset < count) {
+            int read = _reader.Read(_workBuffer, offset, count - offset);
+            if (read == 0) {
+                throw new EndOfStreamException();
+            }
+            offset += read;
+        }
     }
 }

@@ -101,11 +101,11 @@ public class SmartGlassManager : ManagerSingleton<SmartGlassManager>
 		// check for aux stream timeout
 		if( _auxiliaryStreamOpenTimeoutCallback != null && ( Time.realtimeSinceStartup - _auxiliaryStreamOpenStartTime ) > _auxiliaryStreamOpenTimeout )
 		{
-			// The callback runs before the field is cleared. A timeout that OpenAuxiliaryStream
-			// arms from inside this callback is therefore wiped by the next line.
-			_auxiliaryStreamOpenTimeoutCallback();
-			// Clearing the field makes the timeout fire at most once per open.
+			// Clearing the field first makes the timeout fire at most once per open, and keeps a
+			// timeout that OpenAuxiliaryStream arms again from inside the callback.
+			Action timeoutCallback = _auxiliaryStreamOpenTimeoutCallback;
 			_auxiliaryStreamOpenTimeoutCallback = null;
+			timeoutCallback();
 		}
 	}	
 	

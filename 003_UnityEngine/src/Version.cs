@@ -27,7 +27,8 @@ public class Version : UnityEngine.IUnitySerializable
     public Version(string versionString) {
         _supportedVersion = new int[4];
         var segments = versionString.Split(VERSION_SEPARATOR);
-        for (var i = VersionFlag.Major; i < VersionFlag.Count; i++) {
+        // Segments the string leaves out stay 0, so "1.2" reads as 1.2.0.0.
+        for (var i = VersionFlag.Major; i < VersionFlag.Count && (int)i < segments.Length; i++) {
             _supportedVersion[(int)i] = int.Parse(segments[(int)i]);
         }
     }

@@ -29,5 +29,6 @@ public static class WWWHelper
         WWW www = new WWW(fullPath);
         yield return www;
         callback(www.bytes);
+        www.Dispose();
     }
 }

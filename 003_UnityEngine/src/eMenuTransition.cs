@@ -156,6 +156,7 @@ public class eMenuTransition
 	/// </summary>
 	private eMenuTransition(FlowState flowState, string menuName, eMenuTransitionType transitionType, eMenuPersistence persistence, Func<MenuManager, object> contextFactory = null, Func<MenuManager, bool> predicate = null)
 	{
+		FlowState = flowState;
 		MenuName = menuName;
 		TransitionType = transitionType;
 		Persistence = persistence;

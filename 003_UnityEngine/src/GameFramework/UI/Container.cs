@@ -79,29 +79,24 @@ namespace GameFramework.UI
 		
 		protected virtual void UpdateRect()
 		{
-			// Example: children at (10,5) sized 20x10 and at (40,0) sized 10x30 give X=10, Y=0,
-			// Width=40, Height=30.
+			// DoRender draws the children relative to this container, so X and Y stay and the size
+			// reaches their far edges. Example: children at (10,5) sized 20x10 and at (40,0) sized
+			// 10x30 give Width=50, Height=30.
 			if (Controls.Count > 0)
 			{
-				Vector2 min = new Vector2(Mathf.Infinity, Mathf.Infinity);
 				Vector2 max = new Vector2(-Mathf.Infinity, -Mathf.Infinity);
 				
 				foreach (IControl c in Controls)
 				{
-					min.x = Mathf.Min(min.x, c.X);
-					min.y = Mathf.Min(min.y, c.Y);
 					max.x = Mathf.Max(max.x, c.X + c.Width);
 					max.y = Mathf.Max(max.y, c.Y + c.Height);
 				}
 				
-				X = min.x;
-				Y = min.y;
-				Width = max.x - min.x;
-				Height = max.y - min.y;
+				Width = max.x;
+				Height = max.y;
 			}
 			else
 			{
-				// With no children, X and Y keep their last values.
 				Width = 0;
 				Height = 0;
 			}

@@ -18,11 +18,10 @@ namespace GameFramework.UI
 		protected override void UpdateRect ()
 		{
 			base.UpdateRect ();
-			// Adds the margins on every side. For example, MarginX 5 adds 10 to Width.
-			X -= MarginX;
-			Y -= MarginY;
-			Width += MarginX * 2;
-			Height += MarginY * 2;
+			// The children start at MarginX and MarginY, so the margins on the far sides are added.
+			// For example, MarginX 5 adds 5 to Width.
+			Width += MarginX;
+			Height += MarginY;
 		}
 	}
 }
