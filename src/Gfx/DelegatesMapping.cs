@@ -174,7 +174,7 @@ namespace Gfx
         }
         #endregion
 
-        #region Manager Delagetes
+        #region Manager Delegates
         /// <summary>
         /// Sets delegates for a Manager class
         /// </summary>
@@ -310,9 +310,7 @@ namespace Gfx
                 /// </summary>
                 public static void CopyToValueWP8(Scaleform.Value copyFrom, ref SFValueManagedWP8 copyTo)
                 {
-                    // Casting through IntPtr first turns the handle into a numeric address before
-                    // widening it to 64 bits.
-                    copyTo.DataPtr = (Int64)(IntPtr)copyFrom.GetInternalData();
+                    copyTo.DataPtr = (Int64)copyFrom.GetInternalData();
                     copyTo.movieId = (UInt64)copyFrom.GetMovieId();
                     copyTo.type    = (Int32)copyFrom.GetValueType();
                 }
@@ -361,7 +359,7 @@ namespace Gfx
                 }
                 public static void CopyToSFColorTransformWP8(SFCxForm copyFrom, ref SFCxFormWP8 copyTo)
                 {
-                    copyTo.ColorTransform = (Int64)(IntPtr)copyFrom.M;
+                    copyTo.ColorTransform = (Int64)copyFrom.M;
                 }
 
                 /// <summary>
@@ -395,10 +393,10 @@ namespace Gfx
                     // A negative enum value wraps here. For example, -1 becomes 4294967295.
                     copyTo.EdgeAAMode       = (UInt32)(Int32)copyFrom.EdgeAAmode;
                     copyTo.FOV              = copyFrom.FOV;
-                    copyTo.pProjectionMatrix3D = (Int64)(IntPtr)copyFrom.ProjectionMatrix3DPtr;
+                    copyTo.pProjectionMatrix3D = (Int64)copyFrom.ProjectionMatrix3DPtr;
                     copyTo.Rotation         = copyFrom.Rotation;
                     copyTo.SizeOfStructure  = copyFrom.SizeOfStructure;
-                    copyTo.pViewMatrix3D    = (Int64)(IntPtr)copyFrom.ViewMatrix3DPtr;
+                    copyTo.pViewMatrix3D    = (Int64)copyFrom.ViewMatrix3DPtr;
                     copyTo.Visible          = copyFrom.Visible;
                     copyTo.X                = copyFrom.X;
                     copyTo.XRotation        = copyFrom.XRotation;
@@ -422,7 +420,7 @@ namespace Gfx
 
                 public static void CopyToSFDisplayMatrixWP8(SFDisplayMatrix copyFrom, ref SFDisplayMatrixWP8 copyTo)
                 {
-                    copyTo.Matrix = (Int64)(IntPtr)copyFrom.Matrix;
+                    copyTo.Matrix = (Int64)copyFrom.Matrix;
                 }
             }
             #endregion
@@ -589,13 +587,13 @@ namespace Gfx
                     // The pooled struct is filled from the managed value before the call and read
                     // back after it. The managed Value then holds whatever the native side
                     // produced.
-                    SFValueManagedWP8 wp5t8Val = _valueWP8Pool.Get();
-                    Common.CopyToValueWP8(pvalManaged, ref wp5t8Val);
-                    bool result = SFExports.SF_CreateArray((UInt64)movieId, out wp5t8Val);
-                    Common.CopyToValue(ref wp5t8Val, pvalManaged);
+                    SFValueManagedWP8 wp8Val = _valueWP8Pool.Get();
+                    Common.CopyToValueWP8(pvalManaged, ref wp8Val);
+                    bool result = SFExports.SF_CreateArray((UInt64)movieId, out wp8Val);
+                    Common.CopyToValue(ref wp8Val, pvalManaged);
                     // The struct goes back to the pool only after CopyToValue has read it. Putting
                     // it back earlier would hand the same data to another caller.
-                    _valueWP8Pool.Put(wp5t8Val);
+                    _valueWP8Pool.Put(wp8Val);
                     return result;
                 }
 
@@ -612,13 +610,13 @@ namespace Gfx
 
                 public static Boolean SF_CreateObject(Int64 movieId, Scaleform.Value pvalManaged, String className, Int32 numValues, IntPtr mvalArray)
                 {
-                    SFValueManagedWP8 wp5t8Val = _valueWP8Pool.Get();
-                    Common.CopyToValueWP8(pvalManaged, ref wp5t8Val);
+                    SFValueManagedWP8 wp8Val = _valueWP8Pool.Get();
+                    Common.CopyToValueWP8(pvalManaged, ref wp8Val);
                     // mvalArray is passed as a raw address together with numValues. The wrapper
                     // does not check that the two agree.
-                    bool result = SFExports.SF_CreateObject((UInt64)movieId, out wp5t8Val, className, numValues, (Int64)mvalArray);
-                    Common.CopyToValue(ref wp5t8Val, pvalManaged);
-                    _valueWP8Pool.Put(wp5t8Val);
+                    bool result = SFExports.SF_CreateObject((UInt64)movieId, out wp8Val, className, numValues, (Int64)mvalArray);
+                    Common.CopyToValue(ref wp8Val, pvalManaged);
+                    _valueWP8Pool.Put(wp8Val);
                     return result;
                 }
                 /// <summary>
