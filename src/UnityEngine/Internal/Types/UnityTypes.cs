@@ -16,7 +16,7 @@ namespace UnityEngine.Internal.Types
         /// </summary>
         public override object CreateInstance()
         {
-            return new global::SELLARIA.WP8.SmartGlassPlugin.SmartGlassPlugin((System.UIntPtr)(0));
+            return new global::SELLARIA.WP8.SmartGlassPlugin.SmartGlassPlugin(System.UIntPtr.Zero);
         }
     }
 }
