@@ -18,7 +18,7 @@ namespace System.Collections
 		public IEnumerator<object> GetEnumerator ()
 		{
             // Each call starts a fresh enumeration over the live collection.
-            return new IEnumeratorWrapper(((IEnumerable)this.parent).GetEnumerator());
+            return new IEnumeratorWrapper(this.parent.GetEnumerator());
 		}
 
         IEnumerator IEnumerable.GetEnumerator()
