@@ -30,7 +30,7 @@ public class MinigamesCheat : MonoBehaviour
 	public void UnlockAll()
 	{
 		// Unlocks eMinigame values 0 through 4 by casting the loop index.
-		for( int i = 0; i < 5; ++i )
+		for( int i = 0; i < (int)eMinigame.Count; ++i )
 		{
 			AppSettings.UnlockMinigame( (eMinigame)i );
 		}
@@ -39,7 +39,7 @@ public class MinigamesCheat : MonoBehaviour
 	[DebugMenuInvoke( "Lock all" )]
 	public void LockAll()
 	{
-		for( int i = 0; i < 5; ++i )
+		for( int i = 0; i < (int)eMinigame.Count; ++i )
 		{
 			AppSettings.LockMinigame( (eMinigame)i );
 		}
