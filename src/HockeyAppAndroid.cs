@@ -63,28 +63,20 @@ public class HockeyAppAndroid : MonoBehaviour, IUnitySerializable {
 	/// </summary>
 	protected string GetVersion()
 	{
-		string returnVersion = null;
-
-		return returnVersion;
+		return null;
 	}
 	
 	protected virtual List<string> GetLogHeaders() {
-		var headers = new List<string>();
-
-		return headers;
+		return new List<string>();
 	}
 	
 	protected virtual WWWForm CreateForm(string log) {
-		var form = new WWWForm();
-		
-		return form;
+		return new WWWForm();
 	}
 
 	protected virtual List<string> GetLogFiles()
 	{
-		var logs = new List<string>();
-		
-		return logs;
+		return new List<string>();
 	}
 
 	protected virtual IEnumerator SendLogs(List<string> logs)
@@ -98,9 +90,7 @@ public class HockeyAppAndroid : MonoBehaviour, IUnitySerializable {
 	}
 	
 	protected virtual string GetBaseURL() {
-		string baseURL = string.Empty;
-		
-		return baseURL;
+		return string.Empty;
 	}
 	
 	/// <summary>
@@ -108,8 +98,7 @@ public class HockeyAppAndroid : MonoBehaviour, IUnitySerializable {
 	/// </summary>
 	protected virtual bool IsConnected ()
 	{
-		var connected = false;
-		return connected;
+		return false;
 	}
 
     protected virtual void HandleException(string logString, string stackTrace)
@@ -152,9 +141,9 @@ public class HockeyAppAndroid : MonoBehaviour, IUnitySerializable {
 	/// </summary>
 	public override void Unity_Deserialize (int depth )
 	{
-		this.appID = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString () as string;
-		this.packageID = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString () as string;
-		this.serverURL = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString () as string;
+		this.appID = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString ();
+		this.packageID = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString ();
+		this.serverURL = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString ();
 		this.exceptionLogging = UnityEngine.Serialization.SerializedStateReader.Instance.ReadBoolean ();
 		UnityEngine.Serialization.SerializedStateReader.Instance.Align ();
 		this.autoUpload = UnityEngine.Serialization.SerializedStateReader.Instance.ReadBoolean ();
