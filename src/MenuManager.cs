@@ -60,7 +60,7 @@ public class MenuManager : MonoBehaviour
                     CurrentMenu.Dispose();
                     Destroy(CurrentMenu.gameObject);
                 }
-                CurrentMenu = (MenuBase)Instantiate(menuModel);
+                CurrentMenu = Instantiate(menuModel);
                 CurrentMenu.Init(this);
                 CurrentMenu.Open(data);
             }
@@ -70,7 +70,7 @@ public class MenuManager : MonoBehaviour
         {
             // Each call makes a new instance, even for a name already open as a sub-menu. Parent
             // is null when no menu is current.
-            MenuBase instance = (MenuBase)Instantiate(menuModel);
+            MenuBase instance = Instantiate(menuModel);
             instance.Init(this);
             instance.Parent = CurrentMenu;
             instance.Open(data);
