@@ -42,10 +42,10 @@ public class ScalarCtrl : UI.Label, IValueCtrl
     static private string PerformToString(object obj)
     {
         string str = null;
-        OnToString cond = null;
-        if (ToStringOverriders.TryGetValue(obj.GetType(), out cond))
+        OnToString overrider = null;
+        if (ToStringOverriders.TryGetValue(obj.GetType(), out overrider))
         {
-            str = cond(obj);
+            str = overrider(obj);
         }
         else
         {
