@@ -42,15 +42,15 @@ public class MockNetworkChannel : NetworkChannelBase
 	private void OnMasterFileLoaded(object indexMetadata, byte[] fileBytes)
 	{	
 		string timeStamps = Encoding.UTF8.GetString(fileBytes, 0, fileBytes.Length);
-		string[] joins = timeStamps.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+		string[] stampLines = timeStamps.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
 		
-		_files = new byte[joins.Length][];
-		_timestamps = new long[joins.Length];
+		_files = new byte[stampLines.Length][];
+		_timestamps = new long[stampLines.Length];
 		
-		for (int index = 0; index < joins.Length; ++index) {
+		for (int index = 0; index < stampLines.Length; ++index) {
 			// Divides each recorded stamp by 10000, e.g. 25000000 becomes 2500 ms; the stamps
 			// count from the start of the recording.
-			_timestamps [index] = long.Parse(joins [index]) / 10000;
+			_timestamps [index] = long.Parse(stampLines [index]) / 10000;
 			// The index travels as metadata so each file lands in its own slot whatever order the
 			// loads finish in.
 			FileLoader.LoadFile(String.Format(MESSAGE_FILE_FORMAT, index), OnFileLoaded, index);			
