@@ -457,10 +457,10 @@ public abstract class NetworkChannel : NetworkChannelBase
 
 //      Format the message size
         uint messageSize = length;
-        uint one = 0xff;
+        uint byteMask = 0xff;
         for(int i = 0; i < 4; ++i)
         {
-            dataPacket[NETWORK_HEADER_DATA_LENGTH_INDEX + i] = (byte)(messageSize & one);
+            dataPacket[NETWORK_HEADER_DATA_LENGTH_INDEX + i] = (byte)(messageSize & byteMask);
             messageSize >>= 8;
         }
 
