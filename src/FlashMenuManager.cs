@@ -77,7 +77,7 @@ public class FlashMenuManager : ManagerSingleton<FlashMenuManager>, IUnitySerial
 			data = new LoadedMovieData();
 			data.RenderTexture = CreateRenderTexture(renderTextureSize);
 			data.Screen =
-				(ScaleformRenderTextureSetup) Instantiate(info.ScreenPrefab != null ? info.ScreenPrefab : _screenPrefab);
+				Instantiate(info.ScreenPrefab != null ? info.ScreenPrefab : _screenPrefab);
 			data.Screen.transform.parent = this.transform;
 			data.Screen.name = info.SwfPath;
 
@@ -87,7 +87,7 @@ public class FlashMenuManager : ManagerSingleton<FlashMenuManager>, IUnitySerial
 			data.Screen.gameObject.transform.localPosition = localPos;
 
 			data.Screen.Renderer.material.mainTexture = data.RenderTexture;
-			data.Movie = (MenuMovie) CreateMovie<T>(info, data.RenderTexture, version);
+			data.Movie = CreateMovie<T>(info, data.RenderTexture, version);
 			_loadedMoviesData.Add(info, data);
 		}
 		else
@@ -113,7 +113,7 @@ public class FlashMenuManager : ManagerSingleton<FlashMenuManager>, IUnitySerial
 
 			if (data.Movie == null)
 			{
-				data.Movie = (MenuMovie) CreateMovie<T>(info, data.RenderTexture, version);
+				data.Movie = CreateMovie<T>(info, data.RenderTexture, version);
 			}
 			else
 			{
@@ -378,7 +378,7 @@ public class IPListMenu : CompanionFlashMenu<IntroMenuMovie>, IUnitySerializable
 
 	public override void Unity_Deserialize(int depth)
 	{
-		_name = SerializedStateReader.Instance.ReadString() as string;
+		_name = SerializedStateReader.Instance.ReadString();
 		if (depth <= 7)
 		{
 			_movieInfo = SerializedStateReader.Instance.ReadUnityEngineObject() as MovieInfo;
@@ -448,7 +448,7 @@ public class LastConnectionFailedMenu : ConnectionPopupMenu, IUnitySerializable
 
 	public override void Unity_Deserialize(int depth)
 	{
-		_name = SerializedStateReader.Instance.ReadString() as string;
+		_name = SerializedStateReader.Instance.ReadString();
 		if (depth <= 7)
 		{
 			_movieInfo = SerializedStateReader.Instance.ReadUnityEngineObject() as MovieInfo;
