@@ -9,7 +9,7 @@ namespace GameFramework.UI
 		private const int YGAP = 5;
 
 		// Variables
-		private GUIContent _context;
+		private GUIContent _content;
 
 		// Constructors
 		public Button(float x, float y, float width, float height, String text)
@@ -18,7 +18,7 @@ namespace GameFramework.UI
 			// Seeding the event with an empty handler keeps it non-null, so Click and DoRender can
 			// invoke it without a null check.
 			OnClickEvent = DoNothing;
-			_context = new GUIContent(text);
+			_content = new GUIContent(text);
 		}
 
 		public Button(float x, float y, float width, float height, String text, OnClick onClick)
@@ -36,14 +36,13 @@ namespace GameFramework.UI
 
 		public String Text
 		{
-			get { return _context.text; }
-			set { _context.text = value; }
+			get { return _content.text; }
+			set { _content.text = value; }
 		}
 
 		public override void Layout()
 		{
-			UnityEngine.GUIStyle skin = UnityEngine.GUI.skin.button;
-			Vector2 size = skin.CalcSize(_context);
+			Vector2 size = UnityEngine.GUI.skin.button.CalcSize(_content);
 			// Grows to fit the text plus padding but never shrinks below the given size. For
 			// example, text 80 wide gives a width of at least 100.
 			Width = Mathf.Max(XGAP * 2 + size.x, Width);
@@ -55,7 +54,7 @@ namespace GameFramework.UI
 		{
 			// GUI.Button returns true on the frame it is clicked, so handlers run during
 			// rendering.
-			if (UnityEngine.GUI.Button(Rect, _context))
+			if (UnityEngine.GUI.Button(Rect, _content))
 			{
 				OnClickEvent(this);
 			}
@@ -71,7 +70,7 @@ namespace GameFramework.UI
 			Click();
 		}
 
-		private static void DoNothing(Button a)
+		private static void DoNothing(Button button)
 		{
 		}
 	}
