@@ -20,10 +20,10 @@ public class FlowState
 	/// </summary>
 	private FlowState()
 	{
-		OnEntering = a => { };
+		OnEntering = transition => { };
 		OnEntered = () => { };
-		OnExited = a => { };
-		OnSetup = a => { };
+		OnExited = transition => { };
+		OnSetup = config => { };
 		
 		// States are created inside the static constructor before anything assigns _all, so the
 		// list is created on first use. All yields states in construction order.
@@ -828,7 +828,7 @@ public class FlowState
 		Master = new FlowState
 		{
 			Name = "Master",
-			OnSetup = a => { a
+			OnSetup = config => { config
 				.Ignore(FlowTrigger.AppSuspend)
 				.Ignore(FlowTrigger.AppResume)
 				.Ignore(FlowTrigger.BackButton);
@@ -840,7 +840,7 @@ public class FlowState
 		Paused = new FlowState
 		{
 			Name = "Paused",
-			OnSetup = a => { a.SubstateOf(Master).Permit(FlowTrigger.AppResume, CheckForLastConnection).Ignore(FlowTrigger.ConnectionFailed).Ignore(FlowTrigger.ConnectionLost); }
+			OnSetup = config => { config.SubstateOf(Master).Permit(FlowTrigger.AppResume, CheckForLastConnection).Ignore(FlowTrigger.ConnectionFailed).Ignore(FlowTrigger.ConnectionLost); }
 		};
 	}
 
