@@ -57,8 +57,7 @@ public abstract class PipboyMenuBase : IDisposable
             // every read.
             using( Scaleform.Value scaleformCurrentTab = ScaleformDataObject.GetMember( SCALEFORM_CURRENT_TAB, "PipboyMenuBase::CurrentTabGet" ) )
             {
-                uint result = (uint)scaleformCurrentTab;
-                return result;
+                return (uint)scaleformCurrentTab;
             }
         }
 
@@ -151,10 +150,10 @@ public abstract class PipboyMenuBase : IDisposable
     /// </summary>
     protected static void CopyMemberBool( PipboyObject source, string sourceMemberName, Scaleform.Value target, string targetMemberName, bool allowMissingMember = false )
     {
-        PipboyPrimitiveValue<bool> pipboyValueToToCast = source.GetPrimitiveMember<bool>( sourceMemberName, allowMissingMember );
-        if( pipboyValueToToCast != null )
+        PipboyPrimitiveValue<bool> pipboyValueToCast = source.GetPrimitiveMember<bool>( sourceMemberName, allowMissingMember );
+        if( pipboyValueToCast != null )
         {
-            target.SetMember( targetMemberName, (bool)pipboyValueToToCast );
+            target.SetMember( targetMemberName, (bool)pipboyValueToCast );
         }
     }
 
@@ -164,10 +163,10 @@ public abstract class PipboyMenuBase : IDisposable
     /// </summary>
     protected static void CopyMemberUint( PipboyObject source, string sourceMemberName, Scaleform.Value target, string targetMemberName, bool allowMissingMember = false )
     {
-        PipboyPrimitiveValue<long> pipboyValueToToCast = source.GetPrimitiveMember<long>( sourceMemberName, allowMissingMember );
-        if( pipboyValueToToCast != null )
+        PipboyPrimitiveValue<long> pipboyValueToCast = source.GetPrimitiveMember<long>( sourceMemberName, allowMissingMember );
+        if( pipboyValueToCast != null )
         {
-            target.SetMember( targetMemberName, (uint)pipboyValueToToCast );
+            target.SetMember( targetMemberName, (uint)pipboyValueToCast );
         }
     }
 
@@ -177,28 +176,28 @@ public abstract class PipboyMenuBase : IDisposable
     /// </summary>
     protected static void CopyMemberInt( PipboyObject source, string sourceMemberName, Scaleform.Value target, string targetMemberName, bool allowMissingMember = false )
     {
-        PipboyPrimitiveValue<long> pipboyValueToToCast = source.GetPrimitiveMember<long>( sourceMemberName, allowMissingMember );
-        if( pipboyValueToToCast != null )
+        PipboyPrimitiveValue<long> pipboyValueToCast = source.GetPrimitiveMember<long>( sourceMemberName, allowMissingMember );
+        if( pipboyValueToCast != null )
         {
-            target.SetMember( targetMemberName, (int)pipboyValueToToCast );
+            target.SetMember( targetMemberName, (int)pipboyValueToCast );
         }
     }
 
     protected static void CopyMemberDouble( PipboyObject source, string sourceMemberName, Scaleform.Value target, string targetMemberName, bool allowMissingMember = false )
     {
-        PipboyPrimitiveValue<double> pipboyValueToToCast = source.GetPrimitiveMember<double>( sourceMemberName, allowMissingMember );
-        if( pipboyValueToToCast != null )
+        PipboyPrimitiveValue<double> pipboyValueToCast = source.GetPrimitiveMember<double>( sourceMemberName, allowMissingMember );
+        if( pipboyValueToCast != null )
         {
-            target.SetMember( targetMemberName, (double)pipboyValueToToCast );
+            target.SetMember( targetMemberName, (double)pipboyValueToCast );
         }
     }
 
     protected static void CopyMemberString( PipboyObject source, string sourceMemberName, Scaleform.Value target, string targetMemberName, bool allowMissingMember = false )
     {
-        PipboyPrimitiveValue<string> pipboyValueToToCast = source.GetPrimitiveMember<string>( sourceMemberName, allowMissingMember );
-        if( pipboyValueToToCast != null )
+        PipboyPrimitiveValue<string> pipboyValueToCast = source.GetPrimitiveMember<string>( sourceMemberName, allowMissingMember );
+        if( pipboyValueToCast != null )
         {
-            target.SetMember( targetMemberName, (string)pipboyValueToToCast );
+            target.SetMember( targetMemberName, (string)pipboyValueToCast );
         }
     }
 
