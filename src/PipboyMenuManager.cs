@@ -107,16 +107,16 @@ public class PipboyMenuManager : MenuManager
         }
         while (_queuedTransitions.Count > 0)
         {
-            eMenuTransition state = _queuedTransitions.Dequeue();
+            eMenuTransition transition = _queuedTransitions.Dequeue();
             // A queued transition's menu is registered under the state the transition belongs to.
-            ExecuteTransition(state.FlowState, state);
+            ExecuteTransition(transition.FlowState, transition);
         }
     }
 
     private void ExecuteTransition(FlowState state, eMenuTransition transition)
     {
-        bool fullScreen = transition.TransitionType == eMenuTransitionType.Popup;
-        MenuBase menu = OpenMenu(transition.MenuName, transition.ContextFactory(this), fullScreen);
+        bool openAsSubmenu = transition.TransitionType == eMenuTransitionType.Popup;
+        MenuBase menu = OpenMenu(transition.MenuName, transition.ContextFactory(this), openAsSubmenu);
         if (state != null && transition.Persistence == eMenuPersistence.DestroyUponLeavingState)
         {
             AddMenuToDestroyUponLeavingState(menu, state);
@@ -130,30 +130,30 @@ public class PipboyMenuManager : MenuManager
 
     private void AddMenuToDestroyUponLeavingState(MenuBase menu, FlowState state)
     {
-        List<MenuBase> value;
-        if (!_menusToDestroyUponLeavingState.TryGetValue(state, out value))
+        List<MenuBase> menus;
+        if (!_menusToDestroyUponLeavingState.TryGetValue(state, out menus))
         {
-            value = new List<MenuBase>();
-            _menusToDestroyUponLeavingState.Add(state, value);
+            menus = new List<MenuBase>();
+            _menusToDestroyUponLeavingState.Add(state, menus);
         }
-        value.Add(menu);
+        menus.Add(menu);
     }
 
     private void DestroyMenusUponLeavingState(FlowState state)
     {
-        List<MenuBase> value;
-        if (_menusToDestroyUponLeavingState.TryGetValue(state, out value))
+        List<MenuBase> menus;
+        if (_menusToDestroyUponLeavingState.TryGetValue(state, out menus))
         {
-            for (int i = 0; i < value.Count; i++)
+            for (int i = 0; i < menus.Count; i++)
             {
-                MenuBase menu = value[i];
+                MenuBase menu = menus[i];
                 // Close, then Dispose, then destroy the GameObject.
                 menu.Close();
                 menu.Dispose();
                 UnityEngine.Object.Destroy(menu.gameObject);
             }
             // The list is emptied but kept under its state for the next entry.
-            value.Clear();
+            menus.Clear();
         }
     }
 }
