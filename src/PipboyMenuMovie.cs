@@ -433,8 +433,8 @@ public class PipboyMenuMovie : MenuMovie, IMinigamesSelector, IPipboySettings
     {
         var networkChannel = ManagerSingleton<NetworkManager>.Instance.CurrentNetworkChannel;
         var gameVersion = networkChannel.GameVersion;
-        var version = ManagerSingleton<FlashMenuManager>.Instance.VersionedAssetsDictionary.GetCompatibleVersionPath(relativePath, gameVersion);
-        loader.Invoke(GET_ASSET_PATH_RESULT_METHOD_NAME, version);
+        var assetPath = ManagerSingleton<FlashMenuManager>.Instance.VersionedAssetsDictionary.GetCompatibleVersionPath(relativePath, gameVersion);
+        loader.Invoke(GET_ASSET_PATH_RESULT_METHOD_NAME, assetPath);
     }
 
     public void onInvItemSelection(int selectedItemIndex, Value itemInfoObject, Value paperdollInfoObject, Value inventoryPage)
