@@ -82,13 +82,13 @@ public abstract class PipboyValue : IDisposable
 	/// <returns>True if <see cref="OnChanges" /> is invoked.</returns>
 	public virtual bool DispatchChanges()
 	{
-		bool datchedChanges = IsDirty;
-		if (datchedChanges && !UpdatePaused)
+		bool dispatchedChanges = IsDirty;
+		if (dispatchedChanges && !UpdatePaused)
 		{
 			OnChanges(this);
 		}
 		// Returns false while paused even if dirty, which tells callers nothing was dispatched.
-		return datchedChanges && !UpdatePaused;
+		return dispatchedChanges && !UpdatePaused;
 	}
 
 	public void ForcedSetDirty()
