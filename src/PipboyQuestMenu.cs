@@ -84,35 +84,35 @@ public class PipboyQuestMenu : PipboyMenuBase
 	{
 		// The array is emptied first so each update rebuilds it rather than appending to the
 		// previous entries.
-		using (Scaleform.Value value = base.ScaleformDataObject.GetMember("QuestsList", "Quest::QuestArray"))
+		using (Scaleform.Value scaleformQuests = base.ScaleformDataObject.GetMember("QuestsList", "Quest::QuestArray"))
 		{
-			value.ClearElements();
+			scaleformQuests.ClearElements();
 			PipboyArray rootObject = (PipboyArray)ManagerSingleton<PipboyDataManager>.Instance.GetRootObject(PipboyDataManager.eDataGroup.Quest);
 			for (int i = 0; i < rootObject.Size; i++)
 			{
 				PipboyObject element = rootObject.GetElement<PipboyObject>(i);
-				using (Scaleform.Value value2 = CreateObject("Quest::QuestEntry"))
+				using (Scaleform.Value scaleformQuest = CreateObject("Quest::QuestEntry"))
 				{
-					PipboyMenuBase.CopyMemberString(element, "text", value2, "text");
+					PipboyMenuBase.CopyMemberString(element, "text", scaleformQuest, "text");
 					// Backslashes become forward slashes before the case-sensitive lookup, e.g.
 					// "a\b.swf" is looked up as "a/b.swf". "swffile" is read as required, not
 					// nullable.
 					string caseSensitiveFilePath = ManagerSingleton<FlashMenuManager>.Instance.CaseSensitiveAssetsDictionary.GetCaseSensitiveFilePath(element.GetPrimitiveMember<string>("swffile").Value.Replace('\\', '/'));
-					value2.SetMember("swfFile", caseSensitiveFilePath);
-					PipboyMenuBase.CopyMemberUint(element, "formid", value2, "formID");
-					PipboyMenuBase.CopyMemberUint(element, "instance", value2, "instance");
-					PipboyMenuBase.CopyMemberBool(element, "active", value2, "active");
-					PipboyMenuBase.CopyMemberBool(element, "enabled", value2, "enabled");
-					PipboyMenuBase.CopyMemberUint(element, "type", value2, "type");
-					PipboyMenuBase.CopyMemberUint(element, "sortval", value2, "sortval");
+					scaleformQuest.SetMember("swfFile", caseSensitiveFilePath);
+					PipboyMenuBase.CopyMemberUint(element, "formid", scaleformQuest, "formID");
+					PipboyMenuBase.CopyMemberUint(element, "instance", scaleformQuest, "instance");
+					PipboyMenuBase.CopyMemberBool(element, "active", scaleformQuest, "active");
+					PipboyMenuBase.CopyMemberBool(element, "enabled", scaleformQuest, "enabled");
+					PipboyMenuBase.CopyMemberUint(element, "type", scaleformQuest, "type");
+					PipboyMenuBase.CopyMemberUint(element, "sortval", scaleformQuest, "sortval");
 					// "desc" is optional. When it is absent, "description" is not set on the
 					// entry.
-					PipboyPrimitiveValue<string> primitiveMember = element.GetPrimitiveMember<string>("desc", tolerateAbsentValue: true);
-					if (primitiveMember != null)
+					PipboyPrimitiveValue<string> description = element.GetPrimitiveMember<string>("desc", tolerateAbsentValue: true);
+					if (description != null)
 					{
-						value2.SetMember("description", (string)primitiveMember);
+						scaleformQuest.SetMember("description", (string)description);
 					}
-					value.PushBack(value2);
+					scaleformQuests.PushBack(scaleformQuest);
 				}
 			}
 		}
@@ -125,93 +125,93 @@ public class PipboyQuestMenu : PipboyMenuBase
 	/// </summary>
 	public void OnQuestSelection(Scaleform.Value scaleformObjectiveArray, Scaleform.Value scaleformSelectedQuest, Scaleform.Value scaleformQuestMenu)
 	{
-		uint @value;
-		uint value2;
-		uint value3;
-		using (Scaleform.Value value5 = scaleformSelectedQuest.GetMember("formID", "Quest::QuestId"))
+		uint questId;
+		uint instanceId;
+		uint questType;
+		using (Scaleform.Value scaleformQuestId = scaleformSelectedQuest.GetMember("formID", "Quest::QuestId"))
 		{
-			using (Scaleform.Value value6 = scaleformSelectedQuest.GetMember("instance", "Quest::InstanceId"))
+			using (Scaleform.Value scaleformInstanceId = scaleformSelectedQuest.GetMember("instance", "Quest::InstanceId"))
 			{
-				using (Scaleform.Value value4 = scaleformSelectedQuest.GetMember("type", "Quest::QuestType"))
+				using (Scaleform.Value scaleformQuestType = scaleformSelectedQuest.GetMember("type", "Quest::QuestType"))
 				{
 					// Scaleform numbers arrive as doubles, so each one goes through double before
 					// being narrowed to uint.
-					@value = (uint)(double)value5;
-					value2 = (uint)(double)value6;
-					value3 = (uint)(double)value4;
+					questId = (uint)(double)scaleformQuestId;
+					instanceId = (uint)(double)scaleformInstanceId;
+					questType = (uint)(double)scaleformQuestType;
 				}
 			}
 		}
 		scaleformObjectiveArray.ClearElements();
-		PipboyObject pipboyObject = null;
+		PipboyObject selectedQuest = null;
 		// A quest is matched on both formid and instance. The first match wins.
 		PipboyArray rootObject = (PipboyArray)ManagerSingleton<PipboyDataManager>.Instance.GetRootObject(PipboyDataManager.eDataGroup.Quest);
 		for (int i = 0; i < rootObject.Size; i++)
 		{
 			PipboyObject element = rootObject.GetElement<PipboyObject>(i);
-			if ((long)element.GetPrimitiveMember<long>("formid") == @value && (long)element.GetPrimitiveMember<long>("instance") == value2)
+			if ((long)element.GetPrimitiveMember<long>("formid") == questId && (long)element.GetPrimitiveMember<long>("instance") == instanceId)
 			{
-				pipboyObject = element;
+				selectedQuest = element;
 				break;
 			}
 		}
 		// A quest gone from the data, for example after a refresh, has no objectives to show.
-		if (pipboyObject == null)
+		if (selectedQuest == null)
 		{
 			scaleformQuestMenu.Invoke("onObjectivesReady", new object[0]);
 			return;
 		}
-		string text = null;
-		PipboyArray member = pipboyObject.GetMember<PipboyArray>("objectives");
+		string orText = null;
+		PipboyArray objectives = selectedQuest.GetMember<PipboyArray>("objectives");
 		// Walks the objectives backwards so that "or" entries fold into the nearest earlier plain
 		// objective. For [A, B(or), C(or)] this yields "A Or B Or C". Entries are pushed
 		// last-first, so the Scaleform array is in reverse source order. "Or" entries with no
 		// plain objective before them are never pushed.
-		for (int num = member.Size - 1; num >= 0; num--)
+		for (int i = objectives.Size - 1; i >= 0; i--)
 		{
-			PipboyObject element2 = member.GetElement<PipboyObject>(num);
-			string text2 = (string)element2.GetPrimitiveMember<string>("text");
-			if ((bool)element2.GetPrimitiveMember<bool>("or"))
+			PipboyObject objective = objectives.GetElement<PipboyObject>(i);
+			string objectiveText = (string)objective.GetPrimitiveMember<string>("text");
+			if ((bool)objective.GetPrimitiveMember<bool>("or"))
 			{
 				// The leading space lets the accumulated text be appended straight onto the
 				// objective text.
-				text = string.Format(" {0} {1}{2}", ManagerSingleton<FontConfigManager>.Instance.GetText("$Companion_QuestObjectiveOr"), text2, text);
+				orText = string.Format(" {0} {1}{2}", ManagerSingleton<FontConfigManager>.Instance.GetText("$Companion_QuestObjectiveOr"), objectiveText, orText);
 				continue;
 			}
-			using (Scaleform.Value value5 = CreateObject("Quest::ObjectiveEntry"))
+			using (Scaleform.Value scaleformObjective = CreateObject("Quest::ObjectiveEntry"))
 			{
 				// The merged "or" text is attached before the failed prefix, so the prefix covers
 				// the whole line, e.g. "FAILED: A Or B".
-				if (!string.IsNullOrEmpty(text))
+				if (!string.IsNullOrEmpty(orText))
 				{
-					text2 += text;
-					text = null;
+					objectiveText += orText;
+					orText = null;
 				}
-				PipboyMenuBase.CopyMemberBool(element2, "enabled", value5, "enabled");
-				PipboyMenuBase.CopyMemberBool(element2, "completed", value5, "completed");
-				bool primitiveMember = (bool)element2.GetPrimitiveMember<bool>("failed");
-				value5.SetMember("failed", primitiveMember);
-				if (primitiveMember)
+				PipboyMenuBase.CopyMemberBool(objective, "enabled", scaleformObjective, "enabled");
+				PipboyMenuBase.CopyMemberBool(objective, "completed", scaleformObjective, "completed");
+				bool failed = (bool)objective.GetPrimitiveMember<bool>("failed");
+				scaleformObjective.SetMember("failed", failed);
+				if (failed)
 				{
-					text2 = string.Format("{0}: {1}", ManagerSingleton<FontConfigManager>.Instance.GetText("$Companion_QuestObjectiveFailed").ToUpper(), text2);
+					objectiveText = string.Format("{0}: {1}", ManagerSingleton<FontConfigManager>.Instance.GetText("$Companion_QuestObjectiveFailed").ToUpper(), objectiveText);
 				}
-				value5.SetMember("text", text2);
-				// 6 is MISC_QUEST_TYPE. Only objectives of such quests carry their own active,
-				// formID, instance and type.
-				if (value3 == 6)
+				scaleformObjective.SetMember("text", objectiveText);
+				// Only objectives of MISC_QUEST_TYPE quests carry their own active, formID,
+				// instance and type.
+				if (questType == MISC_QUEST_TYPE)
 				{
-					PipboyMenuBase.CopyMemberBool(element2, "active", value5, "active");
-					PipboyMenuBase.CopyMemberUint(element2, "formid", value5, "formID");
-					PipboyMenuBase.CopyMemberUint(element2, "instance", value5, "instance");
-					value5.SetMember("type", 6u);
+					PipboyMenuBase.CopyMemberBool(objective, "active", scaleformObjective, "active");
+					PipboyMenuBase.CopyMemberUint(objective, "formid", scaleformObjective, "formID");
+					PipboyMenuBase.CopyMemberUint(objective, "instance", scaleformObjective, "instance");
+					scaleformObjective.SetMember("type", MISC_QUEST_TYPE);
 				}
 				// "questtargetid" is optional and is passed to Scaleform as a double.
-				PipboyPrimitiveValue<long> primitiveMember2 = element2.GetPrimitiveMember<long>("questtargetid", tolerateAbsentValue: true);
-				if (primitiveMember2 != null)
+				PipboyPrimitiveValue<long> questTargetId = objective.GetPrimitiveMember<long>("questtargetid", tolerateAbsentValue: true);
+				if (questTargetId != null)
 				{
-					value5.SetMember("questTargetID", (double)(long)primitiveMember2);
+					scaleformObjective.SetMember("questTargetID", (double)(long)questTargetId);
 				}
-				scaleformObjectiveArray.PushBack(value5);
+				scaleformObjectiveArray.PushBack(scaleformObjective);
 			}
 		}
 		scaleformQuestMenu.Invoke("onObjectivesReady", new object[0]);
@@ -225,13 +225,13 @@ public class PipboyQuestMenu : PipboyMenuBase
 	{
 		if (CanSendNetworkRequest)
 		{
-			using (Scaleform.Value value = selectedQuest.GetMember("formID", "Quest::QuestId"))
+			using (Scaleform.Value scaleformQuestId = selectedQuest.GetMember("formID", "Quest::QuestId"))
 			{
-				using (Scaleform.Value value2 = selectedQuest.GetMember("instance", "Quest::InstanceId"))
+				using (Scaleform.Value scaleformInstanceId = selectedQuest.GetMember("instance", "Quest::InstanceId"))
 				{
-					using (Scaleform.Value value3 = selectedQuest.GetMember("type", "Quest::QuestType"))
+					using (Scaleform.Value scaleformQuestType = selectedQuest.GetMember("type", "Quest::QuestType"))
 					{
-						PipboyMenuBase.SendNetworkRequest(PipboyMenuBase.eRequest.ToggleQuestActive, null, (int)(double)value, (int)(double)value2, (int)(double)value3);
+						PipboyMenuBase.SendNetworkRequest(PipboyMenuBase.eRequest.ToggleQuestActive, null, (int)(double)scaleformQuestId, (int)(double)scaleformInstanceId, (int)(double)scaleformQuestType);
 					}
 				}
 			}
