@@ -30,9 +30,9 @@ public class PipboyRadioMenu : PipboyMenuBase
 
 	public override eUpdateMask UpdateData(eUpdateMask forcedUpdate)
 	{
-		using (Scaleform.Value value = base.ScaleformDataObject.GetMember("RadioList", "Radio::StationArray"))
+		using (Scaleform.Value scaleformStations = base.ScaleformDataObject.GetMember("RadioList", "Radio::StationArray"))
 		{
-			value.ClearElements();
+			scaleformStations.ClearElements();
 			PipboyArray rootObject = (PipboyArray)ManagerSingleton<PipboyDataManager>.Instance.GetRootObject(PipboyDataManager.eDataGroup.Radio);
 			for (int i = 0; i < rootObject.Size; i++)
 			{
@@ -42,14 +42,14 @@ public class PipboyRadioMenu : PipboyMenuBase
 				// data indices.
 				if (!string.IsNullOrEmpty(text))
 				{
-					using (Scaleform.Value value2 = CreateObject("Radio::StationEntry"))
+					using (Scaleform.Value scaleformStation = CreateObject("Radio::StationEntry"))
 					{
-						value2.SetMember("text", text);
-						PipboyMenuBase.CopyMemberDouble(element, "frequency", value2, "frequency");
-						PipboyMenuBase.CopyMemberBool(element, "active", value2, "active");
+						scaleformStation.SetMember("text", text);
+						PipboyMenuBase.CopyMemberDouble(element, "frequency", scaleformStation, "frequency");
+						PipboyMenuBase.CopyMemberBool(element, "active", scaleformStation, "active");
 						// The station's "inrange" flag drives the entry's "enabled".
-						PipboyMenuBase.CopyMemberBool(element, "inrange", value2, "enabled");
-						value.PushBack(value2);
+						PipboyMenuBase.CopyMemberBool(element, "inrange", scaleformStation, "enabled");
+						scaleformStations.PushBack(scaleformStation);
 					}
 				}
 			}
