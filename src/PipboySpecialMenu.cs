@@ -34,19 +34,19 @@ public class PipboySpecialMenu : PipboyMenuBase
 		// The array is neither cleared nor grown. Element i is written in place, so Scaleform must
 		// already hold at least as many entries as the data. Extra entries keep their old
 		// contents.
-		using (Scaleform.Value value = base.ScaleformDataObject.GetMember("SPECIALList", "Special::SpecialArray"))
+		using (Scaleform.Value scaleformSpecials = base.ScaleformDataObject.GetMember("SPECIALList", "Special::SpecialArray"))
 		{
 			PipboyArray rootObject = (PipboyArray)ManagerSingleton<PipboyDataManager>.Instance.GetRootObject(PipboyDataManager.eDataGroup.Special);
 			for (int i = 0; i < rootObject.Size; i++)
 			{
 				PipboyObject element = rootObject.GetElement<PipboyObject>(i);
-				using (Scaleform.Value value2 = value.GetElement((uint)i, "Special::SpecialEntry"))
+				using (Scaleform.Value scaleformSpecial = scaleformSpecials.GetElement((uint)i, "Special::SpecialEntry"))
 				{
 					// The data's "name" becomes the entry's "text".
-					PipboyMenuBase.CopyMemberString(element, "name", value2, "text");
-					PipboyMenuBase.CopyMemberInt(element, "value", value2, "value");
-					PipboyMenuBase.CopyMemberInt(element, "modifier", value2, "modifier");
-					PipboyMenuBase.CopyMemberString(element, "description", value2, "description");
+					PipboyMenuBase.CopyMemberString(element, "name", scaleformSpecial, "text");
+					PipboyMenuBase.CopyMemberInt(element, "value", scaleformSpecial, "value");
+					PipboyMenuBase.CopyMemberInt(element, "modifier", scaleformSpecial, "modifier");
+					PipboyMenuBase.CopyMemberString(element, "description", scaleformSpecial, "description");
 				}
 			}
 		}
