@@ -38,9 +38,9 @@ public class PipboyWorkshopMenu : PipboyMenuBase
 
 	public override eUpdateMask UpdateData(eUpdateMask forcedUpdate)
 	{
-		using (Scaleform.Value value = base.ScaleformDataObject.GetMember("WorkshopsList", "Workshop::WorkshopArray"))
+		using (Scaleform.Value scaleformWorkshops = base.ScaleformDataObject.GetMember("WorkshopsList", "Workshop::WorkshopArray"))
 		{
-			value.ClearElements();
+			scaleformWorkshops.ClearElements();
 			PipboyArray rootObject = (PipboyArray)ManagerSingleton<PipboyDataManager>.Instance.GetRootObject(PipboyDataManager.eDataGroup.Workshop);
 			for (int i = 0; i < rootObject.Size; i++)
 			{
@@ -48,31 +48,31 @@ public class PipboyWorkshopMenu : PipboyMenuBase
 				// Only owned workshops are listed, so list positions need not match data indices.
 				if ((bool)element.GetPrimitiveMember<bool>("owned"))
 				{
-					using (Scaleform.Value value2 = CreateObject("Workshop::WorkshopEntry"))
+					using (Scaleform.Value scaleformWorkshop = CreateObject("Workshop::WorkshopEntry"))
 					{
-						PipboyMenuBase.CopyMemberString(element, "text", value2, "text");
-						PipboyMenuBase.CopyMemberUint(element, "mapmarkerid", value2, "mapMarkerID");
-						PipboyMenuBase.CopyMemberInt(element, "rating", value2, "rating");
-						PipboyArray member = element.GetMember<PipboyArray>("workshopData");
+						PipboyMenuBase.CopyMemberString(element, "text", scaleformWorkshop, "text");
+						PipboyMenuBase.CopyMemberUint(element, "mapmarkerid", scaleformWorkshop, "mapMarkerID");
+						PipboyMenuBase.CopyMemberInt(element, "rating", scaleformWorkshop, "rating");
+						PipboyArray workshopData = element.GetMember<PipboyArray>("workshopData");
 						// A fresh info array is built per workshop. Each info item's "value" is
 						// copied as uint, while its "rating" is copied as int.
-						using (Scaleform.Value value3 = CreateArray("Workshop::WorkshopInfoArray"))
+						using (Scaleform.Value scaleformWorkshopInfos = CreateArray("Workshop::WorkshopInfoArray"))
 						{
-							for (int j = 0; j < member.Size; j++)
+							for (int j = 0; j < workshopData.Size; j++)
 							{
-								using (Scaleform.Value value4 = CreateObject("Workshop::WorkshopInfoEntry"))
+								using (Scaleform.Value scaleformWorkshopInfo = CreateObject("Workshop::WorkshopInfoEntry"))
 								{
-									PipboyObject element2 = member.GetElement<PipboyObject>(j);
-									PipboyMenuBase.CopyMemberUint(element2, "value", value4, "value");
-									PipboyMenuBase.CopyMemberString(element2, "text", value4, "text");
-									PipboyMenuBase.CopyMemberInt(element2, "rating", value4, "rating");
-									value3.PushBack(value4);
+									PipboyObject workshopInfo = workshopData.GetElement<PipboyObject>(j);
+									PipboyMenuBase.CopyMemberUint(workshopInfo, "value", scaleformWorkshopInfo, "value");
+									PipboyMenuBase.CopyMemberString(workshopInfo, "text", scaleformWorkshopInfo, "text");
+									PipboyMenuBase.CopyMemberInt(workshopInfo, "rating", scaleformWorkshopInfo, "rating");
+									scaleformWorkshopInfos.PushBack(scaleformWorkshopInfo);
 								}
 							}
 							// The info array is attached before the entry is pushed and before the
 							// using disposes it.
-							value2.SetMember("workshopData", value3);
-							value.PushBack(value2);
+							scaleformWorkshop.SetMember("workshopData", scaleformWorkshopInfos);
+							scaleformWorkshops.PushBack(scaleformWorkshop);
 						}
 					}
 				}
