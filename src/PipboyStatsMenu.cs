@@ -105,61 +105,61 @@ public class PipboyStatsMenu : PipboyMenuBase
 		PipboyMenuBase.CopyMemberDouble(rootObject, "rlegcondition", base.ScaleformDataObject, "RLegCondition");
 		PipboyMenuBase.CopyMemberInt(rootObject, "headflags", base.ScaleformDataObject, "HeadFlags");
 		PipboyMenuBase.CopyMemberInt(rootObject, "bodyflags", base.ScaleformDataObject, "BodyFlags");
-		using (Scaleform.Value value = base.ScaleformDataObject.GetMember("ActiveEffects", "Stats::ActiveEffectArray"))
+		using (Scaleform.Value scaleformActiveEffects = base.ScaleformDataObject.GetMember("ActiveEffects", "Stats::ActiveEffectArray"))
 		{
 			// The list is cleared so that effects which have ended do not linger from an earlier
 			// update.
-			value.ClearElements();
-			PipboyArray member = rootObject.GetMember<PipboyArray>("activeeffects");
-			for (int i = 0; i < member.Size; i++)
+			scaleformActiveEffects.ClearElements();
+			PipboyArray activeEffects = rootObject.GetMember<PipboyArray>("activeeffects");
+			for (int i = 0; i < activeEffects.Size; i++)
 			{
-				using (Scaleform.Value value2 = CreateObject("Stats::ActiveEffectEntry"))
+				using (Scaleform.Value scaleformEffect = CreateObject("Stats::ActiveEffectEntry"))
 				{
-					PipboyObject element = member.GetElement<PipboyObject>(i);
-					uint num = (uint)(long)element.GetPrimitiveMember<long>("type");
-					// 54 is UNKNOWN_EFFECT_TYPE. Such effects are skipped. Because continue sits
-					// inside the using, the created entry is still disposed.
-					if (num == 54)
+					PipboyObject effect = activeEffects.GetElement<PipboyObject>(i);
+					uint effectType = (uint)(long)effect.GetPrimitiveMember<long>("type");
+					// Effects of UNKNOWN_EFFECT_TYPE are skipped. Because continue sits inside the
+					// using, the created entry is still disposed.
+					if (effectType == UNKNOWN_EFFECT_TYPE)
 					{
 						continue;
 					}
 					// The sub-effect array is created only once the first active sub-effect is
 					// found. An effect with no active sub-effects is left out entirely.
-					Scaleform.Value value3 = null;
-					PipboyArray member2 = element.GetMember<PipboyArray>("effects");
-					for (int j = 0; j < member2.Size; j++)
+					Scaleform.Value scaleformSubEffects = null;
+					PipboyArray subEffects = effect.GetMember<PipboyArray>("effects");
+					for (int j = 0; j < subEffects.Size; j++)
 					{
 						// An entry is created for every sub-effect, but only active ones are kept.
 						// The using disposes the rest.
-						using (Scaleform.Value value4 = CreateObject("Stats::SubEffectEntry"))
+						using (Scaleform.Value scaleformSubEffect = CreateObject("Stats::SubEffectEntry"))
 						{
-							PipboyObject element2 = member2.GetElement<PipboyObject>(j);
-							if ((bool)element2.GetPrimitiveMember<bool>("isactive"))
+							PipboyObject subEffect = subEffects.GetElement<PipboyObject>(j);
+							if ((bool)subEffect.GetPrimitiveMember<bool>("isactive"))
 							{
-								PipboyMenuBase.CopyMemberString(element2, "name", value4, "text");
-								PipboyMenuBase.CopyMemberDouble(element2, "value", value4, "value");
+								PipboyMenuBase.CopyMemberString(subEffect, "name", scaleformSubEffect, "text");
+								PipboyMenuBase.CopyMemberDouble(subEffect, "value", scaleformSubEffect, "value");
 								// "duration" and "customdesc" are optional on a sub-effect.
-								PipboyMenuBase.CopyMemberDouble(element2, "duration", value4, "duration", allowMissingMember: true);
-								PipboyMenuBase.CopyMemberBool(element2, "showaspercent", value4, "showAsPercent");
-								PipboyMenuBase.CopyMemberBool(element2, "customdesc", value4, "usesCustomDesc", allowMissingMember: true);
-								if (value3 == null)
+								PipboyMenuBase.CopyMemberDouble(subEffect, "duration", scaleformSubEffect, "duration", allowMissingMember: true);
+								PipboyMenuBase.CopyMemberBool(subEffect, "showaspercent", scaleformSubEffect, "showAsPercent");
+								PipboyMenuBase.CopyMemberBool(subEffect, "customdesc", scaleformSubEffect, "usesCustomDesc", allowMissingMember: true);
+								if (scaleformSubEffects == null)
 								{
-									value3 = CreateArray("Stats::SubEffectArray");
+									scaleformSubEffects = CreateArray("Stats::SubEffectArray");
 								}
-								value3.PushBack(value4);
+								scaleformSubEffects.PushBack(scaleformSubEffect);
 							}
 						}
 					}
-					if (value3 != null)
+					if (scaleformSubEffects != null)
 					{
 						// "source" and "type" are copied only for effects that are kept.
-						PipboyMenuBase.CopyMemberString(element, "source", value2, "text");
-						PipboyMenuBase.CopyMemberInt(element, "type", value2, "type");
-						value2.SetMember("effects", value3);
-						value.PushBack(value2);
-						// value3 is outside a using, so it is disposed here after being attached
-						// and pushed. It is only non-null on this path.
-						value3.Dispose();
+						PipboyMenuBase.CopyMemberString(effect, "source", scaleformEffect, "text");
+						PipboyMenuBase.CopyMemberInt(effect, "type", scaleformEffect, "type");
+						scaleformEffect.SetMember("effects", scaleformSubEffects);
+						scaleformActiveEffects.PushBack(scaleformEffect);
+						// scaleformSubEffects is outside a using, so it is disposed here after being
+						// attached and pushed. It is only non-null on this path.
+						scaleformSubEffects.Dispose();
 					}
 				}
 			}
