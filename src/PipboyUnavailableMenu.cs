@@ -21,9 +21,9 @@ public abstract class PipboyUnavailableMenu : CompanionFlashMenu<IntroMenuMovie>
 	{
 		base.OnFlashReady();
 		// Only the array handle is released here; _page stays alive until Dispose.
-		using (Value value = RootMovieClip.GetMember("pages", "PipboyUnavailableMenu::PagesArray"))
+		using (Value pagesArray = RootMovieClip.GetMember("pages", "PipboyUnavailableMenu::PagesArray"))
 		{
-			_page = value.GetElement(7u, "PipboyUnavailableMenu::Page");
+			_page = pagesArray.GetElement((uint)eIntroMenuPageIds.PipboyUnavailable, "PipboyUnavailableMenu::Page");
 		}
 		_page.Invoke("reset");
 		// The message is sent as the enum's integer value.
