@@ -178,7 +178,7 @@ public class PipboyStatusManager
 		{
 			// At most the first 5 entries are used, and index i becomes (eMinigame)i. A repeated
 			// form id keeps the later index.
-			for (int i = 0; i < minigameArray.Size && i < 5; i++)
+			for (int i = 0; i < minigameArray.Size && i < (int)eMinigame.Count; i++)
 			{
 				_minigameFormIdMap[minigameArray.GetElement<PipboyPrimitiveValue<long>>(i).Value] = (eMinigame)i;
 			}
