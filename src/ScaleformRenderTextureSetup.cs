@@ -288,26 +288,22 @@ public class ScaleformRenderTextureSetup : UnityEngine.MonoBehaviour, UnityEngin
 
     public static long GetMeshHandle(object instance)
     {
-        ScaleformRenderTextureSetup setup = (ScaleformRenderTextureSetup)instance;
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(setup._mesh);
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((ScaleformRenderTextureSetup)instance)._mesh);
     }
 
     public static void SetMeshHandle(object instance, long value)
     {
-        ScaleformRenderTextureSetup setup = (ScaleformRenderTextureSetup)instance;
-        setup._mesh = (Transform)WinRTBridge.GCHandledObjects.GCHandleToObject(value);
+        ((ScaleformRenderTextureSetup)instance)._mesh = (Transform)WinRTBridge.GCHandledObjects.GCHandleToObject(value);
     }
 
     public static long GetRendererHandle(object instance)
     {
-        ScaleformRenderTextureSetup setup = (ScaleformRenderTextureSetup)instance;
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(setup._renderer);
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((ScaleformRenderTextureSetup)instance)._renderer);
     }
 
     public static void SetRendererHandle(object instance, long value)
     {
-        ScaleformRenderTextureSetup setup = (ScaleformRenderTextureSetup)instance;
-        setup._renderer = (Renderer)WinRTBridge.GCHandledObjects.GCHandleToObject(value);
+        ((ScaleformRenderTextureSetup)instance)._renderer = (Renderer)WinRTBridge.GCHandledObjects.GCHandleToObject(value);
     }
 
     public static bool GetFullScreenFlag(object instance)
@@ -342,28 +338,24 @@ public class ScaleformRenderTextureSetup : UnityEngine.MonoBehaviour, UnityEngin
 
     public static unsafe long ReadFullScreenProperty(long instance, long* args)
     {
-        bool fullScreen = FromHandle(instance).FullScreen;
         // Value results such as bools and floats are boxed into a handle before being returned
         // across the bridge.
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(fullScreen);
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(FromHandle(instance).FullScreen);
     }
 
     public static unsafe long ReadHardwareSettingProperty(long instance, long* args)
     {
-        HardwareDisplaySettings setting = FromHandle(instance).HardwareSetting;
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(setting);
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(FromHandle(instance).HardwareSetting);
     }
 
     public static unsafe long ReadRendererProperty(long instance, long* args)
     {
-        Renderer renderer = FromHandle(instance).Renderer;
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(renderer);
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(FromHandle(instance).Renderer);
     }
 
     public static unsafe long ReadAspectRatioProperty(long instance, long* args)
     {
-        float aspectRatio = FromHandle(instance).SourceAspectRatio;
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(aspectRatio);
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(FromHandle(instance).SourceAspectRatio);
     }
 
     public static unsafe long WriteFullScreenProperty(long instance, long* args)
