@@ -53,9 +53,8 @@ public class Version : UnityEngine.IUnitySerializable
 
     public override bool Equals(object obj) {
         if (obj is Version) {
-            Version comparingVersion = obj as Version;
             // Delegates to ==, so equality follows CompareVersion.
-            return this == comparingVersion;
+            return this == (obj as Version);
         }
 
         return false;
