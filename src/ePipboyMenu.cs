@@ -9,7 +9,7 @@ public class ePipboyMenu
 	/// <summary>
 	/// Tab value for menus whose page has no tabs.
 	/// </summary>
-	public const uint NO_TABS = unchecked(0xFFFFFFFFU);
+	public const uint NO_TABS = 0xFFFFFFFFU;
 
 	/// <summary>
 	/// Must be declared above the instances, because static initializers run in textual order and
