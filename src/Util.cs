@@ -9,7 +9,7 @@ public class Util
 
 	public static byte[] LoadFileToMemory(string filename)
 	{
-		// Path to where where generated .scaleform, .scaleform.gfx, and FSCommandHandler.dll files are
+		// Path to where where generated .swf and FSCommandHandler.dll files are
 		var fldr = Path.Combine(Application.streamingAssetsPath, filename);
 		byte[] data = null;
 		fldr = Scaleform.SFManager.GetScaleformContentPath() + filename; // for simulator
