@@ -69,9 +69,9 @@ public static class DataProtocolParser
 		int currOffset = 0;
 		
 		byte valueType;
-		currOffset += ParseByte(updateCommand, (int)(offset + currOffset), out valueType);
+		currOffset += ParseByte(updateCommand, offset + currOffset, out valueType);
 		uint packageId;
-		currOffset += ParseUInt32(updateCommand, (int)(offset + currOffset), out packageId);
+		currOffset += ParseUInt32(updateCommand, offset + currOffset, out packageId);
 
 		// An unknown tag reads no value and returns 5, so the next record is assumed to start
 		// right after the id.
@@ -79,48 +79,48 @@ public static class DataProtocolParser
 		{
 			case eValueType.BOOL: 
 				bool bValue;
-				currOffset += ParseBool(updateCommand, (int)(offset + currOffset), out bValue);
+				currOffset += ParseBool(updateCommand, offset + currOffset, out bValue);
 				OnBoolParse(bValue, packageId);
 				break;
 			case eValueType.INT_8: 
 				sbyte isValue;
-				currOffset += ParseSByte(updateCommand, (int)(offset + currOffset), out isValue);
+				currOffset += ParseSByte(updateCommand, offset + currOffset, out isValue);
 				OnIntParse(isValue, packageId);
 				break;
 			case eValueType.UINT_8: 
 				byte byValue;
-				currOffset += ParseByte(updateCommand, (int)(offset + currOffset), out byValue);
+				currOffset += ParseByte(updateCommand, offset + currOffset, out byValue);
 				OnUIntParse(byValue, packageId);
 				break;
 			case eValueType.INT_32: 
 				int iValue;
-				currOffset += ParseInt32(updateCommand, (int)(offset + currOffset), out iValue);
+				currOffset += ParseInt32(updateCommand, offset + currOffset, out iValue);
 				OnIntParse(iValue, packageId);
 				break;
 			case eValueType.UINT_32: 
 				uint uiValue;
-				currOffset += ParseUInt32(updateCommand, (int)(offset + currOffset), out uiValue);
+				currOffset += ParseUInt32(updateCommand, offset + currOffset, out uiValue);
 				OnUIntParse(uiValue, packageId);
 				break;
 			case eValueType.FLOAT: 
 				float fValue;
-				currOffset += ParseFloat(updateCommand, (int)(offset + currOffset), out fValue);
+				currOffset += ParseFloat(updateCommand, offset + currOffset, out fValue);
 				OnFloatParse(fValue, packageId);
 				break;
 			case eValueType.STRING:
 				string sValue;
-				currOffset += ParseString(updateCommand, (int)(offset + currOffset), out sValue);
+				currOffset += ParseString(updateCommand, offset + currOffset, out sValue);
 				OnStringParse(sValue, packageId);
 				break;
 			case eValueType.ARRAY: 
 				_pipboyIds.Clear();
-				currOffset += ParseArray(updateCommand, (int)(offset + currOffset), _pipboyIds);
+				currOffset += ParseArray(updateCommand, offset + currOffset, _pipboyIds);
 				OnArrayParse(_pipboyIds, packageId);
 				break;
 			case eValueType.OBJECT:
 				_addedValues.Clear();
 				_pipboyIds.Clear();
-				currOffset += ParseObject(updateCommand, (int)(offset + currOffset), _addedValues, _pipboyIds);
+				currOffset += ParseObject(updateCommand, offset + currOffset, _addedValues, _pipboyIds);
 				OnObjectParse(_addedValues, _pipboyIds, packageId);
 				break;
 		}
@@ -194,12 +194,12 @@ public static class DataProtocolParser
 	{
 		int currOffset = 0;
 		UInt16 size;
-		currOffset+= ParseUInt16(updateCommand, (int)(offset + currOffset), out size);
+		currOffset+= ParseUInt16(updateCommand, offset + currOffset, out size);
 		
 		for (int i = 0; i < size; i++)
 		{
 			uint id;
-			currOffset += ParseUInt32(updateCommand, (int)(offset + currOffset), out id);
+			currOffset += ParseUInt32(updateCommand, offset + currOffset, out id);
 			pipboyIDs.Add(id);
 		}
 		
@@ -214,26 +214,26 @@ public static class DataProtocolParser
 	{
 		int currOffset = 0;
 		UInt16 size;
-		currOffset+= ParseUInt16(updateCommand, (int)(offset + currOffset), out size);
+		currOffset+= ParseUInt16(updateCommand, offset + currOffset, out size);
 		
 		for (int i = 0; i < size; i++)
 		{
 			uint id;
-			currOffset += ParseUInt32(updateCommand, (int) (offset + currOffset), out id);
+			currOffset += ParseUInt32(updateCommand, offset + currOffset, out id);
 			
 			string key;
-			currOffset += ParseString(updateCommand, (int)(offset + currOffset), out key);
+			currOffset += ParseString(updateCommand, offset + currOffset, out key);
 			
 			addedValueID.Add(new KeyValuePair<string, uint>(key, id));
 		}
 		
 		// Reuses size for the removed count once the added loop has finished with it.
-		currOffset+= ParseUInt16(updateCommand, (int)(offset + currOffset), out size);
+		currOffset+= ParseUInt16(updateCommand, offset + currOffset, out size);
 		
 		for (int i = 0; i < size; i++)
 		{
 			uint id;
-			currOffset += ParseUInt32(updateCommand, (int)(offset + currOffset), out id);
+			currOffset += ParseUInt32(updateCommand, offset + currOffset, out id);
 			removedID.Add(id);
 		}
 		
