@@ -79,13 +79,12 @@ public class DisplaySetupManager : MonoBehaviour
 		// 4 inches, giving 0.375. It is capped at 1, and a dpi of zero falls back to 0.5.
 		if (Screen.dpi != 0f)
 		{
-			float num = (float)Screen.height / Screen.dpi;
-			float value = 1.5f / num;
-			_minimumRatio = Math.Min(value, 1f);
+			float screenHeightInches = Screen.height / Screen.dpi;
+			_minimumRatio = Math.Min(MINIMUM_HEIGHT_INCHES / screenHeightInches, 1f);
 		}
 		else
 		{
-			_minimumRatio = 0.5f;
+			_minimumRatio = DEFAULT_MINIMUM_RATIO;
 		}
 	}
 
@@ -109,9 +108,9 @@ public class DisplaySetupManager : MonoBehaviour
 			settingsForDevice = new HardwareDisplaySettings(_defaultSetting);
 			// Clamps a default scale between the minimum ratio and the full camera height, as
 			// ChangeRatio does; presets are used unclamped.
-			float num = Camera.main.orthographicSize * 2f;
-			settingsForDevice.Scale = Mathf.Min(settingsForDevice.Scale, num);
-			settingsForDevice.Scale = Mathf.Max(settingsForDevice.Scale, _minimumRatio * num);
+			float cameraHeight = Camera.main.orthographicSize * 2f;
+			settingsForDevice.Scale = Mathf.Min(settingsForDevice.Scale, cameraHeight);
+			settingsForDevice.Scale = Mathf.Max(settingsForDevice.Scale, _minimumRatio * cameraHeight);
 		}
 		_renderTextureSetup.HardwareSetting = settingsForDevice;
 	}
@@ -146,11 +145,11 @@ public class DisplaySetupManager : MonoBehaviour
 					_storedInputPosition[0] = Input.mousePosition;
 					_currentEditMode = EditMode.Move;
 				}
-				Vector2 vector = (Vector2)Input.mousePosition - _storedInputPosition[0];
+				Vector2 pixelDelta = (Vector2)Input.mousePosition - _storedInputPosition[0];
 				// Converts pixel motion to world units: with orthographicSize 5 on a 1000 px high
 				// screen, 100 px moves 1 unit.
-				Vector2 vector2 = vector * (_camera.orthographicSize * 2f / (float)Screen.height);
-				ChangePosition(vector2 * _moveSensitivity);
+				Vector2 worldDelta = pixelDelta * (_camera.orthographicSize * 2f / Screen.height);
+				ChangePosition(worldDelta * _moveSensitivity);
 				_storedInputPosition[0] = Input.mousePosition;
 			}
 			else
@@ -182,33 +181,32 @@ public class DisplaySetupManager : MonoBehaviour
 					_storedInputPosition[0] = position;
 					_currentEditMode = EditMode.Move;
 				}
-				Vector2 vector3 = position - _storedInputPosition[0];
-				Vector2 vector4 = vector3 * (_camera.orthographicSize * 2f / (float)Screen.height);
-				ChangePosition(vector4 * _moveSensitivity);
+				Vector2 pixelDelta = position - _storedInputPosition[0];
+				Vector2 worldDelta = pixelDelta * (_camera.orthographicSize * 2f / Screen.height);
+				ChangePosition(worldDelta * _moveSensitivity);
 				_storedInputPosition[0] = position;
 				break;
 			}
 			case 2:
 			{
-				Vector3 vector5 = new Vector3(Input.touches[0].position.x, Input.touches[0].position.y, 0f);
-				Vector3 vector6 = new Vector3(Input.touches[1].position.x, Input.touches[1].position.y, 0f);
+				Vector3 firstTouch = new Vector3(Input.touches[0].position.x, Input.touches[0].position.y, 0f);
+				Vector3 secondTouch = new Vector3(Input.touches[1].position.x, Input.touches[1].position.y, 0f);
 				// When a pinch starts the stored points equal the current ones, so the first ratio
 				// is 1.
 				if (_currentEditMode != EditMode.Scale)
 				{
-					_storedInputPosition[0] = vector5;
-					_storedInputPosition[1] = vector6;
+					_storedInputPosition[0] = firstTouch;
+					_storedInputPosition[1] = secondTouch;
 					_currentEditMode = EditMode.Scale;
 				}
-				float magnitude = (_storedInputPosition[0] - _storedInputPosition[1]).magnitude;
-				float magnitude2 = (vector5 - vector6).magnitude;
+				float storedDistance = (_storedInputPosition[0] - _storedInputPosition[1]).magnitude;
+				float currentDistance = (firstTouch - secondTouch).magnitude;
 				// Ratio of finger spacing to the previous frame's; fingers moving from 200 to 220
 				// px apart scale by 1.1. Two touches at the same stored point make this divide by
 				// zero.
-				float num = magnitude2 / magnitude;
-				ChangeRatio(num);
-				_storedInputPosition[0] = vector5;
-				_storedInputPosition[1] = vector6;
+				ChangeRatio(currentDistance / storedDistance);
+				_storedInputPosition[0] = firstTouch;
+				_storedInputPosition[1] = secondTouch;
 				break;
 			}
 			default:
@@ -223,9 +221,9 @@ public class DisplaySetupManager : MonoBehaviour
 		// Scale is kept between the minimum ratio and the full camera height (twice the
 		// orthographic size).
 		_renderTextureSetup.HardwareSetting.Scale *= ratioModifier;
-		float num = Camera.main.orthographicSize * 2f;
-		_renderTextureSetup.HardwareSetting.Scale = Mathf.Min(_renderTextureSetup.HardwareSetting.Scale, num);
-		_renderTextureSetup.HardwareSetting.Scale = Mathf.Max(_renderTextureSetup.HardwareSetting.Scale, _minimumRatio * num);
+		float cameraHeight = Camera.main.orthographicSize * 2f;
+		_renderTextureSetup.HardwareSetting.Scale = Mathf.Min(_renderTextureSetup.HardwareSetting.Scale, cameraHeight);
+		_renderTextureSetup.HardwareSetting.Scale = Mathf.Max(_renderTextureSetup.HardwareSetting.Scale, _minimumRatio * cameraHeight);
 		Reposition();
 	}
 
@@ -242,18 +240,18 @@ public class DisplaySetupManager : MonoBehaviour
 	/// </summary>
 	private void Reposition()
 	{
-		Vector2 vector = new Vector2(0f - _renderTextureSetup.HardwareSetting.Scale / 2f * _renderTextureSetup.SourceAspectRatio + _renderTextureSetup.HardwareSetting.Offset.x, _renderTextureSetup.HardwareSetting.Scale / 2f + _renderTextureSetup.HardwareSetting.Offset.y);
-		Vector2 vector2 = new Vector2(_renderTextureSetup.HardwareSetting.Scale / 2f * _renderTextureSetup.SourceAspectRatio + _renderTextureSetup.HardwareSetting.Offset.x, 0f - _renderTextureSetup.HardwareSetting.Scale / 2f + _renderTextureSetup.HardwareSetting.Offset.y);
-		float a = (float)Screen.width / (float)Screen.height;
-		Vector2 vector3 = new Vector2(0f - Camera.main.orthographicSize * a, Camera.main.orthographicSize);
-		Vector2 vector4 = new Vector2(Camera.main.orthographicSize * a, 0f - Camera.main.orthographicSize);
-		Vector2 vector5 = default(Vector2);
-		vector5.x = ((!(vector.x < vector3.x)) ? 0f : (vector3.x - vector.x));
-		vector5.y = ((!(vector.y > vector3.y)) ? 0f : (vector3.y - vector.y));
-		Vector2 vector6 = default(Vector2);
-		vector6.x = ((!(vector2.x > vector4.x)) ? 0f : (vector4.x - vector2.x));
-		vector6.y = ((!(vector2.y < vector4.y)) ? 0f : (vector4.y - vector2.y));
-		_renderTextureSetup.HardwareSetting.Offset += vector5;
-		_renderTextureSetup.HardwareSetting.Offset += vector6;
+		Vector2 pictureTopLeft = new Vector2(0f - _renderTextureSetup.HardwareSetting.Scale / 2f * _renderTextureSetup.SourceAspectRatio + _renderTextureSetup.HardwareSetting.Offset.x, _renderTextureSetup.HardwareSetting.Scale / 2f + _renderTextureSetup.HardwareSetting.Offset.y);
+		Vector2 pictureBottomRight = new Vector2(_renderTextureSetup.HardwareSetting.Scale / 2f * _renderTextureSetup.SourceAspectRatio + _renderTextureSetup.HardwareSetting.Offset.x, 0f - _renderTextureSetup.HardwareSetting.Scale / 2f + _renderTextureSetup.HardwareSetting.Offset.y);
+		float screenAspect = (float)Screen.width / Screen.height;
+		Vector2 viewTopLeft = new Vector2(0f - Camera.main.orthographicSize * screenAspect, Camera.main.orthographicSize);
+		Vector2 viewBottomRight = new Vector2(Camera.main.orthographicSize * screenAspect, 0f - Camera.main.orthographicSize);
+		Vector2 topLeftCorrection = default(Vector2);
+		topLeftCorrection.x = ((!(pictureTopLeft.x < viewTopLeft.x)) ? 0f : (viewTopLeft.x - pictureTopLeft.x));
+		topLeftCorrection.y = ((!(pictureTopLeft.y > viewTopLeft.y)) ? 0f : (viewTopLeft.y - pictureTopLeft.y));
+		Vector2 bottomRightCorrection = default(Vector2);
+		bottomRightCorrection.x = ((!(pictureBottomRight.x > viewBottomRight.x)) ? 0f : (viewBottomRight.x - pictureBottomRight.x));
+		bottomRightCorrection.y = ((!(pictureBottomRight.y < viewBottomRight.y)) ? 0f : (viewBottomRight.y - pictureBottomRight.y));
+		_renderTextureSetup.HardwareSetting.Offset += topLeftCorrection;
+		_renderTextureSetup.HardwareSetting.Offset += bottomRightCorrection;
 	}
 }
