@@ -101,14 +101,13 @@ public class AudioEvent : IUnitySerializable
         this._name = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString() as string;
         if (depth <= 7)
         {
-            AudioEvent audioEvent = this;
             // The count read here sizes the list, so the reader must be positioned exactly where
             // Unity_Serialize wrote the count; a stream written at depth above 7 has no count, and
             // reading one would shift every later field.
             int length = UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32();
             // The stored count is used as capacity; a zero count gives an empty list rather than
             // null.
-            audioEvent._audioClips = new System.Collections.Generic.List<AudioClip>(length);
+            this._audioClips = new System.Collections.Generic.List<AudioClip>(length);
             for (int index = 0; index < length; ++index)
                 this._audioClips.Add(UnityEngine.Serialization.SerializedStateReader.Instance.ReadUnityEngineObject() as AudioClip);
         }
@@ -266,9 +265,8 @@ public class PerkAudioEvent : AudioEvent, IUnitySerializable
         this._name = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString() as string;
         if (depth <= 7)
         {
-            PerkAudioEvent perkAudioEvent = this;
             int length = UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32();
-            perkAudioEvent._audioClips = new System.Collections.Generic.List<AudioClip>(length);
+            this._audioClips = new System.Collections.Generic.List<AudioClip>(length);
             for (int index = 0; index < length; ++index)
                 this._audioClips.Add(UnityEngine.Serialization.SerializedStateReader.Instance.ReadUnityEngineObject() as AudioClip);
         }
@@ -354,7 +352,7 @@ public class PerksAudioEvents : IUnitySerializable
     
     public virtual void Unity_Serialize(int depth)
     {
-        int num1;
+        int index;
         if (depth <= 7)
         {
             if ((object)this._audioEvents == null)
@@ -364,20 +362,20 @@ public class PerksAudioEvents : IUnitySerializable
             else
             {
                 UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(this._audioEvents.Count);
-                num1 = 0;
-                for (; num1 < this._audioEvents.Count; ++num1)
+                index = 0;
+                for (; index < this._audioEvents.Count; ++index)
                 {
                     PerkAudioEvent perkAudioEvent;
                     // A null entry is written as a default PerkAudioEvent, so the count stays
                     // correct and the reader still finds one record per slot; after a round trip
                     // the null comes back as an empty event, not null.
-                    if (this._audioEvents[num1] == null)
+                    if (this._audioEvents[index] == null)
                     {
                         perkAudioEvent = new PerkAudioEvent();
                     }
                     else
                     {
-                        perkAudioEvent = this._audioEvents[num1];
+                        perkAudioEvent = this._audioEvents[index];
                     }
                     perkAudioEvent.Unity_Serialize(depth + 1);
                 }
@@ -394,21 +392,20 @@ public class PerksAudioEvents : IUnitySerializable
         else
         {
             UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(this._ignoredPerksId.Count);
-            num1 = 0;
-            for (; num1 < this._ignoredPerksId.Count; ++num1)
-                UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(this._ignoredPerksId[num1]);
+            index = 0;
+            for (; index < this._ignoredPerksId.Count; ++index)
+                UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(this._ignoredPerksId[index]);
         }
     }
     public virtual void Unity_Deserialize(int depth)
     {
-        int num1;
+        int count;
         if (depth <= 7)
         {
-            PerksAudioEvents perksAudioEvents = this;
-            num1 = UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32();
-            perksAudioEvents._audioEvents = new System.Collections.Generic.List<PerkAudioEvent>(num1);
-            int num2 = 0;
-            for (; num2 < num1; ++num2)
+            count = UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32();
+            this._audioEvents = new System.Collections.Generic.List<PerkAudioEvent>(count);
+            int index = 0;
+            for (; index < count; ++index)
             {
                 PerkAudioEvent perkAudioEvent = new PerkAudioEvent();
                 perkAudioEvent.Unity_Deserialize(depth + 1);
@@ -419,11 +416,10 @@ public class PerksAudioEvents : IUnitySerializable
         // written.
         if (depth <= 7)
         {
-            PerksAudioEvents perksAudioEvents = this;
-            num1 = UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32();
-            perksAudioEvents._ignoredPerksId = new System.Collections.Generic.List<int>(num1);
-            int num2 = 0;
-            for (; num2 < num1; ++num2)
+            count = UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32();
+            this._ignoredPerksId = new System.Collections.Generic.List<int>(count);
+            int index = 0;
+            for (; index < count; ++index)
                 this._ignoredPerksId.Add(UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32());
         }
     }
@@ -550,9 +546,8 @@ public class MinigamesAudioEvents : IUnitySerializable
     {
         if (depth > 7)
             return;
-        MinigamesAudioEvents minigamesAudioEvents = this;
         int capacity = UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32();
-        minigamesAudioEvents._minigames = new System.Collections.Generic.List<MinigameAudioEvents>(capacity);
+        this._minigames = new System.Collections.Generic.List<MinigameAudioEvents>(capacity);
         for (int index = 0; index < capacity; ++index)
         {
             MinigameAudioEvents minigameAudioEvents = new MinigameAudioEvents();
@@ -721,9 +716,8 @@ public class MinigameAudioEvents    :   IUnitySerializable
         this._minigame = (eMinigame) UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32();
         if (depth > 7)
             return;
-        MinigameAudioEvents minigameAudioEvents = this;
         int capacity = UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32();
-        minigameAudioEvents._audioEvents = new System.Collections.Generic.List<AudioEvent>(capacity);
+        this._audioEvents = new System.Collections.Generic.List<AudioEvent>(capacity);
         for (int index = 0; index < capacity; ++index)
         {
             AudioEvent audioEvent = new AudioEvent();
