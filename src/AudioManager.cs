@@ -81,7 +81,7 @@ public class AudioEvent : IUnitySerializable
         // from the wrong place.
         if (depth <= 7)
         {
-            if ((object)this._audioClips == null)
+            if (this._audioClips == null)
             {
                 UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(0);
             }
@@ -89,7 +89,7 @@ public class AudioEvent : IUnitySerializable
             {
                 UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(this._audioClips.Count);
                 for (int index = 0; index < this._audioClips.Count; ++index)
-                    UnityEngine.Serialization.SerializedStateWriter.Instance.WriteUnityEngineObject((object)this._audioClips[index]);
+                    UnityEngine.Serialization.SerializedStateWriter.Instance.WriteUnityEngineObject(this._audioClips[index]);
             }
         }
         UnityEngine.Serialization.SerializedStateWriter.Instance.WriteSingle(this._volume);
@@ -98,7 +98,7 @@ public class AudioEvent : IUnitySerializable
     }
     public virtual void Unity_Deserialize(int depth)
     {
-        this._name = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString() as string;
+        this._name = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString();
         if (depth <= 7)
         {
             // The count read here sizes the list, so the reader must be positioned exactly where
@@ -121,10 +121,10 @@ public class AudioEvent : IUnitySerializable
             return;
         // Clip references are replaced by the remapped instances in place; a null list is left as
         // it is.
-        if ((object)this._audioClips != null)
+        if (this._audioClips != null)
         {
             for (int index = 0; index < this._audioClips.Count; ++index)
-                this._audioClips[index] = UnityEngine.Serialization.PPtrRemapper.Instance.GetNewInstanceToReplaceOldInstance((object)this._audioClips[index]) as AudioClip;
+                this._audioClips[index] = UnityEngine.Serialization.PPtrRemapper.Instance.GetNewInstanceToReplaceOldInstance(this._audioClips[index]) as AudioClip;
         }
     }
 
@@ -142,27 +142,27 @@ public class AudioEvent : IUnitySerializable
     /// </summary>
     public static unsafe long GetLoopHandle(long instance, long* args)
     {
-      return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object) ((AudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).Loop);
+      return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((AudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).Loop);
     }
 
     public static unsafe long GetNameHandle(long instance, long* args)
     {
-      return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object) ((AudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).Name);
+      return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((AudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).Name);
     }
 
     public static unsafe long GetVolumeHandle(long instance, long* args)
     {
-      return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object) ((AudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).Volume);
+      return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((AudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).Volume);
     }
 
     public static unsafe long GetRandomClipHandle(long instance, long* args)
     {
-      return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object) ((AudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).GetRandomClipToPlay());
+      return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((AudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).GetRandomClipToPlay());
     }
 
     public static unsafe long GetSourceHandle(long instance, long* args)
     {
-      return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object) ((AudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).GetSource());
+      return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((AudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).GetSource());
     }
 
     public static unsafe long InvokePause(long instance, long* args)
@@ -241,7 +241,7 @@ public class PerkAudioEvent : AudioEvent, IUnitySerializable
         UnityEngine.Serialization.SerializedStateWriter.Instance.WriteString(this._name);
         if (depth <= 7)
         {
-            if ((object)this._audioClips == null)
+            if (this._audioClips == null)
             {
                 UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(0);
             }
@@ -249,7 +249,7 @@ public class PerkAudioEvent : AudioEvent, IUnitySerializable
             {
                 UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(this._audioClips.Count);
                 for (int index = 0; index < this._audioClips.Count; ++index)
-                    UnityEngine.Serialization.SerializedStateWriter.Instance.WriteUnityEngineObject((object)this._audioClips[index]);
+                    UnityEngine.Serialization.SerializedStateWriter.Instance.WriteUnityEngineObject(this._audioClips[index]);
             }
         }
         UnityEngine.Serialization.SerializedStateWriter.Instance.WriteSingle(this._volume);
@@ -262,7 +262,7 @@ public class PerkAudioEvent : AudioEvent, IUnitySerializable
     }
     public override void Unity_Deserialize(int depth)
     {
-        this._name = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString() as string;
+        this._name = UnityEngine.Serialization.SerializedStateReader.Instance.ReadString();
         if (depth <= 7)
         {
             int length = UnityEngine.Serialization.SerializedStateReader.Instance.ReadInt32();
@@ -281,10 +281,10 @@ public class PerkAudioEvent : AudioEvent, IUnitySerializable
     {
         if (depth > 7)
             return;
-        if ((object)this._audioClips != null)
+        if (this._audioClips != null)
         {
             for (int index = 0; index < this._audioClips.Count; ++index)
-                this._audioClips[index] = UnityEngine.Serialization.PPtrRemapper.Instance.GetNewInstanceToReplaceOldInstance((object)this._audioClips[index]) as AudioClip;
+                this._audioClips[index] = UnityEngine.Serialization.PPtrRemapper.Instance.GetNewInstanceToReplaceOldInstance(this._audioClips[index]) as AudioClip;
         }
     }
 
@@ -294,12 +294,12 @@ public class PerkAudioEvent : AudioEvent, IUnitySerializable
 
     public static unsafe long GetUIdHandle(long instance, long* args)
     {
-      return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object) ((PerkAudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).UId);
+      return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PerkAudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).UId);
     }
 
     public static unsafe long GetPerkSourceHandle(long instance, long* args)
     {
-      return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object) ((PerkAudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).GetSource());
+      return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PerkAudioEvent) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).GetSource());
     }
 
     public static unsafe long InvokePerkUnityDeserialize(long instance, long* args)
@@ -355,7 +355,7 @@ public class PerksAudioEvents : IUnitySerializable
         int index;
         if (depth <= 7)
         {
-            if ((object)this._audioEvents == null)
+            if (this._audioEvents == null)
             {
                 UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(0);
             }
@@ -385,7 +385,7 @@ public class PerksAudioEvents : IUnitySerializable
         // limit, so above depth 7 nothing at all is written for this object.
         if (depth > 7)
             return;
-        if ((object)this._ignoredPerksId == null)
+        if (this._ignoredPerksId == null)
         {
             UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(0);
         }
@@ -427,7 +427,7 @@ public class PerksAudioEvents : IUnitySerializable
     {
         // Child events are remapped at depth + 1, so their own depth test stops the recursion at
         // the same limit as serialization.
-        if (depth <= 7 && (object)this._audioEvents != null)
+        if (depth <= 7 && this._audioEvents != null)
         {
             for (int index = 0; index < this._audioEvents.Count; ++index)
             {
@@ -526,7 +526,7 @@ public class MinigamesAudioEvents : IUnitySerializable
     {
         if (depth > 7)
             return;
-        if ((object)this._minigames == null)
+        if (this._minigames == null)
         {
             UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(0);
         }
@@ -557,7 +557,7 @@ public class MinigamesAudioEvents : IUnitySerializable
     }
     public virtual void Unity_RemapPPtrs(int depth)
     {
-        if (depth <= 7 && (object)this._minigames != null)
+        if (depth <= 7 && this._minigames != null)
         {
             for (int index = 0; index < this._minigames.Count; ++index)
             {
@@ -574,7 +574,7 @@ public class MinigamesAudioEvents : IUnitySerializable
     
     public static unsafe long GetMinigameAudioEventsHandle(long instance, long* args)
     {
-      return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object) ((MinigamesAudioEvents) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).GetMinigameAudioEvents(*(eMinigame*) args));
+      return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((MinigamesAudioEvents) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).GetMinigameAudioEvents(*(eMinigame*) args));
     }
 
     /// <summary>
@@ -695,7 +695,7 @@ public class MinigameAudioEvents    :   IUnitySerializable
         UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32((int)this._minigame);
         if (depth > 7)
             return;
-        if ((object)this._audioEvents == null)
+        if (this._audioEvents == null)
         {
             UnityEngine.Serialization.SerializedStateWriter.Instance.WriteInt32(0);
         }
@@ -727,7 +727,7 @@ public class MinigameAudioEvents    :   IUnitySerializable
     }
     public virtual void Unity_RemapPPtrs(int depth)
     {
-        if (depth <= 7 && (object)this._audioEvents != null)
+        if (depth <= 7 && this._audioEvents != null)
         {
             for (int index = 0; index < this._audioEvents.Count; ++index)
             {
@@ -744,14 +744,14 @@ public class MinigameAudioEvents    :   IUnitySerializable
     
     public static unsafe long GetMinigameHandle(long instance, long* args)
     {
-      return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object) ((MinigameAudioEvents) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).Minigame);
+      return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((MinigameAudioEvents) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).Minigame);
     }
 
     public static unsafe long GetAudioEventHandle(long instance, long* args)
     {
       // The only argument is a pointer to a UTF-16 event name; a null pointer gives a null name,
       // which matches no event.
-      return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object) ((MinigameAudioEvents) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).GetAudioEvent(Marshal.PtrToStringUni(*(IntPtr*) args)));
+      return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((MinigameAudioEvents) WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).GetAudioEvent(Marshal.PtrToStringUni(*(IntPtr*) args)));
     }
 
     public static unsafe long InvokePause(long instance, long* args)
