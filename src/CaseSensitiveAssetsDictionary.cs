@@ -40,8 +40,8 @@ public partial class CaseSensitiveAssetsDictionary : ScriptableObject, IUnitySer
 
         public virtual void Unity_Deserialize(int depth)
         {
-            _key = SerializedStateReader.Instance.ReadString() as string;
-            _value = SerializedStateReader.Instance.ReadString() as string;
+            _key = SerializedStateReader.Instance.ReadString();
+            _value = SerializedStateReader.Instance.ReadString();
         }
 
         public virtual void Unity_RemapPPtrs(int depth)
@@ -103,14 +103,14 @@ public partial class CaseSensitiveAssetsDictionary : ScriptableObject, IUnitySer
             SerializedStateWriter.Instance.WriteInt32(_caseMappings.Count);
             for (int i = 0; i < _caseMappings.Count; i++)
             {
-                CaseMapping __value;
+                CaseMapping caseMapping;
                 // Null entries are written as empty mappings so the entry count still matches the
                 // written count.
                 if (_caseMappings[i] == null)
-                    __value = new CaseMapping();
+                    caseMapping = new CaseMapping();
                 else
-                    __value = _caseMappings[i];
-                __value.Unity_Serialize(depth + 1);
+                    caseMapping = _caseMappings[i];
+                caseMapping.Unity_Serialize(depth + 1);
             }
 
         }
@@ -121,15 +121,14 @@ public partial class CaseSensitiveAssetsDictionary : ScriptableObject, IUnitySer
         
         if (depth > 7)
             return;
-        CaseSensitiveAssetsDictionary __instance = this;
-        int _listSize = SerializedStateReader.Instance.ReadInt32();
+        int listSize = SerializedStateReader.Instance.ReadInt32();
         // The list is replaced on every read, so the lookup is stale until Init runs again.
-        __instance._caseMappings = new List<CaseMapping>(_listSize);
-        for (int __i = 0; __i < _listSize; ++__i)
+        _caseMappings = new List<CaseMapping>(listSize);
+        for (int i = 0; i < listSize; ++i)
         {
-            CaseMapping __value = new CaseMapping();
-            __value.Unity_Deserialize(depth + 1);
-            _caseMappings.Add(__value);
+            CaseMapping caseMapping = new CaseMapping();
+            caseMapping.Unity_Deserialize(depth + 1);
+            _caseMappings.Add(caseMapping);
         }
 
     }
