@@ -28,12 +28,12 @@ public static class DevicePresetExt
 		// always takes the earlier row.
 		for (int i = 0; i < _presetModelNames.Length; i++)
 		{
-			var modelArrays = _presetModelNames[i];
-			for (int j = 0; j < modelArrays.Length; j++)
+			var rowModelNames = _presetModelNames[i];
+			for (int j = 0; j < rowModelNames.Length; j++)
 			{
                 // Matching ignores case, so "SAMSUNG GT-I9300" finds the same preset as "samsung
                 // GT-I9300". A null modelName throws here, unless the table is empty.
-                if (modelName.Equals(modelArrays[j], StringComparison.OrdinalIgnoreCase))
+                if (modelName.Equals(rowModelNames[j], StringComparison.OrdinalIgnoreCase))
 				{
 					// The preset is the row index cast to eDevicePreset, so the row order must
 					// follow the enum order. Inserting a row in the middle moves every preset
