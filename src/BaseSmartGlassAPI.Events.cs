@@ -247,7 +247,7 @@ public partial class BaseSmartGlassAPI
         OnTitleChangedEvent(titleId, location, hasFocus);
     }
 
-    protected void OnAuthTickerError(string message)
+    protected void OnAuthTicketError(string message)
     {
     }
     /// <summary>

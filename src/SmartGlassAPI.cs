@@ -25,7 +25,7 @@ public class SmartGlassAPI : BaseSmartGlassAPI, IUnitySerializable
         SmartGlassPlugin._OnAuthenticateComplete = OnAuthenticateComplete;
         SmartGlassPlugin._OnDiscoveryComplete = OnDiscoveryComplete;
         SmartGlassPlugin._OnConnectionStateChanged = OnConnectionStateChanged;
-        SmartGlassPlugin._OnAuthTickerError = OnAuthTickerError;
+        SmartGlassPlugin._OnAuthTicketError = OnAuthTicketError;
         SmartGlassPlugin._OnChannelEstablished = OnChannelEstablished;
         SmartGlassPlugin._OnMessageReceivedTitleId = OnMessageReceivedTitleId;
         SmartGlassPlugin._OnMessageReceivedMessage = OnMessageReceivedMessage;

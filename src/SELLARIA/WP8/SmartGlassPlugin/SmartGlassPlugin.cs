@@ -41,7 +41,7 @@ namespace SELLARIA.WP8.SmartGlassPlugin
         public static SmartGlassCallback _OnAuthenticateComplete = null;
         public static SmartGlassCallback _OnDiscoveryComplete = null;
         public static SmartGlassCallback _OnConnectionStateChanged = null;
-        public static SmartGlassCallback _OnAuthTickerError = null;
+        public static SmartGlassCallback _OnAuthTicketError = null;
         public static SmartGlassCallback _OnChannelEstablished = null;
         public static SmartGlassCallback _OnMessageReceivedTitleId = null;
         public static SmartGlassCallback _OnMessageReceivedMessage = null;
@@ -481,7 +481,7 @@ namespace SELLARIA.WP8.SmartGlassPlugin
         static private void OnAuthTicketError(AuthError error)
         {
             // The auth error is sent as its integer value in decimal text.
-            SendUnityMessage(_OnAuthTickerError, ((int)error).ToString());
+            SendUnityMessage(_OnAuthTicketError, ((int)error).ToString());
         }
 
         static private void OnChannelEstablished(MessageTarget messageTarget, SGResult result)
