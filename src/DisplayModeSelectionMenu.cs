@@ -19,9 +19,9 @@ public class DisplayModeSelectionMenu : CompanionFlashMenu<IntroMenuMovie>
 		_movie.ChangePage(eIntroMenuPageIds.DisplayMode);
 		// Element 1 of the pages array is taken as the display mode page; the returned value is
 		// held until Dispose releases it.
-		using (Scaleform.Value value = RootMovieClip.GetMember("pages", "DisplayModeSelection::Pages"))
+		using (Scaleform.Value pagesArray = RootMovieClip.GetMember("pages", "DisplayModeSelection::Pages"))
 		{
-			_currentPage = value.GetElement(1u, "DisplayModeSelection::DisplayMode");
+			_currentPage = pagesArray.GetElement((uint)eIntroMenuPageIds.DisplayMode, "DisplayModeSelection::DisplayMode");
 		}
 		_currentPage.Invoke("SetBackButtonVisibility", false);
 		_currentPage.Invoke("SetSkipToggleState", true);

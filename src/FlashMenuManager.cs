@@ -296,7 +296,7 @@ public class IPListMenu : CompanionFlashMenu<IntroMenuMovie>, IUnitySerializable
 		{
 			// Index 4 of the Flash "pages" array is assumed to be the IP address page selected
 			// just above; the array handle is released, the element is kept until Dispose.
-			_ipListPage = pagesArray.GetElement(4u, "IPListMenu::IPAddress");
+			_ipListPage = pagesArray.GetElement((uint)eIntroMenuPageIds.IpAdress, "IPListMenu::IPAddress");
 		}
 	}
 
