@@ -137,7 +137,7 @@ public static class OfflineDataManager
 
     public static unsafe long SetOfflineDataPlatformExport(long instance, long* args)
     {
-        OfflineDataManager.OfflineDataPlatform = (ePlatform)((int)(*((int*)args)));
+        OfflineDataManager.OfflineDataPlatform = (ePlatform)(*((int*)args));
         return -1L;
     }
 
