@@ -37,8 +37,7 @@ class PipboyArray : PipboyValue
         // bad data through one exception type.
         try
         {
-            PipboyValue foundElement = _elements[index];
-            return (T)foundElement;
+            return (T)_elements[index];
         }
         catch (InvalidCastException cast)
         {
