@@ -781,13 +781,13 @@ public class PipboyInventoryMenu : PipboyMenuBase
     /// </summary>
     private void UseSpecificItem(string itemDataKey, string itemIsValidKey)
     {
-        var stimpakState = (PipboyObject)ManagerSingleton<PipboyDataManager>.Instance.GetRootObject(PipboyDataManager.eDataGroup.Inventory);
-        bool stimpakObjectIsValid = (bool)(stimpakState.GetPrimitiveMember<Boolean>(itemIsValidKey));
-        if (stimpakObjectIsValid)
+        var rootDataObject = (PipboyObject)ManagerSingleton<PipboyDataManager>.Instance.GetRootObject(PipboyDataManager.eDataGroup.Inventory);
+        bool itemObjectIsValid = (bool)(rootDataObject.GetPrimitiveMember<Boolean>(itemIsValidKey));
+        if (itemObjectIsValid)
         {
-            var stimpakObjectID = (Int64)(stimpakState.GetPrimitiveMember<Int64>(itemDataKey));
-            var pipboyObject = (PipboyObject)ManagerSingleton<PipboyDataManager>.Instance.GetPipboyValueByID((UInt32)stimpakObjectID);
-            var version = stimpakState.GetPrimitiveMember<Int64>(DATA_VERSION);
+            var itemObjectID = (Int64)(rootDataObject.GetPrimitiveMember<Int64>(itemDataKey));
+            var pipboyObject = (PipboyObject)ManagerSingleton<PipboyDataManager>.Instance.GetPipboyValueByID((UInt32)itemObjectID);
+            var version = rootDataObject.GetPrimitiveMember<Int64>(DATA_VERSION);
 
             if (pipboyObject != null)
             {
