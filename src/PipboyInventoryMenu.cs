@@ -686,11 +686,10 @@ public class PipboyInventoryMenu : PipboyMenuBase
     /// </summary>
     protected static void CopyMemberCondition(PipboyObject source, string typeName, string sourceMemberName, string scaleformMemberName, Value scaleformValueToModify)
     {
-        var primitive = source.GetPrimitiveMember<Int64>(typeName);
-        Int64 castPrim = primitive.Value;
-        if (castPrim >= 0 && castPrim <= 2)
+        Int64 valueType = source.GetPrimitiveMember<Int64>(typeName).Value;
+        if (valueType >= 0 && valueType <= 2)
         {
-            switch (castPrim)
+            switch (valueType)
             {
                 case 0:
                     CopyMemberInt(source, sourceMemberName, scaleformValueToModify, scaleformMemberName);
