@@ -259,7 +259,7 @@ public class PipboyInventoryMenu : PipboyMenuBase
     /// TAB_FILTERS, TAB_NAMES and StoredSelectedItemIndex are all indexed by _currFilterIndex, so
     /// they must stay the same length (seven tabs) and in the same order; Holotapes has no tab.
     /// </summary>
-    private int[] TAB_FILTERS = new int[] {2, 4, 8, 512, 1024, 2048, 4096};
+    private int[] TAB_FILTERS = new int[] {(int)eFilterType.Weapon, (int)eFilterType.Apparel, (int)eFilterType.Aid, (int)eFilterType.Misc, (int)eFilterType.Junk, (int)eFilterType.Mods, (int)eFilterType.Ammo};
     private string[] TAB_NAMES = new string[] { "weapon", "apparel", "aid", "misc", "junk", "mods", "ammo" };
     
     private const uint DEFAULT_LAST_SELECTED_NODE_ID = 0;
