@@ -783,7 +783,7 @@ public class PipboyMapMenu : PipboyMenuBase
                 for (int x = 0; x < (int)_localMapHeight; ++x)
                 {
                     uint pixelIndex = ((uint)x * _localMapWidth + (uint)y);
-                    byte mapPixel = (byte)(newMapData[MAP_FORMAT_DATA_INDEX + pixelIndex]);
+                    byte mapPixel = newMapData[MAP_FORMAT_DATA_INDEX + pixelIndex];
                     _localMapPixels[pixelIndex * 4 + 1] = mapPixel;
                     _localMapPixels[pixelIndex * 4 + 2] = mapPixel;
                     _localMapPixels[pixelIndex * 4 + 3] = mapPixel;
