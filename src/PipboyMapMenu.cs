@@ -775,14 +775,14 @@ public class PipboyMapMenu : PipboyMenuBase
     {
         using (new ProfileScope("UpdateTexture"))
         {
-            // The loop names are swapped: y walks columns across the width and x walks rows down
-            // the height. The index is row * width + column. For width 4, row 2 and column 1 give
-            // index 9. That reads source byte 41 and fills buffer bytes 37 to 39.
-            for (int y = 0; y < (int)_localMapWidth; ++y)
+            // x walks columns across the width and y walks rows down the height. The index is
+            // row * width + column. For width 4, row 2 and column 1 give index 9. That reads
+            // source byte 41 and fills buffer bytes 37 to 39.
+            for (int x = 0; x < (int)_localMapWidth; ++x)
             {
-                for (int x = 0; x < (int)_localMapHeight; ++x)
+                for (int y = 0; y < (int)_localMapHeight; ++y)
                 {
-                    uint pixelIndex = ((uint)x * _localMapWidth + (uint)y);
+                    uint pixelIndex = ((uint)y * _localMapWidth + (uint)x);
                     byte mapPixel = newMapData[MAP_FORMAT_DATA_INDEX + pixelIndex];
                     _localMapPixels[pixelIndex * 4 + 1] = mapPixel;
                     _localMapPixels[pixelIndex * 4 + 2] = mapPixel;
