@@ -757,9 +757,9 @@ public class PipboyMapMenu : PipboyMenuBase
 
     private void ComputeNewLocalMapExtents(float[] cornersValue)
     {
-        _localMapExtendTopLeft = new Vector2(cornersValue[MAP_CORNER_TOP_LEFT_INDEX], cornersValue[MAP_CORNER_TOP_LEFT_INDEX + 1]);
-        _localMapExtendTopRight = new Vector2(cornersValue[MAP_CORNER_TOP_RIGHT_INDEX], cornersValue[MAP_CORNER_TOP_RIGHT_INDEX + 1]);
-        _localMapExtendBottomLeft = new Vector2(cornersValue[MAP_CORNER_BOTTOM_LEFT_INDEX], cornersValue[MAP_CORNER_BOTTOM_LEFT_INDEX + 1]);
+        _localMapExtendTopLeft = new Vector2(cornersValue[MAP_CORNER_TOP_LEFT_INDEX], cornersValue[MAP_CORNER_TOP_LEFT_INDEX + MAP_CORNER_Y_INDEX]);
+        _localMapExtendTopRight = new Vector2(cornersValue[MAP_CORNER_TOP_RIGHT_INDEX], cornersValue[MAP_CORNER_TOP_RIGHT_INDEX + MAP_CORNER_Y_INDEX]);
+        _localMapExtendBottomLeft = new Vector2(cornersValue[MAP_CORNER_BOTTOM_LEFT_INDEX], cornersValue[MAP_CORNER_BOTTOM_LEFT_INDEX + MAP_CORNER_Y_INDEX]);
 
         // The up vector runs from bottom-left to top-left and the right vector from top-left to
         // top-right. For example, TL (0,100), BL (0,0) and TR (200,100) give up (0,100), magnitude
