@@ -640,11 +640,11 @@ public class PipboyMapMenu : PipboyMenuBase
         }, true);
     }
 
-    private void UpdateBaseMarkerData(Value marker, PipboyObject markerData, string name, uint markerId)
+    private void UpdateBaseMarkerData(Value marker, PipboyObject markerData, string name, uint markerTypeId)
     {
         marker.SetMember(SCALEFORM_MARKER_ID, markerData.Id);
         marker.SetMember(SCALEFORM_MARKER_NAME, name);
-        marker.SetMember(SCALEFORM_MARKER_TYPE, markerId);
+        marker.SetMember(SCALEFORM_MARKER_TYPE, markerTypeId);
 
         CopyMemberDouble(markerData, DATA_MARKER_POSITION_X, marker, SCALEFORM_MARKER_POSITION_X);
         CopyMemberDouble(markerData, DATA_MARKER_POSITION_Y, marker, SCALEFORM_MARKER_POSITION_Y);
