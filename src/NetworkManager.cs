@@ -105,7 +105,7 @@ public class NetworkManager : ManagerSingleton<NetworkManager>
 	}
 
     [DebugMenuInvoke("Toggle mock version")]
-    public void ToggleComponentCreationMode()
+    public void ToggleMockVersion()
     {
         _mockVersion = !_mockVersion;
     }
