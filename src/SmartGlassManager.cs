@@ -402,7 +402,7 @@ public class SmartGlassManager : ManagerSingleton<SmartGlassManager>
 	}
 	
 	[DebugMenuInvoke("WriteAuxStream")]
-	private void DebugWriteAuxiliaryChannel()
+	private void DebugWriteAuxiliaryStream()
 	{
 		WriteAuxiliaryStream( _debugTitleId, Encoding.UTF8.GetBytes( _debugMessage ) );
 	}
