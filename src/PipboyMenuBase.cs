@@ -315,12 +315,12 @@ public abstract class PipboyMenuBase : IDisposable
 
         public static unsafe long GetRequestId(long instance, long* args)
         {
-            return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyMenuBase.eRequest)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).Id);
+            return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyMenuBase.eRequest)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).Id);
         }
 
         public static unsafe long GetRequestIsReadOnly(long instance, long* args)
         {
-            return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyMenuBase.eRequest)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).IsReadOnly);
+            return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyMenuBase.eRequest)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).IsReadOnly);
         }
 
         public static unsafe long SetRequestId(long instance, long* args)
@@ -401,12 +401,12 @@ public abstract class PipboyMenuBase : IDisposable
 
     public static unsafe long InvokeCreateArray(long instance, long* args)
     {
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).CreateArray(System.Runtime.InteropServices.Marshal.PtrToStringUni(*(System.IntPtr*)args)));
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).CreateArray(System.Runtime.InteropServices.Marshal.PtrToStringUni(*(System.IntPtr*)args)));
     }
 
     public static unsafe long InvokeCreateObject(long instance, long* args)
     {
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).CreateObject(System.Runtime.InteropServices.Marshal.PtrToStringUni(*(System.IntPtr*)args)));
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).CreateObject(System.Runtime.InteropServices.Marshal.PtrToStringUni(*(System.IntPtr*)args)));
     }
 
     public static unsafe long InvokeDispose(long instance, long* args)
@@ -417,22 +417,22 @@ public abstract class PipboyMenuBase : IDisposable
 
     public static unsafe long GetCanSendNetworkRequest(long instance, long* args)
     {
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).CanSendNetworkRequest);
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).CanSendNetworkRequest);
     }
 
     public static unsafe long GetIsPageOpened(long instance, long* args)
     {
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).IsPageOpened);
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).IsPageOpened);
     }
 
     public static unsafe long GetScaleformDataObject(long instance, long* args)
     {
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).ScaleformDataObject);
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).ScaleformDataObject);
     }
 
     public static unsafe long GetScaleformMenuObject(long instance, long* args)
     {
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).ScaleformMenuObject);
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).ScaleformMenuObject);
     }
 
     public static unsafe long InvokeInvalidateData(long instance, long* args)
@@ -498,6 +498,6 @@ public abstract class PipboyMenuBase : IDisposable
 
     public static unsafe long InvokeUpdateData(long instance, long* args)
     {
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).UpdateData((eUpdateMask)WinRTBridge.GCHandledObjects.GCHandleToObject(*args)));
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyMenuBase)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).UpdateData((eUpdateMask)WinRTBridge.GCHandledObjects.GCHandleToObject(*args)));
     }
 }

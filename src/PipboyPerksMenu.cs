@@ -100,7 +100,7 @@ public class PipboyPerksMenu : PipboyMenuBase
 
     public static unsafe long InvokePerksUpdateData(long instance, long* args)
     {
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyPerksMenu)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).UpdateData((eUpdateMask)WinRTBridge.GCHandledObjects.GCHandleToObject(*args)));
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyPerksMenu)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).UpdateData((eUpdateMask)WinRTBridge.GCHandledObjects.GCHandleToObject(*args)));
     }
     #endregion
 }

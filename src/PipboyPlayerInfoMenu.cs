@@ -189,12 +189,12 @@ public class PipboyPlayerInfoMenu : PipboyMenuBase
 
     public static unsafe long InvokeGetPlayerLevel(long instance, long* args)
     {
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)PipboyPlayerInfoMenu.GetPlayerLevel());
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(PipboyPlayerInfoMenu.GetPlayerLevel());
     }
 
     public static unsafe long InvokePlayerInfoUpdateData(long instance, long* args)
     {
-        return WinRTBridge.GCHandledObjects.ObjectToGCHandle((object)((PipboyPlayerInfoMenu)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).UpdateData((eUpdateMask)WinRTBridge.GCHandledObjects.GCHandleToObject(*args)));
+        return WinRTBridge.GCHandledObjects.ObjectToGCHandle(((PipboyPlayerInfoMenu)WinRTBridge.GCHandledObjects.GCHandleToObject(instance)).UpdateData((eUpdateMask)WinRTBridge.GCHandledObjects.GCHandleToObject(*args)));
     }
     #endregion
 }
