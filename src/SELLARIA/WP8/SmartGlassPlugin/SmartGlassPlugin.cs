@@ -132,10 +132,9 @@ namespace SELLARIA.WP8.SmartGlassPlugin
                     _msaView.Height = Application.Current.Host.Content.ActualHeight;
                     _msaView.VerticalAlignment = VerticalAlignment.Top;
                     _msaView.Width = Application.Current.Host.Content.ActualWidth;
-                    DrawingSurfaceBackgroundGrid drawingSurfaceBackgroundGrid = GetDrawingSurfaceGrid();
                     // Inserted at index 0 so it is the first child of the grid, behind later
                     // children.
-                    drawingSurfaceBackgroundGrid.Children.Insert(0, _msaView);
+                    GetDrawingSurfaceGrid().Children.Insert(0, _msaView);
 
                     // Only the Retail environment is mapped, so the given client id is used for
                     // that environment alone.
@@ -168,8 +167,7 @@ namespace SELLARIA.WP8.SmartGlassPlugin
 
         public static void _Authenticate()
         {
-            Dispatcher dispatcher = GetUIDispatcher();
-            dispatcher.BeginInvoke(() =>
+            GetUIDispatcher().BeginInvoke(() =>
             {
                 // Subscribed per login; OnAuthenticationComplete removes it again so repeated
                 // logins raise the callback once each.
@@ -180,8 +178,7 @@ namespace SELLARIA.WP8.SmartGlassPlugin
 
         public static void _ShowAuthenticatorView(bool show)
         {
-            Dispatcher dispatcher = GetUIDispatcher();
-            dispatcher.BeginInvoke(() =>
+            GetUIDispatcher().BeginInvoke(() =>
             {
                 _msaView.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
             });
@@ -253,12 +250,11 @@ namespace SELLARIA.WP8.SmartGlassPlugin
 
         public static void _WriteAuxiliaryStream(uint titleId, byte[] data)
         {
-            List<byte> byteList = new List<byte>(data);
             AuxiliaryStreamWriteStats writeStats = new AuxiliaryStreamWriteStats();
 
             // Copies the array into a list because the stream writes an IList of bytes; the write
             // result arrives later through AuxiliaryStreamOnSendHandler.
-            _auxiliaryStream.Write(byteList, out writeStats);
+            _auxiliaryStream.Write(new List<byte>(data), out writeStats);
         }
 
         public static void _CloseAuxiliaryStream(uint titleId)
@@ -281,8 +277,7 @@ namespace SELLARIA.WP8.SmartGlassPlugin
 
         public static void _Logout()
         {
-            Dispatcher dispatcher = GetUIDispatcher();
-            dispatcher.BeginInvoke(() =>
+            GetUIDispatcher().BeginInvoke(() =>
             {
                 try
                 {
